@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Declares no members of its own; behaves exactly as AIPlayer.
+/// </summary>
+public class AIPlayerShuttle : AIPlayer {
+}

@@ -1,0 +1,7 @@
+using Ixvovik;
+using UnityEngine;
+
+public class BombPawn : Pawn
+{
+
+}

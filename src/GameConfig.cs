@@ -1,0 +1,6 @@
+public class GameConfig
+{
+    public string gameName;
+    public string version;
+    public string resVersion;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+namespace Ixvovik
+{
+	public class NetworkDefine
+	{
+	}
+}

@@ -1,0 +1,8 @@
+namespace Ixvovik
+{
+    public class NetworkSendMsgData
+    {
+        public int _type;
+        public object _data;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LoginLoadingPage : PageBase 
+{
+
+    void Start()
+    {
+        
+    }
+
+}

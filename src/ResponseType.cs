@@ -1,0 +1,9 @@
+/// <summary>
+/// Success is 0, so an unassigned ResponseType reads as success.
+/// </summary>
+public enum ResponseType
+{
+    Success,
+    LogicError,
+    SystemError
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+/// <summary>
+/// Adds no behaviour of its own; everything comes from the Task base class.
+/// </summary>
+public class TaskSaveHostage:Task
+{
+	public TaskSaveHostage()
+	{
+	
+	}
+}
