@@ -31,20 +31,6 @@ public enum E_PartType
 }
 
 /// <summary>
-/// Starts at 1, so Count is 6, one past the last stage, and works as a loop bound.
-/// </summary>
-public enum E_AtmType
-{
-    First = 1,
-    Second,
-    Third,
-    Fourth,
-    Fifth,
-
-    Count,
-}
-
-/// <summary>
 /// AtmPageNew casts a stored state number to this enum, so the order must not change. None is 0.
 /// </summary>
 public enum E_AtmState
@@ -123,15 +109,6 @@ public enum NextAnimMonk
 {
     Walk,
     Run,
-}
-
-public enum Behaviors
-{
-    None,
-    Walk, //走
-    Run,  //跑
-    Blink, //闪烁
-    Attack, //攻击
 }
 
 /// <summary>

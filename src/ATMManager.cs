@@ -39,6 +39,39 @@ public class ATMManager : MonoBehaviour
         }
     }
     public PlayerModuleStatus pms;
+
+    // The bank as the piggy-bank page shows it: the diamonds saved and the level (and Recharge offer) of its type.
+    public ATM ATM
+    {
+        get
+        {
+            ATM atm = new ATM(GetAtmValue());
+            atm.CaculateAtmLevel(_AtmType == AtmType.Advanced ? E_AtmType.Second : E_AtmType.First);
+            return atm;
+        }
+    }
+
+    // Breaks the bank: billed through the SDK with the bank's Recharge offer; once paid, GetATMMoney hands
+    // over the diamonds saved and done receives that count.
+    public void BuyATM(System.Action<int> done)
+    {
+        ATM atm = ATM;
+        SDK.SniperSDKMgr.GetInstance().MyGoogleBillingSDK.Buy(atm.SKU, () =>
+        {
+            int gem = GetAtmValue();
+            Dictionary<string, string> parameters = new Dictionary<string, string>();
+            parameters.Add("type", "2");
+            parameters.Add("pid", UserRoleManager.Instance.userRoleInfo.srvData.id.ToString());
+            GetATMMoney.Instance.GetATMBuy(parameters, (data) => { done(gem); }, null, null);
+        });
+    }
+
+    // Leaving the page during its countdown: nothing was billed (BuyATM bills only on the SDK's answer), so only
+    // the pop-up flags are reset and the bank offers itself again.
+    public void QuitBuyWhenCountDown()
+    {
+        RefashAtmPop();
+    }
     // Use this for initialization
     public bool Init()
     {

@@ -400,6 +400,22 @@ public class AdvertisingManager : MonoBehaviour
     /// </summary>
     /// <param name="gold">Gold.</param>
     /// <param name="callback">Callback.</param>
+    // A rewarded video that grants gold and gem once watched.
+    public void AutoVideoAdvertisiment(int gold, int gem, AdvertisementType advertisementType, System.Action<AddMoney> callback = null)
+    {
+        SDK.SniperSDKMgr.GetInstance().MyAdmobSDK.ShowVideo(() =>
+        {
+            SDK.SniperSDKMgr.GetInstance().gaManager.AdvertismentComplete(advertisementType);
+            AdReward(gold, gem, (AddMoney money) =>
+            {
+                if (callback != null)
+                {
+                    callback(money);
+                }
+            });
+        }, advertisementType);
+    }
+
     public void CoinNotEnoughVideoAdvertisiment(int gold, System.Action<AddMoney> callback = null)
     {
         if (_AdvertisementType == AdvertisementType.NotClickAd)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Ixvovik;
-using Snicker.Framework;
 using System.Collections.Generic;
 using SDK;
 using UnityEngine.UI;

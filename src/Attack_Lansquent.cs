@@ -3,6 +3,7 @@ using UnityEngine;
 using BehaviorDesigner;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
+using TooltipAttribute = UnityEngine.TooltipAttribute;
 
 /// <summary>
 /// Burst-fire attack node. It waits 0.5 s for the attack pose and checks that the target is

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Ixvovik;
 
 /// <summary>
 /// ///////////////////通用计算方法。更加流畅的抛物线，不用理会非匀速运动//单位：同一物体一样；距离：同一物体（空气阻力不做计算）

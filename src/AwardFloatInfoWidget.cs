@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Ixvovik;
-using Library;
 
 public class AwardFloatInfoWidget: WidgetBase
 {

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Ixvovik;
 using System;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Ixvovik;
 using UnityEngine;
 using BehaviorDesigner.Runtime.Tasks.Unity.UnityAnimator;
-using Pathfinding;
 using UnityEngine.UI;
 
 /// <summary>

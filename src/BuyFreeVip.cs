@@ -1,5 +1,4 @@
 using UnityEngine;
-using Snipe;
 using Ixvovik;
 using FrameWork.Commercialization;
 

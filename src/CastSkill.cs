@@ -2,6 +2,7 @@ using UnityEngine;
 using BehaviorDesigner;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
+using TooltipAttribute = UnityEngine.TooltipAttribute;
 
 /// <summary>
 /// Casts skillId at the current target. It ends when the skill's returned time runs out, the target

@@ -2,7 +2,6 @@
 
 using System;
 using System.Collections.Generic;
-using Holoville.HOTween;
 using UnityEngine;
 using LitJson;
 using Ixvovik;

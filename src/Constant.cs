@@ -31,6 +31,7 @@ public class Constant
 
     public static readonly string tbl_player_daily_task = "player_daily_task";//玩家每日任务
     public static readonly string tbl_player_purchaseLimit_record = "player_puchase_limit_record";//玩家限购次数
+    public static readonly string tbl_multiple_level = "player_multiple_stage"; // player's multiple-hit stage records (T_PlayerMultipleStage)
     #endregion
 
     #region 商品类型
@@ -78,6 +79,10 @@ public class Constant
     public const int skillWeapon=12;//异化武器
     public const int lansquenet = 2;
     public const int consumeType = 3;
+    public enum PropTypes { Skill = skillWeapon }   // Props.type of skill weapons
+    public enum MaterialType { PACKAGE = consumeType }   // gift packages are consumables (Props.type 3)
+    public enum MaterialSubType { OFFER_PACKAGE = 1, DAILY_MENU = 2 }   // Props.sub_type of packages that open loot
+    public enum EModuleType { EMT_NEW_BIE_SIGN = 1 }   // player_module_status type of the 7-day newbie sign-in (Sign7PopPage reads type 1)
     #endregion
 
     public static readonly int storeType = 1;
@@ -101,6 +106,7 @@ public class Constant
 
     #region 资源地址
     public static readonly string Bot = "ABPath/Characters/Prefabs/Bots/";
+    public static readonly string Path_AI = "ABPath/Prefabs/AI/";
     public static readonly string UIPagesPath = "ABPath/Prefabs/UI/Pages/";
     public static readonly string UIPopPagesPath = "ABPath/Prefabs/UI/PopPages/";
     public static readonly string UIWidgetsPath = "ABPath/Prefabs/UI/Widgets/";

@@ -35,19 +35,19 @@ public class DataManager
 		if ( ec == 0) 
         {
 			//操作成功
-			if (data.Contains("sync")) 
+			if (data.ContainsKey("sync")) 
             {
 				// Incremented on every response that carries a sync, not only the first one.
 				GameRoot.first_Ingame ++;   //"update"做了第一次访问的标志
 				Ixvovik.DataStore.Instance.handleDataSync(data["sync"]);
 			}
-			if (data.Contains("event")) 
+			if (data.ContainsKey("event")) 
             {
                 ServerEventManager.Instance.ParseEvent(data["event"]);
 			}
 			if (succ != null) 
             {
-				if (data.Contains("data")) 
+				if (data.ContainsKey("data")) 
                 {
 					succ (data ["data"]);
 				} 
@@ -103,18 +103,18 @@ public class DataManager
         if (ec == 0)
         {
             //操作成功
-            if (data.Contains("sync"))
+            if (data.ContainsKey("sync"))
             {
                 GameRoot.first_Ingame++;   //"update"做了第一次访问的标志
                 Ixvovik.DataStore.Instance.NotRefreshhandleDataSync(data["sync"]);
             }
-            if (data.Contains("event"))
+            if (data.ContainsKey("event"))
             {
                 ServerEventManager.Instance.ParseEvent(data["event"]);
             }
             if (succ != null)
             {
-                if (data.Contains("data"))
+                if (data.ContainsKey("data"))
                 {
                     succ(data["data"]);
                 }

@@ -6,7 +6,6 @@ using Ixvovik;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Common;
 
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using System;
-using Spine;
 using UnityEngine;
 using Object = System.Object;
 

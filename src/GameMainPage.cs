@@ -6,9 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using Logic;
 using DG.Tweening;
-using API;
 
 public class GameMainPage : PageBase
 {
@@ -159,7 +157,7 @@ public class GameMainPage : PageBase
             SyncData();
             IsPopLoign = false;
         }
-        else if (GlobalMiscData.TutorialPhase > EnumTutorialPhase.Phase8_Finsih)
+        else if (GlobalMiscData.TutorialPhase > TutorialPhase.Phase8_Finsih)
         {
             if (IsQianDao)
             {
@@ -893,7 +891,7 @@ public class GameMainPage : PageBase
                     EventDispatcher.SendEvent("WeaponSystem_RefreshRed");
                     EventDispatcher.SendEvent(DataEventDef.Data_GoldChanged);
                     PageManager.Instance.PopPage("NewAchievementsPopPage", true, pt.diamond, pt.gold, 103024);
-                    Logic.EventDispatcher.SendEvent("OnRefreshAchievementRed");
+                    EventDispatcher.SendEvent("OnRefreshAchievementRed");
                 });
             });
         SDK.SniperSDKMgr.GetInstance().gaManager.GiftClick(pt.name);                

@@ -20,7 +20,9 @@ public class GlobalMiscData
         SingleTeamPVE,//组队单人 
         RewardMode,//Reward模式
         BlackList,
-        TargetRange
+        TargetRange,
+        Normal,
+        MultipleHit
     }
 
     public enum WeaponAttribute

@@ -3,6 +3,7 @@ using UnityEngine;
 using BehaviorDesigner;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
+using TooltipAttribute = UnityEngine.TooltipAttribute;
 
 [TaskCategory("HFire")]
 [TaskDescription("AI进入闲置状态 持续时间根据节点上配置duration决定")]

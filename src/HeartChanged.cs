@@ -1,4 +1,5 @@
 using UnityEngine;
+using Ixvovik;
 using System.Collections;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using Ixvovik;
-using WellFired;
 using DG.Tweening;
 
 // 当前关卡的数据显示Widget

@@ -3,9 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using Ixvovik;
 using System;
-using Spine.Unity;
-using SimpleFramework.Manager;
-using SimpleFramework;
 
 public class LevelSrollRect : WidgetBase
 {

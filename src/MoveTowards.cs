@@ -1,6 +1,7 @@
 using UnityEngine;
 using BehaviorDesigner;
 using BehaviorDesigner.Runtime.Tasks;
+using TooltipAttribute = UnityEngine.TooltipAttribute;
 using BehaviorDesigner.Runtime;
 
 /// <summary>

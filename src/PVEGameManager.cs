@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using com.ootii.Messages;
-using Fashion;
 using Ixvovik;
 
 public class PVEGameManager : MonoBehaviour

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Ixvovik;
-using Pathfinding;
 using UnityEngine;
 using DG.Tweening;
 using DG.Tweening.Core;

@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Ixvovik;
-using DragonBones;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using TypeEnums;
 
 /// <summary>
 /// Singleton battle-screen controller. Other scripts reach it through Instance, which is set in

@@ -17,6 +17,10 @@ public class PageBase : MonoBehaviour
     private System.Action _exitCallback;
 
     private TopMenu topMenu;
+    protected UIWinType winType;
+
+    public PageBase() { }
+    public PageBase(UIWinType winType) { this.winType = winType; }
 
     void Awake()
     {

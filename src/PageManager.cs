@@ -21,7 +21,7 @@ public class PageManager : MonoBehaviour
         public bool isDestroyed;
         public PageBase page;
 
-        public PageData(string name, object[] op, bool isDestroy, PageBase pb)
+        public PageData(string name, object[] op = null, bool isDestroy = true, PageBase pb = null)
         {
             this.name = name;
             this.options = op;
@@ -51,6 +51,16 @@ public class PageManager : MonoBehaviour
     }
 
     public TutorialPhaseBase tutorial { get; set; }
+
+    // The top menu of the page on top of the stack (null when it has none).
+    public TopMenu topMenu
+    {
+        get
+        {
+            PageData top = _pageStack.Count > 0 ? (PageData)_pageStack.Peek() : null;
+            return top != null && top.page != null ? top.page.GetComponentInChildren<TopMenu>() : null;
+        }
+    }
 
     private GameObject _mainUIRoot;
     private bool _isInUIScene; //当前是否在UI界面中

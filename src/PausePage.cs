@@ -70,11 +70,11 @@ public class PausePage : MonoBehaviour
         // Outside challenge and PVP games, _currentTask keeps whatever value it held before.
         if (GlobalMiscData.Instance.isChallengeGame())
         {
-            _currentTask = SystemTaskManager.Instance.CurrentChallengeTask;
+            _currentTask = SystemTaskManager.Instance.CurrentChallengeTask as SysShowInGameTask;
         }
         else if (GlobalMiscData.Instance.isPVPGame())
         {
-            _currentTask = SystemTaskManager.Instance.CurrentPVPTask;
+            _currentTask = SystemTaskManager.Instance.CurrentPVPTask as SysShowInGameTask;
         }
 
         // Paired with OpenBtEffect in OnDisable, so the effect is hidden only while this page is

@@ -16,7 +16,7 @@ public class PlayerIconWidget : MonoBehaviour
         _loading.gameObject.SetActive(false);
         if (_vip != null)
         {
-            _vipLab = _vip.gameObject.GetComponent<Ixvovik.Label>();
+            _vipLab = _vip.gameObject.GetComponent<Label>();
         }
     }
 

@@ -4,7 +4,6 @@ using LitJson;
 using Ixvovik;
 using System.Collections;
 using System.Collections.Generic;
-using Common;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>

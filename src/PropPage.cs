@@ -268,7 +268,7 @@ public class PropPage : PageBase
     private List<PurchaseItem> pcitem = new List<PurchaseItem>();
     void RefreshWeaponBottomData()
     {
-        StoreManager.Instance.ReqShopGoodsList(Ixvovik.StoreType.Mall, SubStoreType.Aide, goodsList =>
+        StoreManager.Instance.ReqShopGoodsList(StoreType.Mall, SubStoreType.Aide, goodsList =>
         {
             AddItems(goodsList);
         }, (ec, em) => { });

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
-using Boomlagoon.JSON;
 using Ixvovik;
 using UnityEngine;
-using Sniper.Advertising;
 
 /// <summary>
 /// Settles reward-mode level results against the local player store and hands the changes back to

@@ -2,8 +2,7 @@ using UnityEngine;
 using BehaviorDesigner;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using Invector.EndlessRunner;
-using Invector;
+using TooltipAttribute = UnityEngine.TooltipAttribute;
 /// <summary>
 /// AI移动前转向目标点，通常在SeekBunker和MoveTo前使用
 /// </summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 using BehaviorDesigner;
 using BehaviorDesigner.Runtime.Tasks;
+using TooltipAttribute = UnityEngine.TooltipAttribute;
 using Ixvovik;
 /// <summary>
 /// 通过寻找TargetPlayer的掩体来找到一个有效的攻击位置

@@ -1,5 +1,6 @@
 using UnityEngine;
 using BehaviorDesigner.Runtime.Tasks;
+using TooltipAttribute = UnityEngine.TooltipAttribute;
 
 /// <summary>
 /// Picks a bunker by seekType and reserves it through OnWillOccupyBunker. The outcome is settled in

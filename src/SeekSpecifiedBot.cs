@@ -1,6 +1,7 @@
 using UnityEngine;
 using SPAWN = Ixvovik.StageScriptAction;
 using BehaviorDesigner.Runtime.Tasks;
+using TooltipAttribute = UnityEngine.TooltipAttribute;
 
 [TaskCategory("HFire")]
 public class SeekSpecifiedBot : HCanInterruptAction

@@ -4,6 +4,7 @@ using System;
 using UnityEngine.UI;
 using DG.Tweening;
 using Ixvovik;
+using LitJson;
 
 #pragma warning disable 0108
 

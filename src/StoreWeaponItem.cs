@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Ixvovik;
-using Snipe;
 using DG.Tweening;
 
 public class StoreWeaponItem : WidgetBase

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ixvovik;
-using Snipe;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System;
 using DG.Tweening;
 using LitJson;
-using MSUnity;
 using FrameWork.Commercialization;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using DodgingVR;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

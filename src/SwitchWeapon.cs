@@ -1,5 +1,6 @@
 using UnityEngine;
 using BehaviorDesigner.Runtime.Tasks;
+using TooltipAttribute = UnityEngine.TooltipAttribute;
 
 [TaskCategory("HFire")]
 public class SwitchWeapon : HCanInterruptAction

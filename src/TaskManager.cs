@@ -235,7 +235,7 @@ public class TaskManager : MonoBehaviour, PVEGameEvents.GameEventSender
             onGameStart(eventData);
         }
 
-        DailyTask.DailyTaskService.Instance.GetTaskInfo();
+        DailyTaskService.Instance.GetTaskInfo();
     }
 
     public void OnKill(TaskEventData eventData)
@@ -247,7 +247,7 @@ public class TaskManager : MonoBehaviour, PVEGameEvents.GameEventSender
 
         // Also forwarded to the daily task service as a kill-target event, after the stage's own
         // tasks.
-        DailyTask.DailyTaskService.Instance.CheckDailyTask(eventData, DailyTask.DailyTaskType.KillTarget);
+        DailyTaskService.Instance.CheckDailyTask(eventData, DailyTaskType.KillTarget);
     }
 
     public void OnMissKill(TaskEventData eventData)
@@ -710,7 +710,7 @@ public class TaskManager : MonoBehaviour, PVEGameEvents.GameEventSender
                 }
 
                 // The god flag is set on the player except during TutorialSkillSecond.
-                if (Tutorial.GlobalMiscData.TutorialPhase != Tutorial.TutorialPhase.TutorialSkillSecond)
+                if (GlobalMiscData.TutorialPhase != TutorialPhase.TutorialSkillSecond)
                 {
                     (Ixvovik.ActorManager.Instance.LocalPlayer._aiAgent as AIPlayerBase).god = true; 
                 }

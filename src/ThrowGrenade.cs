@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using Spine;
 using Ixvovik;
 using BehaviorDesigner.Runtime.Tasks;
 

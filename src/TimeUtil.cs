@@ -175,4 +175,24 @@ public class TimeUtil : MonoBehaviour
         now = now.AddSeconds(offsetSec);
         return now;
     }
+
+    // A countdown of seconds as hh:mm:ss.
+    public static string GetRefreshTime(int seconds)
+    {
+        TimeSpan t = TimeSpan.FromSeconds(Math.Max(0, seconds));
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", (int)t.TotalHours, t.Minutes, t.Seconds);
+    }
+
+    // A countdown of seconds as mm:ss.
+    public static string ToDateTime(double seconds)
+    {
+        TimeSpan t = TimeSpan.FromSeconds(Math.Max(0, seconds));
+        return string.Format("{0:D2}:{1:D2}", (int)t.TotalMinutes, t.Seconds);
+    }
+
+    // Whether the (server) UTC day has changed since the moment ts (seconds since 1970).
+    public static bool IsOverDayFromTime(int ts)
+    {
+        return GetServerTS(ts).Date != GetUtcTimeNow().Date;
+    }
 }

@@ -20,5 +20,12 @@ public enum TutorialPhase
     TutorialBulletFullSc,
     TutorialBulletFull3rd,
     UI_Enter_Usage,
-    End
+    End,
+    TutorialBulletWind3rd,
+    MAX,
+    TopupGold = Start,   // first and last phase GlobalMiscData reports as live
+    CountryMap = End,
+    Four = TutorialUpgradeWeaponPart,
+    Weapon_Unlock = TutorialUpgradeWeaponPart,
+    Phase8_Finsih = TutorialSkillThird
 }

@@ -233,4 +233,37 @@ public class UIEventKeyDef
     public static string UI_DisplayWeapon_Refresh = "UI_DisplayWeapon_Refresh";//武器展示界面刷新时间
 
     #endregion
+
+    #region used without a definition
+
+    public static string Data_Weapon_Unlock_Change = "Data_Weapon_Unlock_Change";
+    public static string UI_ATM_CountDownUpdate = "UI_ATM_CountDownUpdate";
+    public static string UI_BUY_WEAPON_SUCCESS = "UI_BUY_WEAPON_SUCCESS";
+    public static string UI_DisplayWeapon_DeleteVideobtn = "UI_DisplayWeapon_DeleteVideobtn";
+    public static string UI_EP_ChangeTime = "UI_EP_ChangeTime";
+    public static string UI_LosePage_GoLoseWeaponSystem = "UI_LosePage_GoLoseWeaponSystem";
+    public static string UI_LosePage_RefreshLoseWeaponSystemPage = "UI_LosePage_RefreshLoseWeaponSystemPage";
+    public static string UI_LosePage_RefreshLoseWeaponSystemPageUnRegEvent = "UI_LosePage_RefreshLoseWeaponSystemPageUnRegEvent";
+    public static string UI_SurvivalModePage_BlackListClose = "UI_SurvivalModePage_BlackListClose";
+    public static string UI_SurvivalModePage_BlackListCtrlEnter = "UI_SurvivalModePage_BlackListCtrlEnter";
+    public static string UI_SurvivalModePage_BlackListIsShow = "UI_SurvivalModePage_BlackListIsShow";
+    public static string UI_SurvivalModePage_BlackListRefreshProgress = "UI_SurvivalModePage_BlackListRefreshProgress";
+    public static string UI_SurvivalModePage_ClickBlackListEvent = "UI_SurvivalModePage_ClickBlackListEvent";
+    public static string UI_SurvivalModePage_ClickDoubleKillEvent = "UI_SurvivalModePage_ClickDoubleKillEvent";
+    public static string UI_SurvivalModePage_ClickRewardModelEvent = "UI_SurvivalModePage_ClickRewardModelEvent";
+    public static string UI_SurvivalModePage_ClickUltimateRewardEvent = "UI_SurvivalModePage_ClickUltimateRewardEvent";
+    public static string UI_SurvivalModePage_CloseMoUltimateReward = "UI_SurvivalModePage_CloseMoUltimateReward";
+    public static string UI_SurvivalModePage_MasterMissionModeClose = "UI_SurvivalModePage_MasterMissionModeClose";
+    public static string UI_SurvivalModePage_MasterMissionModeOpen = "UI_SurvivalModePage_MasterMissionModeOpen";
+    public static string UI_SurvivalModePage_MasterMissionModeRefreshProgress = "UI_SurvivalModePage_MasterMissionModeRefreshProgress";
+    public static string UI_SurvivalModePage_MoDoubleKillIsShow = "UI_SurvivalModePage_MoDoubleKillIsShow";
+    public static string UI_SurvivalModePage_MoDoubleKill_CloseClick = "UI_SurvivalModePage_MoDoubleKill_CloseClick";
+    public static string UI_SurvivalModePage_MoUltimateRewardIsShow = "UI_SurvivalModePage_MoUltimateRewardIsShow";
+    public static string UI_SurvivalModePage_RewardModeClose = "UI_SurvivalModePage_RewardModeClose";
+    public static string UI_SurvivalModePage_RewardModeIsShow = "UI_SurvivalModePage_RewardModeIsShow";
+    public static string UI_TopMenu_LosePageBackBtnClick = "UI_TopMenu_LosePageBackBtnClick";
+    public static string UI_WeaponSystem_OnWeaponHave = "UI_WeaponSystem_OnWeaponHave";
+    public static string UI_WinPage_ATM_Refreh = "UI_WinPage_ATM_Refreh";
+
+    #endregion
 }

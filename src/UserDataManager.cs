@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Toolbox;
 using Ixvovik;
 using LitJson;
 using FrameWork.Commercialization;

@@ -988,7 +988,7 @@ public class WeaponPartInfoPage : PageBase {
         // sequence in LevelIpReafashInfo.
         if(partinfo.time!=0)
         {
-            if (!SubTutorialManager.Instance.IsEndSubTutorial(SubTutorialPhase.SubTutorialDelayUpgrade) && GlobalMiscData.TutorialPhase > TutorialStep.Weapon_Unlock)
+            if (!SubTutorialManager.Instance.IsEndSubTutorial(SubTutorialPhase.SubTutorialDelayUpgrade) && GlobalMiscData.TutorialPhase > TutorialPhase.Weapon_Unlock)
                 SubTutorialManager.Instance.InitSubTutorial(SubTutorialPhase.SubTutorialDelayUpgrade, () =>
                 {
                 });

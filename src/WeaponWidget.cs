@@ -1,8 +1,6 @@
 using Ixvovik;
 using UnityEngine;
 using UnityEngine.UI;
-using OnePF;
-using SMGCore;
 
 
 /// <summary>

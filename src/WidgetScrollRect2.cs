@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Ixvovik;
 using UnityEngine.UI;
 /// <summary>
 /// One weapon cell in the bag list. It shows the weapon's stats and icon and a mark when it is the

@@ -4,9 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Ixvovik;
-using Library;
 using FrameWork.Commercialization;
-using Library.Event;
 using DG.Tweening;
 
 /// <summary>

@@ -90,7 +90,7 @@ namespace Ixvovik
         /// <param name="tableName">表名.</param>
         /// <param name="options">条件.</param>
         /// <returns>T.</returns>
-        public static T GetInfoWithCondition(string tableName, object[] options)
+        public static T GetInfoWithCondition(string tableName, params object[] options)
         {
             Assert.Be(options.Length % 2 == 0, "[DAO GetInfoFromTable] options error.");
             string s = string.Empty;
@@ -112,7 +112,7 @@ namespace Ixvovik
         /// <param name="tableName">表名.</param>
         /// <param name="options">条件.</param>
         /// <returns>List.</returns>
-        public static List<T> GetInfosWithCondition(string tableName, object[] options)
+        public static List<T> GetInfosWithCondition(string tableName, params object[] options)
         {
             Assert.Be(options.Length % 2 == 0, "[DAO GetInfoFromTable] options error.");
             string s = string.Empty;

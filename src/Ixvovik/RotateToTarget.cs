@@ -2,8 +2,7 @@ using UnityEngine;
 using BehaviorDesigner;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using Invector.EndlessRunner;
-using Invector;
+using TooltipAttribute = UnityEngine.TooltipAttribute;
 
 namespace Ixvovik
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Ixvovik;
 using BehaviorDesigner.Runtime.Tasks;
+using TooltipAttribute = UnityEngine.TooltipAttribute;
 
 namespace Ixvovik
 {

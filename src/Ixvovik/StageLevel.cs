@@ -89,6 +89,8 @@ namespace Ixvovik
 		public float discount1;
 		public float discount2;
 		public float discount3;
+		public float wind_direction;
+		public int atm_gem1, atm_gem2, atm_gem3, atm_gem4, atm_gem5;
 	  
 		public StageLevel() {
 		}
@@ -179,6 +181,12 @@ namespace Ixvovik
 				discount1 = other.discount1,
 				discount2 = other.discount2,
 				discount3 = other.discount3,
+				wind_direction = other.wind_direction,
+				atm_gem1 = other.atm_gem1,
+				atm_gem2 = other.atm_gem2,
+				atm_gem3 = other.atm_gem3,
+				atm_gem4 = other.atm_gem4,
+				atm_gem5 = other.atm_gem5,
 			};
 		}
 		
@@ -271,7 +279,13 @@ namespace Ixvovik
 			
 			discount1 = Convert.ToSingle(data["discount1"]);
 			discount2 = Convert.ToSingle(data["discount2"]);
-			discount3 = Convert.ToSingle(data["discount3"]);	
+			discount3 = Convert.ToSingle(data["discount3"]);
+			wind_direction = Convert.ToSingle(data["wind_direction"]);
+			atm_gem1 = Convert.ToInt32(data["atm_gem1"]);
+			atm_gem2 = Convert.ToInt32(data["atm_gem2"]);
+			atm_gem3 = Convert.ToInt32(data["atm_gem3"]);
+			atm_gem4 = Convert.ToInt32(data["atm_gem4"]);
+			atm_gem5 = Convert.ToInt32(data["atm_gem5"]);
 			return this;
 		}
 		

@@ -1,0 +1,130 @@
+// The start: does Unity's part of starting the game (scenes' root objects, the boot scene, the frames) and reads
+// typed commands from standard input. See README.md for the commands.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStandIn;
+
+public static class Program
+{
+    public const string BootScene = "Boot";
+
+    // The root objects each scene holds (a scene is an asset: its objects are placeholders carrying these classes).
+    static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
+    {
+        { BootScene, new[] { "Booter", "PermissionEvents" } },
+        { "UIScene", new[] { "UISceneRoot" } },
+        { "Loading", new[] { "LoadingPage" } },
+        { "LeaveGame", new[] { "LoadingPage" } },
+    };
+
+    public static IEnumerable<GameObject> SceneRoots(string scene)
+    {
+        string[] names;
+        if (!Scenes.TryGetValue(scene, out names)) names = new[] { "PVELevelManager" }; // a stage scene
+        return names.Select(Engine.Placeholder).ToList();
+    }
+
+    public static int Main(string[] args)
+    {
+        Console.OutputEncoding = Encoding.UTF8;
+        Engine.SceneRoots = SceneRoots;
+        Engine.LoadScene(BootScene);
+        Engine.Frame();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            Console.WriteLine("> " + line);
+            if (!Run(line)) break;
+        }
+        return 0;
+    }
+
+    static bool Run(string line)
+    {
+        string[] parts = line.Split(new[] { ' ' }, 2);
+        string arg = parts.Length > 1 ? parts[1].Trim() : "";
+        try
+        {
+            switch (parts[0])
+            {
+                case "quit": return false;
+                case "wait": Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+                case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Engine.Frame(); break;
+                case "show": Show(arg); break;
+                case "click":
+                    {
+                        GameObject go = FindActive(arg);
+                        if (go == null) { Console.WriteLine("no active object " + arg); break; }
+                        go.GetComponent<Button>().onClick.Invoke();
+                        Engine.Frame();
+                        break;
+                    }
+                case "send":
+                    {
+                        string[] a = arg.Split(new[] { ' ' }, 3);
+                        GameObject go = a.Length > 1 ? FindActive(a[0]) : null;
+                        if (go == null) { Console.WriteLine("usage: send OBJECT METHOD [ARG] (active object)"); break; }
+                        if (a.Length > 2) go.SendMessage(a[1], a[2]); else go.SendMessage(a[1]);
+                        Engine.Frame();
+                        break;
+                    }
+                default: Console.WriteLine("commands: wait SECONDS | click PATH | send OBJECT METHOD [ARG] | key KEYCODE | show [PATH] | quit"); break;
+            }
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("error: " + e);
+        }
+        return true;
+    }
+
+    static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+
+    static IEnumerable<Transform> Walk(Transform t)
+    {
+        yield return t;
+        for (int i = 0; i < t.childCount; i++)
+            foreach (Transform c in Walk(t.GetChild(i))) yield return c;
+    }
+
+    // An active object whose hierarchy path is PATH or ends with "/PATH".
+    static GameObject FindActive(string path)
+    {
+        foreach (GameObject root in Engine.Roots.ToList())
+            foreach (Transform t in Walk(root.transform))
+            {
+                if (!t.gameObject.activeInHierarchy) continue;
+                string p = PathOf(t);
+                if (p == path || p.EndsWith("/" + path)) return t.gameObject;
+            }
+        return null;
+    }
+
+    static void Show(string path)
+    {
+        IEnumerable<GameObject> roots = path.Length == 0 ? Engine.Roots.ToList() : new[] { FindActive(path) };
+        foreach (GameObject root in roots)
+        {
+            if (root == null) { Console.WriteLine("no active object " + path); return; }
+            Print(root.transform, 0);
+        }
+    }
+
+    static void Print(Transform t, int depth)
+    {
+        if (!t.gameObject.activeSelf) return;
+        Text text = t.GetComponents<Text>().FirstOrDefault();
+        Console.WriteLine(new string(' ', depth * 2) + t.name + (text != null && !string.IsNullOrEmpty(text.text) ? " \"" + text.text + "\"" : ""));
+        for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1);
+    }
+}
