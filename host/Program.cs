@@ -122,7 +122,7 @@ public static class Program
 
     static void Print(Transform t, int depth)
     {
-        if (!t.gameObject.activeSelf) return;
+        if (!t.gameObject.activeSelf || (t.gameObject.hideFlags & HideFlags.HideInHierarchy) != 0) return;
         Text text = t.GetComponents<Text>().FirstOrDefault();
         Console.WriteLine(new string(' ', depth * 2) + t.name + (text != null && !string.IsNullOrEmpty(text.text) ? " \"" + text.text + "\"" : ""));
         for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1);

@@ -8,7 +8,8 @@ public class ATMManager : MonoBehaviour
     public enum AtmType
     {
         Normal,
-        Advanced
+        Advanced,
+        Ordinary = Normal
     }
     public AtmType _AtmType
     {

@@ -1,5 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
+using Ixvovik;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 /// <summary>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Ixvovik;
 
 /// <summary>
 /// Plays one scene effect at a time on an AudioSource of its own. The last instance to Awake

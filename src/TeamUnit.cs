@@ -1,4 +1,5 @@
 using UnityEngine;
+using Ixvovik;
 using UnityEngine.UI;
 
 public class TeamUnit : MonoBehaviour

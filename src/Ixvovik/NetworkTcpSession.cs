@@ -1,4 +1,3 @@
-using Message;
 using System;
 using System.IO;
 using System.Collections;
@@ -6,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Response;
-using AAAUnitySDK.NetWork;
 
 namespace Ixvovik
 {

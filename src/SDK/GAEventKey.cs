@@ -77,16 +77,4 @@ namespace SDK
             GameAnalytics.NewDesignEvent(eventName);
         }
     }
-
-    public static class SDKConstKey
-    {
-        public const string GOOGLE_SKU_NORMAL = "test.item.normal";
-        public const string GOOGLE_SKU_NORMAL_SUBSCRIPTION = "test.subscription.normal";
-    }
-
-    /// <summary>Language codes for push notifications.</summary>
-    public static class Lan
-    {
-        public const string lan_en = "en";
-    }
 }

@@ -1,0 +1,6 @@
+namespace Ixvovik
+{
+    public class AIBehaviorAgent : AIAgent
+    {
+    }
+}

@@ -1,0 +1,35 @@
+using System.IO;
+using Ixvovik;
+using Xunit;
+
+namespace GameTests;
+
+using Assert = Xunit.Assert;
+
+public class DatabaseTests
+{
+    static string DataDb => TestGame.StreamingAssets + CommonConstants.SINGLE_DATA_DB_LOCK;
+
+    [Fact]
+    public void KeyedDataBaseReadsWithThePasswordAndBoundText()
+    {
+        var session = new DBSession();
+        Assert.True(session.Open(DataDb, CommonConstants.PASSWORD));
+        var stmt = session.PrepareWithParam("SELECT id FROM Props WHERE name = ?", "diamond");
+        Assert.Equal(100, session.Step(stmt));
+        Assert.Equal(1001, session.ColumnInt(stmt, 0));
+        session.Finalize(stmt);
+        session.Close();
+    }
+
+    [Fact]
+    public void WrongKeyFailsAtTheFirstStatementAndMissingFolderFailsToOpen()
+    {
+        var session = new DBSession();
+        Assert.True(session.Open(DataDb, "not the key"));
+        Assert.Equal(System.IntPtr.Zero, session.Prepare("SELECT id FROM Props"));
+        Assert.Contains("not a database", session.Errmsg());
+        session.Close();
+        Assert.False(new DBSession().Open(Path.Combine(Path.GetTempPath(), "no-such-folder", "x.db"), CommonConstants.PASSWORD));
+    }
+}
