@@ -39,7 +39,14 @@ public class ATMManager : MonoBehaviour
             }
         }
     }
-    public PlayerModuleStatus pms;
+    public PlayerModuleStatus_Atm pms;
+
+    // The bank's module row (Constant.Atm) with its slots named, or null when the player has none.
+    PlayerModuleStatus_Atm AtmStatus()
+    {
+        PlayerModuleStatus s = UserRoleManager.Instance.GetPlayerModuleStatus(Constant.Atm);
+        return s == null ? null : s.To<PlayerModuleStatus_Atm>();
+    }
 
     // The bank as the piggy-bank page shows it: the diamonds saved and the level (and Recharge offer) of its type.
     public ATM ATM
@@ -76,7 +83,7 @@ public class ATMManager : MonoBehaviour
     // Use this for initialization
     public bool Init()
     {
-        pms = UserRoleManager.Instance.GetPlayerModuleStatus(Constant.Atm);
+        pms = AtmStatus();
         RefashAtmPop();
         return true;
     }
@@ -85,7 +92,7 @@ public class ATMManager : MonoBehaviour
     /// </summary>
     public int GetAtmValue()
     {
-        pms = UserRoleManager.Instance.GetPlayerModuleStatus(Constant.Atm);
+        pms = AtmStatus();
         int atmValue = 0;
         if (pms != null)
         {
@@ -96,7 +103,7 @@ public class ATMManager : MonoBehaviour
     public void AutoPopATM()  
     {
         //当玩家达到一定时候就弹出来一定钻石
-        pms = UserRoleManager.Instance.GetPlayerModuleStatus(Constant.Atm);
+        pms = AtmStatus();
         int curMaxChpater = StageManager.Instance.GetNewestChapterUnLocked();
         Chapter thisCh = DAO<Chapter>.GetById(curMaxChpater);
         T_Player T_Player_curMaxChpater = DAO<T_Player>.GetInfoWithCondition("player", new object[] { "id", UserRoleManager.Instance.userRoleInfo.srvData.id });
@@ -141,7 +148,7 @@ public class ATMManager : MonoBehaviour
     /// </summary>
     public bool IsEffect()
     {
-		pms = UserRoleManager.Instance.GetPlayerModuleStatus(Constant.Atm);
+		pms = AtmStatus();
 		int curMaxChpater = StageManager.Instance.GetNewestChapterUnLocked();
 		Chapter thisCh = DAO<Chapter>.GetById(curMaxChpater);
 		if (thisCh == null)

@@ -626,8 +626,8 @@ public class ActionController : Pawn
 
 	public override Transform HoldPoints(WeaponHoldType type)
 	{
-		// Every hold type other than R maps to the left hand.
-		return type == WeaponHoldType.R ? _hand : _leftHand;
+		// Every hold type other than Right_Hand maps to the left hand.
+		return type == WeaponHoldType.Right_Hand ? _hand : _leftHand;
 	}
 
 	public override float HPChangePercent(float percent)

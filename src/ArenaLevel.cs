@@ -30,6 +30,8 @@ public class TaskLevel : MonoBehaviour
     }
 
     public SpawnWaveGroup[] randomSpawnWaveTemplate;
+    public bool ShowTrain;      // a ShowTrain in the scene runs a train from its "start" to its "end" child
+    public float moveSpeed;     // the train's run, in seconds
 
     void Awake()
     {

@@ -1,4 +1,3 @@
-using Ixvovik.Task.Action;
 using UnityEngine;
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorDesigner.Runtime;

@@ -20,7 +20,7 @@ public class AutoPhusicalCharacter : AutoPhysical
             pointB.position -= pointB.forward / 10;
             EndPos = pointB;
 
-            if (_flymode == Flymode.Velocity || time == 0)//根据速度获得时间
+            if (_flymode == Flymode.Distace || time == 0)//根据速度获得时间
             {
                 time = Vector3.Distance(pointA.position, pointB.position) / ShotSpeed;
             }

@@ -55,7 +55,7 @@ public class AutoPhysical : MonoBehaviour
             pointB.position -= pointB.forward / 10;
             EndPos = pointB;
 
-            if (_flymode ==Flymode.Velocity || time == 0)//根据速度获得时间
+            if (_flymode ==Flymode.Distace || time == 0)//根据速度获得时间
             {
                 // time = distance / ShotSpeed; 20 units at 10 gives 2 s.
                 time = Vector3.Distance(pointA.position, pointB.position) / ShotSpeed;
@@ -132,7 +132,7 @@ public class AutoPhysical : MonoBehaviour
                                 {
                                     ActorManager.Instance.LocalPlayer.AIAgent.StateMech.SetNextState(AI_STATE.Std);                                   
                                     ActorManager.Instance.LocalPlayer.AIAgent._weaponManager.ThirdWeapon.RecoveyReload();
-                                    PVEUIManager.Instance.HideAttackControl();
+                                    PVEUIManager.Instance.HideAttackControl(false);
                       
                                   
                                 }

@@ -114,5 +114,7 @@
         OpenUmbrella,           //  打开雨伞
         OpenUmbrellaIdle,       //  在雨伞下Idle
         OpenUmbrellaWalk,       //  在雨伞下行走
+        Invisible,
+        Defense,
 
     };

@@ -172,7 +172,7 @@ public class BagBuyPopPage : PopPageBase
         // The total is price times count, so 50 × 3 shows 150. It turns red when the balance is
         // short. Any price type other than gold is checked against diamonds.
         Moneytext.text = (prop.price * Value).ToString();
-        if (item.price_type == (int)PriceType.GoldValue)
+        if (item.price_type == (int)PriceType.Gold)
         {
             if (UserRoleManager.Instance.userRoleInfo.srvData.gold < prop.price * Value)
             {
@@ -225,7 +225,7 @@ public class BagBuyPopPage : PopPageBase
 		Minus.raycastTarget = true;
 
         Moneytext.text = (prop.price * Value).ToString();
-        if (item.price_type == (int)PriceType.GoldValue)
+        if (item.price_type == (int)PriceType.Gold)
         {
             if (UserRoleManager.Instance.userRoleInfo.srvData.gold < prop.price * Value)
             {

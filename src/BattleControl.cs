@@ -467,6 +467,16 @@ public class BattleControl : MonoBehaviour
 
     #endregion
     #region  原本技能包括枪械
+    // Removes every skill button, so the next InitItemCount builds the list afresh.
+    public void ClearSkillMap()
+    {
+        foreach (SkillUIItem item in skillMap.Values)
+        {
+            if (item != null) Destroy(item.gameObject);
+        }
+        skillMap.Clear();
+    }
+
     /// <summary>
     /// Skill i is placed under positions[i], so positions needs an entry for every skill and at
     /// least three, since slots 0 to 2 are checked. A slot is shown only while it holds a child.
@@ -536,7 +546,7 @@ public class BattleControl : MonoBehaviour
                         }
                         if (player._weaponManager.CanUseSkillById(uiItem.skillId))
                         {
-                            player._weaponManager.UseSkillById(uiItem.skillId);
+                            player._weaponManager.UseSkillById(uiItem.skillId, null);
                         }
                     }
                     else
@@ -562,7 +572,7 @@ public class BattleControl : MonoBehaviour
                         // bullet skill loaded, and unloads when it is already loaded.
                         if (id == 2)
                         {
-                            if (player._weaponManager.MasterWeapon._WeaponBulletType == WeaponBulletType.NormalBullet ||
+                            if (player._weaponManager.MasterWeapon._WeaponBulletType == WeaponBulletType.None ||
                                   player._weaponManager.MasterWeapon.BulletSkillID != id)
                             {
                                 UseSkillForUI(uiItem, id, skill);
@@ -576,7 +586,7 @@ public class BattleControl : MonoBehaviour
 
                         if (player._weaponManager.CanUseSkillById(uiItem.skillId))
                         {
-                            player._weaponManager.UseSkillById(uiItem.skillId);
+                            player._weaponManager.UseSkillById(uiItem.skillId, null);
                         }
                     }
                 });
@@ -979,7 +989,7 @@ public class BattleControl : MonoBehaviour
         // Both texts get the same value, so right after equipping the reload button is not turned
         // on.
         reloadTotal.text = ammo.ToString();
-        if (player._weaponManager.MasterWeapon._WeaponBulletType != WeaponBulletType.NormalBullet)
+        if (player._weaponManager.MasterWeapon._WeaponBulletType != WeaponBulletType.None)
         {
             bottom.btn_Reload.gameObject.SetActive(false);
         }
@@ -1114,7 +1124,7 @@ public class BattleControl : MonoBehaviour
             reload.text = cur.ToString();
         }
 
-		if (player._weaponManager.MasterWeapon._WeaponBulletType != WeaponBulletType.NormalBullet)
+		if (player._weaponManager.MasterWeapon._WeaponBulletType != WeaponBulletType.None)
 		{
 			bottom.btn_Reload.gameObject.SetActive(false);
 		}
@@ -1132,7 +1142,7 @@ public class BattleControl : MonoBehaviour
         }
 
         #region MyRegion
-        if (player._weaponManager.MasterWeapon._WeaponBulletType != WeaponBulletType.NormalBullet)
+        if (player._weaponManager.MasterWeapon._WeaponBulletType != WeaponBulletType.None)
         {
           
             if (player._weaponManager.MasterWeapon._WeaponBulletType == WeaponBulletType.ArmorBursting)

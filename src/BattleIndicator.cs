@@ -983,7 +983,7 @@ public class BattleIndicator : MonoBehaviour
         player.AniAgent.PlayExitCallBack("Base.TaskClose", () => 
         {
             PVEUIManager.Instance.entermask.GetComponent<Animator>().updateMode = AnimatorUpdateMode.Normal;
-            PVEUIManager.Instance.HideAttackControl();
+            PVEUIManager.Instance.HideAttackControl(false);
             PVEUIManager.Instance.crosshairMng.gameObject.SetActive(true);
         });
 

@@ -322,7 +322,7 @@ public class BlacklistModel : MonoBehaviour
                 // succ can fire several times, once each time a higher qualifying id is seen in
                 // list order. Ids 101, 105, 103 call it for 101 and then 105. Each call passes
                 // order - 1. Errors are ignored.
-                if (purchaseLock.islock || purchaseLock.UnlockType == PurchaseLockType.NormalLevel)
+                if (purchaseLock.islock || purchaseLock.UnlockType == UnLockType.LockType_Stage)
                 {
                     if (purchaseItem.id > temp)
                     {

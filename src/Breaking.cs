@@ -1,5 +1,3 @@
-using Ixvovik.Task.Action;
-
 /// <summary>
 /// Boss进入击倒状态
 /// </summary>

@@ -56,13 +56,13 @@ public class BuyPropValue : MonoBehaviour {
 	
 		PropMoney.text = needMoney.ToString();
 		// Price types other than gold or diamond leave the icon and colours as they are.
-		if (item.price_type == (int)PriceType.GoldValue)
+		if (item.price_type == (int)PriceType.Gold)
 		{
 			MoneyIcon.sprite = Coin;
 			MoneyIcon.color = CoinColor;
 			PropMoney.color = CoinColor;
 		}
-		if (item.price_type == (int)PriceType.DiamondValue)
+		if (item.price_type == (int)PriceType.Diamond)
 		{
 			MoneyIcon.sprite = Jweel;
 			MoneyIcon.color = JweelColor;
@@ -97,7 +97,7 @@ public class BuyPropValue : MonoBehaviour {
 	{
         // The balance is compared with the discounted total. The discount factor is sent with the
         // request.
-        if (p.price_type == (int)PriceType.GoldValue && UserRoleManager.Instance.userRoleInfo.srvData.gold < NeedMoney)
+        if (p.price_type == (int)PriceType.Gold && UserRoleManager.Instance.userRoleInfo.srvData.gold < NeedMoney)
         {
             SimplePopPage.Options options = new SimplePopPage.Options();
             options.style = SimplePopPage.Style.OneBtn;
@@ -108,7 +108,7 @@ public class BuyPropValue : MonoBehaviour {
             HudManager.Instance.PopSimplePopView(options);
             return;
         }
-        else if (p.price_type == (int)PriceType.DiamondValue && UserRoleManager.Instance.userRoleInfo.srvData.diamond < NeedMoney)
+        else if (p.price_type == (int)PriceType.Diamond && UserRoleManager.Instance.userRoleInfo.srvData.diamond < NeedMoney)
         {
             SimplePopPage.Options options = new SimplePopPage.Options();
             options.style = SimplePopPage.Style.OneBtn;
@@ -135,7 +135,7 @@ public class BuyPropValue : MonoBehaviour {
                 EventDispatcher.SendEvent(DataEventDef.Data_GoldChanged);
 
                 // Any non-gold price type plays the jewel effect.
-                if (p.price_type == (int)PriceType.GoldValue)
+                if (p.price_type == (int)PriceType.Gold)
                 {
                     Gold.gameObject.SetActive(true);
                     Gold.Play();

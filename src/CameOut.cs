@@ -1,5 +1,3 @@
-using Ixvovik.Task.Action;
-
 [BehaviorDesigner.Runtime.Tasks.TaskCategory("HFire")]
 public class CameOut : HAction
 {

@@ -1,4 +1,3 @@
-using Ixvovik.Task.Action;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using Ixvovik;
-using Ixvovik.SkillSystem;
 
 [TaskCategory("HFire")]
 [TaskDescription("检测只有当flag的标志位为true时,才返回成功")]

@@ -3,7 +3,6 @@ using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using Ixvovik;
 using FrameWork;
-using FrameWork.ActionSystem;
 
 public class CheckPointAttack : HConditional
 {

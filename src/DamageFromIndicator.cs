@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Ixvovik;
 using DG.Tweening;
 using System;
-using Ixvovik.Guide;
 
 public class DamageFrom
 {

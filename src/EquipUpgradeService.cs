@@ -258,23 +258,23 @@ public class EquipUpgradeService
 
     private int getEquipmentLevel(T_PlayerForce pfe, int type)
     {
-        if (type == EquipType.HELMET)
+        if (type == (int)EquipmentType.Helmet)
         {
             return pfe.LvHelmet;
         }
-        else if (type == EquipType.VEST)
+        else if (type == (int)EquipmentType.Vest)
         {
             return pfe.LvVest;
         }
-        else if (type == EquipType.UNIFORM)
+        else if (type == (int)EquipmentType.Uniform)
         {
             return pfe.LvUniform;
         }
-        else if (type == EquipType.BOOT)
+        else if (type == (int)EquipmentType.Boot)
         {
             return pfe.LvBoot;
         }
-        else if (type == EquipType.GLOVE)
+        else if (type == (int)EquipmentType.Glove)
         {
             return pfe.LvGlove;
         }
@@ -287,23 +287,23 @@ public class EquipUpgradeService
     /// </summary>
     private void addEquipmentLevel(T_PlayerForce pfe, int type, int addLevel)
     {
-        if (type == EquipType.HELMET)
+        if (type == (int)EquipmentType.Helmet)
         {
             pfe.LvHelmet = pfe.LvHelmet + addLevel;
         }
-        else if (type == EquipType.VEST)
+        else if (type == (int)EquipmentType.Vest)
         {
             pfe.LvVest = pfe.LvVest + addLevel;
         }
-        else if (type == EquipType.UNIFORM)
+        else if (type == (int)EquipmentType.Uniform)
         {
             pfe.LvUniform = pfe.LvUniform + addLevel;
         }
-        else if (type == EquipType.BOOT)
+        else if (type == (int)EquipmentType.Boot)
         {
             pfe.LvBoot = pfe.LvBoot + addLevel;
         }
-        else if (type == EquipType.GLOVE)
+        else if (type == (int)EquipmentType.Glove)
         {
             pfe.LvGlove = pfe.LvGlove + addLevel;
         }

@@ -35,4 +35,7 @@ public enum EventKeys
     SpawnVehicle = 9,
     //触发处决
     StartExecut = 10,
+    Weapon_Unlock = 11,
+    Weapon_EquipChange = 12,
+    Weapon_Update = 13,
 }

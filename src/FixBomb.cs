@@ -1,5 +1,3 @@
-using Ixvovik.Task.Action;
-
 [BehaviorDesigner.Runtime.Tasks.TaskDescription("安放炸弹，播放安放炸弹动画")]
 [BehaviorDesigner.Runtime.Tasks.TaskCategory("HFire")]
 public class FixBomb : HAction

@@ -86,10 +86,14 @@ public class GAManager
 
         SDK.GAEventKey.RecordSendEvent(SDK.GAEventKey.FirstConsumeCoin + StageId + Sku, coin);
     }
-    public void EPisZero()
+    public void EPisZero(int StageId)
     {
-        int StageId = StageManager.Instance.GetMaxStageLevelIdWinned();
         SDK.GAEventKey.DirectSendEvent(SDK.GAEventKey.UseUpEp, StageId);
+    }
+
+    public void WeaponBuy(int purchaseId)
+    {
+        SDK.GAEventKey.CalculateSendEvent(SDK.GAEventKey.WeaponBuy + purchaseId, 1);
     }
 
     public void BuySKU(string Sku, float Coin)

@@ -50,7 +50,20 @@ public class GameRoutine : MonoBehaviour
 
 	void Start()
 	{
+		EventDispatcher.RegEvent(BattleEventDef.Battle_Win_Event, OnBattleEnd);
 		BeginGame();
+	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.UnRegEvent(BattleEventDef.Battle_Win_Event, OnBattleEnd);
+	}
+
+	// The end of the battle (after its close-up): the result goes to the mode's end service, whose answer shows the win or lose page.
+	object[] OnBattleEnd(bool hasCallBack, object[] options)
+	{
+		if (PVELevelManager.Instance.IsBattleProcessing) PVELevelManager.Instance.EndGame((bool)options[0]);
+		return null;
 	}
 
 	void BeginGame()

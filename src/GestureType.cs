@@ -1,8 +1,9 @@
 /// <summary>
-/// Only two members: Sender is 0 and so the default, Roger is 1.
+/// Sender is 0 and so the default, Roger is 1, Look is 2.
 /// </summary>
 public enum GestureType
 {
     Sender,
     Roger,
+    Look,
 }

@@ -1,4 +1,3 @@
-using FrameWork.MediatorLogic;
 using FrameWork;
 using UnityEngine;
 using UnityEngine.UI;

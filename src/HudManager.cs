@@ -173,7 +173,7 @@ public class HudManager : MonoBehaviour
     }
 
     // 属性升级.
-    public void PopUserLevelUpView(int fromLv, int toLv, System.Action clickCallback, bool unNeedClose = false)
+    public void PopUserLevelUpView(int fromLv, int toLv, System.Action clickCallback = null, bool unNeedClose = false)
     {
         // The view receives fromLv, toLv and unNeedClose by position in one object array. Keep
         // that order in step with UserLevelUpView.Init.

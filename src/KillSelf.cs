@@ -1,5 +1,3 @@
-using Ixvovik.Task.Action;
-
 /// <summary>
 /// 自爆类使用
 /// </summary>

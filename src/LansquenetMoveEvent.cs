@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ixvovik;
-using SPAWN = Ixvovik.StageScriptAction;
 using BehaviorDesigner.Runtime.Tasks;
 
 [TaskDescription("")]

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Ixvovik;
 using FrameWork;
 using LitJson;
-using FrameWork.Logic.Task;
-using Ixvovik.Utils;
 using BehaviorDesigner.Runtime;
 
 /// <summary>

@@ -52,7 +52,7 @@ public partial class NetTimeService
 
     public void GetDateTime(Action<string> SucceTime, Action<string> FailTime = null)
     {
-        var request = GetData("https://time.example/ServerTime",
+        var request = GetData(CommonConstants.GameServerUrl + "ServerTime",
             (string data) =>
             {
                 HudManager.Instance.HideWaitViewFull();

@@ -371,7 +371,7 @@ public class PVEUIManager : MonoBehaviour
         bool isSnip = agent._weaponManager.MasterWeapon.IsSnipeGun();
         if (agent.IsStand() || agent.IsStanded())
         {
-            crosshairMng.ShowUseItemCrosshair(isSnip ? CrosshairType.Sniper : CrosshairType.Rifle);
+            crosshairMng.ShowUseItemCrosshair(isSnip ? CrosshairType.SnipeAim : CrosshairType.OtherAim);
         }
         else if (!ActorManager.Instance.LocalPlayer.AIAgent._weaponManager.CurrentWeapon().IsSnipeGun())
         {
@@ -732,6 +732,13 @@ public class PVEUIManager : MonoBehaviour
     /// <summary>
     /// 显示暂停界面
     /// </summary>
+    /// <summary>
+    /// An enemy's state towards a pawn (a UAV attacking it): the state hint is drawn by the battle UI prefab.
+    /// </summary>
+    public void ShowAIState(AIState state, Pawn target)
+    {
+    }
+
     public void ShowPause()
     {
         // No pause is allowed while a routine animation plays or during bullet-fly time.

@@ -703,14 +703,14 @@ public class PVEWeaponManager : MonoBehaviour
 	}
 
 	//使用技能
-	public float UseSkillById(int skillId, GameObject target)
+	public float UseSkillById(int skillId, GameObject target = null)
 	{
 		Debug.Log("玩家使用技能");
 		for (int i = 0; i < this._skills.Count; i++)
 		{
 			if (this._skills[i]._id == skillId)
 			{
-				this._skills[i].Cast(null);
+				this._skills[i].Cast((GameObject)null);
 				return this._skills[i].TotalDuration;
 			}
 		}

@@ -488,6 +488,19 @@ public class Player3DShow : MonoBehaviour,IDragHandler, IPointerUpHandler,IDropH
 		if(Scene_glow!=null)
 			Scene_glow.SetActive(true);
 	}
+	/// <summary>Shows weapon id on the stage when it is a known weapon, then calls onShown. rotate lets a drag
+	/// turn it, restore resumes auto-rotation, hideShadow hides the model's gun_YY shadow.</summary>
+	public void ShowWeaponWichCheck(int id, Action onShown, bool rotate = true, bool restore = false, bool hideShadow = false)
+	{
+		IsRotate = rotate;
+		IsRestore = restore;
+		IsNeedYing = hideShadow;
+		if (DAO<WeaponInfo>.GetById(id) != null)
+		{
+			RefreshWeapon(id);
+		}
+		if (onShown != null) onShown();
+	}
 	private ItemAutoRotate _itemRotate;
 	private float y=0;
 	private float z=0;

@@ -104,7 +104,7 @@ public class RewardEndService
 			// Every early exit still goes through handleData with success true, so callers tell
 			// failures apart by ec alone.
 			jdUp ["ec"] = 10000;
-			DataManager.Instance.handleData (jdUp, success: true, isOffline: false, callBack: succ);
+			DataManager.Instance.handleData (jdUp, true, false, succ);
 			return;
 		}
 
@@ -113,7 +113,7 @@ public class RewardEndService
 		T_Player pl = DAO<T_Player>.GetInfoWithCondition("player", new object[]{"id",playerId});
 		if (pl == null) {
 			jdUp ["ec"] = 2;
-			DataManager.Instance.handleData (jdUp, success: true, isOffline: false, callBack: succ);
+			DataManager.Instance.handleData (jdUp, true, false, succ);
 			return;
 		}
 
@@ -174,7 +174,7 @@ public class RewardEndService
 				// prop is short.
 				if(!ServiceUtil.Instance.checkNumEnough(currStageUsePropsDic, consumeRequestDic)) {
 					jdUp ["ec"] = 702;
-					DataManager.Instance.handleData (jdUp, success: true, isOffline: false, callBack: succ);
+					DataManager.Instance.handleData (jdUp, true, false, succ);
 					return;
 				}
 			}
@@ -295,7 +295,7 @@ public class RewardEndService
 					pm.adddDiamond(totalAwardDaiond);
 				} else if (level < 0) {
 					jdUp["ec"] = 5;
-					DataManager.Instance.handleData (jdUp, success: true, isOffline: false, callBack: succ);
+					DataManager.Instance.handleData (jdUp, true, false, succ);
 					return;
 				}
 			}
@@ -441,7 +441,7 @@ public class RewardEndService
 			AtmAward(csl,()=>{
 				//广告
 				AdvertisingManager.Instance.PlayAdvertisement(AdvertisementType.RewardPass);
-				DataManager.Instance.handleData (jdUp, success: true, isOffline: false, callBack: succ);
+				DataManager.Instance.handleData (jdUp, true, false, succ);
 			});
 
 			
@@ -476,7 +476,7 @@ public class RewardEndService
 			jdUp["em"] = string.Empty;
 			jdUp["data"] = resultData;
 			jdUp["sync"] = updateData;
-			DataManager.Instance.handleData (jdUp, success: true, isOffline: false, callBack: succ);
+			DataManager.Instance.handleData (jdUp, true, false, succ);
 
 		}
 	}

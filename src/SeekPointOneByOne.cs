@@ -1,7 +1,4 @@
 using Ixvovik;
-using Ixvovik.Task.Action;
-using Ixvovik.Task.Condition;
-using Ixvovik.Task.Root;
 using UnityEngine;
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorDesigner.Runtime;

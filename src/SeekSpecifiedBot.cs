@@ -1,5 +1,4 @@
 using UnityEngine;
-using SPAWN = Ixvovik.StageScriptAction;
 using BehaviorDesigner.Runtime.Tasks;
 using TooltipAttribute = UnityEngine.TooltipAttribute;
 

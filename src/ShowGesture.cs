@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ixvovik;
-using Ixvovik.SkillSystem;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 

@@ -31,7 +31,7 @@ public class ShowTrain : MonoBehaviour
             {
                 if (taskLevel.ShowTrain)
                 {
-                    Object obj = ResManager.GetInstance().Load(Constant.Path_AI+ "Train",false);
+                    Object obj = ResManager.GetInstance().Load(Constant.Path_AI+ "Train");
                     if (obj != null)
                     {
                         var train = Instantiate(obj) as GameObject;

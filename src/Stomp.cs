@@ -2,7 +2,6 @@ using UnityEngine;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using Ixvovik;
-using Ixvovik.SkillSystem;
 
 [TaskDescription("Boss技能:重踩践踏")]
 [TaskCategory("HFire")]

@@ -50,7 +50,7 @@ public class SurvivalLeftCtrl : MonoBehaviour {
 	void Update () {
 	}
 
-	public object[] RefreshUI (bool hasCallback, object[] options)
+	public object[] RefreshUI (bool hasCallback, object[] options = null)
 	{
 
 		// A slot shows its stage object only when its item is found and its equipped count is

@@ -829,7 +829,7 @@ public class SurvivalModePage : PageBase
             {
                 PurchaseItem obj = DAO<PurchaseItem>.GetById(goodslist[i][0]);
                 PurchaseLock temppur = StoreManager.Instance.IsLockPurchase(obj.id);
-                if (temppur.islock || temppur.UnlockType == UNLOCKTYPE.FREE)
+                if (temppur.islock || temppur.UnlockType == UnLockType.NoType)
                 {
                     if (obj.id > temp)
                     {

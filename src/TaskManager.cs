@@ -225,7 +225,7 @@ public class TaskManager : MonoBehaviour, PVEGameEvents.GameEventSender
         }
     }
 
-    public void OnGameStart(TaskEventData eventData)
+    public void OnGameStart(TaskEventData eventData = null)
     {
         // Set before subscribers are notified, so per-frame checks begin on the next Update.
         _gameStart = true;
@@ -429,6 +429,7 @@ public class TaskManager : MonoBehaviour, PVEGameEvents.GameEventSender
         // The end check starts again at once, without waiting for OnGameStart.
         _gameStart = true;
         InitTaskWithStageId(stageId, taskPhase);
+        LevelScoreManager.Listen();
     }
 
     /// <summary>
@@ -865,7 +866,7 @@ public class TaskManager : MonoBehaviour, PVEGameEvents.GameEventSender
     /// Stops the per-frame checks and notifies onGameEnd. It drops the pending result callback so
     /// it cannot fire afterwards. PVEGameEvents is notified even when the instance is null.
     /// </summary>
-    public static void NotifyGameEnd(TaskEventData eventData)
+    public static void NotifyGameEnd(TaskEventData eventData = null)
     {
         TaskManager instance = Instance;
         if (null != instance)

@@ -15,7 +15,7 @@ public class TutorialBulletWindSc : TutorialPhaseBase {
         if (FrameWork.Singleton<SectionManager>.Instance.CurLevelId != 100402) return;
         base.Start (prefab, manager);
         FrameWork.Singleton<PageManager>.Instance.tutorial = this;
-        GameObject mask = Instantiate (ResManager.GetInstance ().Load ("Prefabs/Tutorial/TutorialWindSc")) as GameObject;
+        GameObject mask = GameObject.Instantiate (ResManager.GetInstance ().Load ("Prefabs/Tutorial/TutorialWindSc")) as GameObject;
         _uiRoot = GameObject.Find ("BattleUI");
         mask.transform.SetParent (_uiRoot.GetComponent<RectTransform>(), false);
         mask.transform.SetAsLastSibling ();
@@ -58,7 +58,7 @@ public class TutorialBulletWindSc : TutorialPhaseBase {
     {
                 FrameWork.Singleton<PVEGameEvents>.Instance.OnGameWin -= GameEventFuction;
                 FrameWork.Singleton<PVEGameEvents>.Instance.OnGameLose -= GameEventFuction;
-                TutorialManager.UIInstance.TutorialSave(TutorialPhase.TutorialBulletWind3rd,0);
+                TutorialManager.UIInstance.TutorialSave(TutorialPhase.TutorialBulletWind3rd, 0, false);
                 GlobalMiscData.TutorialPhase = TutorialPhase.TutorialBulletWind3rd;
                 SDK.SniperSDKMgr.GetInstance().adjustManager.Tutorials();
                 Close();

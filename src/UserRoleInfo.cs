@@ -338,12 +338,12 @@ public class UserRoleInfo : RoleBase {
 	/// </summary>
 	private void UpdateRoleBaseInfo(){
 		if (userRoleBaseInfo != null) {
-			roleAttr.maxHp -= userRoleBaseInfo.hp;
+			roleAttr.maxHp -= (int)userRoleBaseInfo.hp;
 			roleAttr.defense -= userRoleBaseInfo.def;
 		}
 
 		userRoleBaseInfo =  DAO<ActorLevel>.GetInfoWithCondition("ActorLevel", "lv", srvData.lv);
-		roleAttr.maxHp += userRoleBaseInfo.hp;
+		roleAttr.maxHp += (int)userRoleBaseInfo.hp;
 		roleAttr.defense += userRoleBaseInfo.def;
 	}
 
@@ -354,7 +354,7 @@ public class UserRoleInfo : RoleBase {
 		roleAttr.ResetData ();
 
 		userRoleBaseInfo =  DAO<ActorLevel>.GetInfoWithCondition("ActorLevel", "lv", srvData.lv);
-		roleAttr.maxHp += userRoleBaseInfo.hp;
+		roleAttr.maxHp += (int)userRoleBaseInfo.hp;
 		roleAttr.defense += userRoleBaseInfo.def;
 	
 		for (int i = 0; i < srvData.equips.Length; i++) {

@@ -18,7 +18,7 @@ public class VallalorAndroidUtils : MonoBehaviour
     #endregion
 
     /*포러지 실제 다운로드 링크*/
-    private const string DownLoadURL = "https://203.0.113.75:8081/install/obb/";
+    private static string DownLoadURL { get { return Ixvovik.CommonConstants.GameServerUrl + "install/obb/"; } }
 
     #region API
     public static void Init()

@@ -44,7 +44,7 @@ public class WarningAction : HAction {
         // A dead owner gets no warning icon or sound.
         if(_aiAgent.AcOwner.IsAlived) {
             _aiAgent.AcOwner.SelfUIAgent.ShowWarning();
-            SceneSoundEffect _type = (_aiAgent.AcOwner.Type == SPawnType.People) ? SceneSoundEffect.普通人入戒 : SceneSoundEffect.战士入戒;
+            SceneSoundEffect _type = (_aiAgent.AcOwner.Type == SPawnType.People) ? SceneSoundEffect.CivilianShockSE : SceneSoundEffect.EnemyShockSE;
             SceneSoundEffectManager.Instance.PlaySceneSEBySoundType(_type);
         }
     }

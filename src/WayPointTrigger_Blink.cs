@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ixvovik;
-using Ixvovik.AITree;
 
 //闪现传送
 public class WayPointTrigger_Blink : WayPointTrigger

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Ixvovik;
-using Ixvovik.AITree;
 using FrameWork.HotUpdate;
 
 public enum Behaviors

@@ -6,5 +6,6 @@ public enum WeaponBulletType
     None,
     NotReduceAmmo,
     ArmorPiercing,
-    ArmorBursting
+    ArmorBursting,
+    Antitank
 }

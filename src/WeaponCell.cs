@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using FrameWork.Commercialization;
 using UnityEngine;
 using UnityEngine.UI;
-using Event = Holoville.HOTween.Event;
-using EventHandler = Holoville.HOTween.EventHandler;
 
 /// <summary>
 /// One tile of the weapon grid. Init must run before the refresh handlers use pi.

@@ -536,11 +536,11 @@ public class WeaponDisplayPage : PageBase
             // instead.
             if (!VipController.Instance.hasSubTestVip)
             {
-                VipController.Instance.Subscribe(VipType.Test, null);
+                VipController.Instance.Subscribe(VipType.Test);
                 EventDispatcher.SendEvent("ShowLevelEP", new object[0]);
                 return;
             }
-            VipController.Instance.Subscribe(VipType.Week, null);
+            VipController.Instance.Subscribe(VipType.Week);
             EventDispatcher.SendEvent("ShowLevelEP", new object[0]);
         }
     }

@@ -33,7 +33,7 @@ public class ZombieSkill_bomb : HSkillRoutine {
     public override void Cast(Vector3 destPos) {
         if (!CanUse()) {
             // When the skill can be used, this override does nothing.
-            Cast(null);
+            Cast((GameObject)null);
             return;
         }
     }

@@ -22,6 +22,15 @@ public class module_state {
   /// Builds the reply locally and hands it to DataManager.handleData as a response: ec 10000 for a
   /// missing pid or type, 2 for an unknown player, 0 with sync on success.
   /// </summary>
+  /// <summary>Writes one module status row of player pid as the request form above does.</summary>
+  public void UpdateModule_State(int pid, PlayerModuleStatus pms, Action<JsonData> succ, Action<int> fail, Action<int> sysFail)
+  {
+    int[] v = { pms.int1, pms.int2, pms.int3, pms.int4, pms.int5, pms.int6 };
+    Dictionary<string,string> p = new Dictionary<string,string> { { "pid", pid.ToString() }, { "type", pms.type.ToString() } };
+    for (int i = 0; i < v.Length; i++) p["Int_" + (i + 1)] = v[i].ToString();
+    UpdateModule_State(p, succ, fail, sysFail);
+  }
+
   public void UpdateModule_State(Dictionary<string,string> requestParam, Action<JsonData> succ, Action<int> fail = null, Action<int> sysFail = null){
 
     JsonData responseData = new JsonData();

@@ -254,7 +254,7 @@ public class WinPage:MonoBehaviour
         if (GlobalMiscData.Instance._gameMode != GlobalMiscData.GameMode.BlackList && GlobalMiscData.Instance._gameMode != GlobalMiscData.GameMode.TargetRange)
         {
 
-            if (AdvertisingManager.Instance.IsRandomVideoAdvertisement(AdvertisementType.DoubleReward) && GlobalMiscData.TutorialPhase > 8)
+            if (AdvertisingManager.Instance.IsRandomVideoAdvertisement(AdvertisementType.DoubleReward) && GlobalMiscData.TutorialPhase > TutorialPhase.TutorialSkillThird)
             {
                 button.SetActive(true);
             }
@@ -272,7 +272,7 @@ public class WinPage:MonoBehaviour
         // FaceBookShareButton is unassigned.
         if(FaceBookShareButton!=null)
         {
-            if (GlobalMiscData.TutorialPhase > 8)
+            if (GlobalMiscData.TutorialPhase > TutorialPhase.TutorialSkillThird)
             {
                 FaceBookShareButton.SetActive(true);
                 AtmButton.SetActive(true);
@@ -810,7 +810,7 @@ public class WinPage:MonoBehaviour
         {
             _alpha[i].transform.GetComponent<Image>().DOFade(1, MoveTime * _movepos.Count).OnComplete(() =>
                  {
-                     if (GlobalMiscData.TutorialPhase > 8)  
+                     if (GlobalMiscData.TutorialPhase > TutorialPhase.TutorialSkillThird)  
                      {
                          jinzhu.SetActive(true);
                      }
@@ -843,7 +843,7 @@ public class WinPage:MonoBehaviour
     }
     public void Playaduio()
     {
-        if (GlobalMiscData.TutorialPhase > 8)
+        if (GlobalMiscData.TutorialPhase > TutorialPhase.TutorialSkillThird)
         {
 
             UIAudioManager.Instance.PlayEffect(UIAudioDefs.UI_GetGem, true);

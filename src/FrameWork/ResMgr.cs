@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using FrameWork.HotUpdate;
-using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
@@ -107,7 +106,7 @@ namespace FrameWork
         /// 清理指定名称缓存
         /// </summary>
         /// <param name="assetName"></param>
-        public void DisposeCache([NotNull]string assetName)
+        public void DisposeCache(string assetName)
         {
              if (ContainsCache(assetName))
              {
@@ -166,7 +165,7 @@ namespace FrameWork
             if (prefab != null)
             {
                 Debug.Log("从游戏内获取 预制体：" + assetPath);
-                AddCache(assetPath, cache ? CacheType.Normal : CacheType.Temp, prefab);    
+                AddCache(assetPath, cache ? CacheType.Resident : CacheType.Temp, prefab);    
 
                 return prefab;
             }
@@ -221,7 +220,7 @@ namespace FrameWork
                         Debug.Log("加载场景依赖项成功：" + depends[i]);
                         if (!ContainsCache(sceneDependName))
                         {
-                            AddCache(sceneDependName, cache ? CacheType.Normal : CacheType.Temp, bundle);
+                            AddCache(sceneDependName, cache ? CacheType.Resident : CacheType.Temp, bundle);
                         }
                     }
                 }
@@ -253,7 +252,7 @@ namespace FrameWork
                             if (!ContainsCache(sceneName))
                             {
                                 Debug.Log("加载到缓存当中------------------------------------------ " + sceneName);
-                                AddCache(sceneName, cache ? CacheType.Normal : CacheType.Temp, bundle);
+                                AddCache(sceneName, cache ? CacheType.Resident : CacheType.Temp, bundle);
                             }
 
                             if (callBack != null)
@@ -310,7 +309,7 @@ namespace FrameWork
             UnityEngine.Object prefab = UnityEngine.Resources.Load(assetPath);
             if (prefab != null)
             {
-                AddCache(assetName, cache ? CacheType.Normal : CacheType.Temp, prefab);
+                AddCache(assetName, cache ? CacheType.Resident : CacheType.Temp, prefab);
                 if (onAssetComplete != null)
                 {
                     onAssetComplete(prefab, args);

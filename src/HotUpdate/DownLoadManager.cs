@@ -48,7 +48,7 @@ namespace HotUpdate
             allFilesDownloadComplete = onAllComplete;
             string listUrl = CommonConstants.RES_URL + PlayerPrefs.GetString("GameVersion") + "/Section" + chapter + ".txt";
             string listFile = Util.DataPath + "Section" + chapter + ".txt";
-            Fetch(listUrl, listFile, ok =>
+            DownloadAll(new List<string[]> { new[] { listUrl, listFile } }, p => { }, f => { }, ok =>
             {
                 List<string[]> entries = ok ? Entries(File.ReadAllText(listFile)) : new List<string[]>();
                 SectionTotalCount = entries.Count;
@@ -79,21 +79,6 @@ namespace HotUpdate
         internal static List<string[]> Entries(string text)
         {
             return text.Replace("\r", "").Split('\n').Where(l => l.Trim().Length > 0).Select(l => l.Split('|')).Where(e => e.Length >= 4).ToList();
-        }
-
-        // Downloads one url into a file; done(true) on the main thread when it is there, done(false) on failure.
-        internal static void Fetch(string url, string file, Action<bool> done)
-        {
-            ThreadEvent ev = new ThreadEvent { Key = NotiConst.UPDATE_DOWNLOAD };
-            ev.evParams.Add(url);
-            ev.evParams.Add(file);
-            ThreadManager.Instance.AddEvent(ev, d =>
-            {
-                if (d.evName != NotiConst.UPDATE_PROGRESS)
-                {
-                    done(d.evName == NotiConst.UPDATE_DOWNLOAD);
-                }
-            });
         }
 
         // The (url, local file) jobs of files-list entries.
@@ -142,7 +127,7 @@ namespace HotUpdate
 
     // One weapon's download: its bundles WeaponsUI/<name>.ab, Weapons/<name>.ab, WeaponPart/<id>.ab and
     // WeaponUIPart/<id>.ab, as listed in the saved files list. Listed in DownLoadManager.weaponDownloadList while it
-    // runs (a failed one leaves it, so it can be asked again); OnComplete(id, lower-case name) when all arrived.
+    // runs (a failed one is taken off it, so it can be asked again); OnComplete(id, lower-case name) when all arrived.
     public class WeaponDownloadObject
     {
         public float progress;

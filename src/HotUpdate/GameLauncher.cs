@@ -316,7 +316,7 @@ namespace HotUpdate
             flag = false;
 
             progressNum.gameObject.SetActive(false);
-            yield return SceneManager.LoadSceneAsync("UIScene");
+            yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("UIScene");
         }
 
         /// <summary>

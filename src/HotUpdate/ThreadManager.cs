@@ -39,7 +39,7 @@ namespace HotUpdate
             }
             string url = (string)ev.evParams[0];
             string file = (string)ev.evParams[1];
-            Task.Run(() => Download(url, file, func));
+            System.Threading.Tasks.Task.Run(() => Download(url, file, func));
         }
 
         // Runs an action on the main thread at the next Update.
@@ -48,7 +48,7 @@ namespace HotUpdate
             _done.Enqueue(action);
         }
 
-        async Task Download(string url, string file, Action<NotiData> func)
+        async System.Threading.Tasks.Task Download(string url, string file, Action<NotiData> func)
         {
             string temp = file + ".part";
             try

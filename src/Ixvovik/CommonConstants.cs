@@ -8,6 +8,13 @@ namespace Ixvovik
     /// </summary>
     public class CommonConstants
     {
+        // The game's servers are one server here (its stand-in): the setting GAME_SERVER_URL (environment, default
+        // http://127.0.0.1:8099/, as HttpManager reads it). Every address of the game's servers below follows it.
+        public static string GameServerUrl
+        {
+            get { return (System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8099").TrimEnd('/') + "/"; }
+        }
+
         public static readonly string STRING_GAME_VERSION = "1.0.4";
 
         #region 环境常量
@@ -18,19 +25,19 @@ namespace Ixvovik
         public static readonly int ENV_SETTING_HTTP_MAX_CONCURRENT_CONNECT = 3;
 
         // 网络环境后台地址定义
-        public static readonly string ENV_SETTING_DEV_HTTP_SERVER_ROOT = "https://api.game.example";
-        public static readonly string ENV_SETTING_DEV_TCP_SERVER = "dev.game.example";
+        public static string ENV_SETTING_DEV_HTTP_SERVER_ROOT { get { return GameServerUrl.TrimEnd('/'); } }
+        public static string ENV_SETTING_DEV_TCP_SERVER { get { return new System.Uri(GameServerUrl).Host; } }
         public static readonly int ENV_SETTONG_DEV_TCP_PORT = 8888;
 
-        public static readonly string ENV_SETTING_QA_HTTP_SERVER_ROOT = "https://api.game.example";
-        public static readonly string ENV_SETTING_QA_TCP_SERVER = "qa.game.example";
+        public static string ENV_SETTING_QA_HTTP_SERVER_ROOT { get { return GameServerUrl.TrimEnd('/'); } }
+        public static string ENV_SETTING_QA_TCP_SERVER { get { return new System.Uri(GameServerUrl).Host; } }
         public static readonly int ENV_SETTONG_QA_TCP_PORT = 8888;
 
-        public static readonly string ENV_SETTING_PROD_HTTP_SERVER_ROOT = "https://api.game.example";
-        public static readonly string ENV_SETTING_PROD_TCP_SERVER = "prod.game.example";
+        public static string ENV_SETTING_PROD_HTTP_SERVER_ROOT { get { return GameServerUrl.TrimEnd('/'); } }
+        public static string ENV_SETTING_PROD_TCP_SERVER { get { return new System.Uri(GameServerUrl).Host; } }
         public static readonly int ENV_SETTONG_PROD_TCP_PORT = 8888;
-        public static readonly string ENV_SETTING_PROD_ANDRIUD_HTTP_SERVER_ROOT = "https://api.game.example";
-        public static readonly string ENV_SETTING_PROD_ANDRIUD_TCP_SERVER = "prod-a.game.example";
+        public static string ENV_SETTING_PROD_ANDRIUD_HTTP_SERVER_ROOT { get { return GameServerUrl.TrimEnd('/'); } }
+        public static string ENV_SETTING_PROD_ANDRIUD_TCP_SERVER { get { return new System.Uri(GameServerUrl).Host; } }
         public static readonly int ENV_SETTONG_PROD_ANDRIUD_TCP_PORT = 8888;
 
         /// <summary>
@@ -54,22 +61,22 @@ namespace Ixvovik
         #endregion
 
 
-        public static readonly string ENV_SETTING_INTERNAL_CRASHREPORT_SERVER = "http://203.0.113.75:8082/crash/report";
+        public static string ENV_SETTING_INTERNAL_CRASHREPORT_SERVER { get { return GameServerUrl + "crash/report"; } }
         
 
         /// <summary>
         /// 游戏热更版本号检测URL
         /// </summary>
-        public static readonly string RES_VERSION_URL = "https://version.game.example/main";
+        public static string RES_VERSION_URL { get { return GameServerUrl + "version/main"; } }
         /// <summary>
         /// 静态文件URL（主要是iOS 用）
         /// </summary>
-        public static readonly string RES_STATIC_URL = "https://static.game.example/";
+        public static string RES_STATIC_URL { get { return GameServerUrl + "static/"; } }
 
         /// <summary>
         /// 游戏热更资源地址
         /// </summary>
-        public static readonly string RES_URL = "http://hotdata.game.example/";
+        public static string RES_URL { get { return GameServerUrl + "hotdata/"; } }
 
         /// <summary>
         /// 热更新状态标志

@@ -2,7 +2,6 @@ using UnityEngine;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using Ixvovik;
-using Ixvovik.SkillSystem;
 
 namespace Ixvovik {
 /// <summary>

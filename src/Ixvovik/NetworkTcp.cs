@@ -217,7 +217,7 @@ namespace Ixvovik
             // nothing. Close(false) leaves the callback in place.
             if (_callback != null && bNotify)
             {
-                _callback(NetworkState.Close, true);
+                _callback(NetworkState.Close, true, null);
                 _callback = null;
             }
 

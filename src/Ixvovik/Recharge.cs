@@ -15,6 +15,8 @@ namespace Ixvovik
         public int gold;
         public float price_cn;
         public float price_us;
+        // The price in the currency MoneyIcon() shows: yuan for simplified Chinese, else dollars.
+        public float price { get { return Localization.Instance._curl == CurlanguageS.ch_s ? price_cn : price_us; } }
 
         public override SqlDataBase InitWithAttributes(Dictionary<string, object> data)
         {

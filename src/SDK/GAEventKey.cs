@@ -43,6 +43,7 @@ namespace SDK
         public const string RewardVideo8Finish = "RewardVideoFinish:CoinNotEnough";
         public const string UpgradePartFaster = "UpgradePartFaster:";
         public const string WeaponTryOFF = "WeaponTry:";
+        public const string WeaponBuy = "WeaponBuy:";
         public const string VIPGiftClick = "VipGiftClick";
         public const string CloseAdGiftClick = "CloseAdGiftClick";
         public const string CloseAdGiftBuy = "CloseAdGiftBuy";

@@ -15,7 +15,7 @@ namespace FrameWork.HotUpdate
         /// <summary>
         /// 网络资源更新地址 
         /// </summary>
-        public const string WEB_ASSETS_BUNDLE_URL = "http://hotdata.game-assets.example/";
+        public static string WEB_ASSETS_BUNDLE_URL { get { return Ixvovik.CommonConstants.GameServerUrl + "assets/"; } }
 
         public const string VERSION_TXT = "version.txt";
         /// <summary>
@@ -25,8 +25,7 @@ namespace FrameWork.HotUpdate
         /// <summary>
         /// 服务器版本访问接口
         /// </summary>
-        public static string SERVICE_GAME_VERSION_URL =
-            "https://version-api.game-assets.example/main";
+        public static string SERVICE_GAME_VERSION_URL { get { return Ixvovik.CommonConstants.GameServerUrl + "assets-version/main"; } }
         /// <summary>
         /// 包内数据对比列表
         /// </summary>

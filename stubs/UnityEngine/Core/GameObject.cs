@@ -111,6 +111,11 @@ namespace UnityEngine
             Collect(l, includeInactive, false);
             return l.Count > 0 ? l[0] : default(T);
         }
+        public Component GetComponentInChildren(Type type)
+        {
+            foreach (var c in GetComponentsInChildren<Component>()) if (type.IsInstanceOfType(c)) return c;
+            return null;
+        }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(l, includeInactive, false); return l.ToArray(); }
         public T GetComponentInParent<T>()

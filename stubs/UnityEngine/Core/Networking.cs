@@ -43,6 +43,8 @@ namespace UnityEngine
                 if (timeoutSeconds > 0) cts.CancelAfter(TimeSpan.FromSeconds(timeoutSeconds));
                 try
                 {
+                    // This machine reaches only itself: other hosts fail as on a device without network, unasked.
+                    if (!new Uri(url).IsLoopback) { Finish(null, 0, "Cannot resolve destination host"); return; }
                     using (var resp = await client.GetAsync(url, cts.Token))
                     {
                         var bytes = await resp.Content.ReadAsByteArrayAsync(cts.Token);

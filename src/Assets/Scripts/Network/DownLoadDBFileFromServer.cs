@@ -7,8 +7,8 @@ namespace Assets.Scripts.Network
     public class DownLoadDBFileFromServer : MonoBehaviour
     {
         private static DownLoadDBFileFromServer instance;
-        private const string DB_PATH = "http://203.0.113.10:280/DB/data.db";
-        private const string VERSION_PATH = "http://203.0.113.10:280/DB/version.txt";
+        private static string DB_PATH { get { return Ixvovik.CommonConstants.GameServerUrl + "DB/data.db"; } }
+        private static string VERSION_PATH { get { return Ixvovik.CommonConstants.GameServerUrl + "DB/version.txt"; } }
         private const string DIR = "/DB/";
         private string localPath;
         private int serverVersion;
