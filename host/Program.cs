@@ -13,11 +13,12 @@ public static class Program
 {
     public const string BootScene = "Boot";
 
-    // The root objects each scene holds (a scene is an asset: its objects are placeholders carrying these classes).
+    // The root objects each scene holds (a scene is an asset: its objects are placeholders carrying these classes;
+    // "NAME=Class" is an object named NAME that carries Class, as the code finds it by that name).
     static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
         { BootScene, new[] { "Booter", "PermissionEvents" } },
-        { "UIScene", new[] { "UISceneRoot" } },
+        { "UIScene", new[] { "MainUIRoot=UISceneRoot", "Player3D", "Box3D", "Hero_Animation_Animator(Clone)" } },
         { "Loading", new[] { "LoadingPage" } },
         { "LeaveGame", new[] { "LoadingPage" } },
     };
@@ -26,13 +27,22 @@ public static class Program
     {
         string[] names;
         if (!Scenes.TryGetValue(scene, out names)) names = new[] { "PVELevelManager" }; // a stage scene
-        return names.Select(Engine.Placeholder).ToList();
+        return names.Select(n =>
+        {
+            string[] p = n.Split('=');
+            GameObject go = Engine.Placeholder(p[p.Length - 1]);
+            go.name = p[0];
+            return go;
+        }).ToList();
     }
 
     public static int Main(string[] args)
     {
         Console.OutputEncoding = Encoding.UTF8;
+        System.Reflection.Assembly.Load("Game"); // the scripts the scenes' objects carry
+        GameServerStandIn.GameServer.Start(Environment.GetEnvironmentVariable("GAME_SERVER_FILES"));
         Engine.SceneRoots = SceneRoots;
+        Engine.RealTime = true;
         Engine.LoadScene(BootScene);
         Engine.Frame();
         string line;
@@ -43,6 +53,7 @@ public static class Program
             Console.WriteLine("> " + line);
             if (!Run(line)) break;
         }
+        GameServerStandIn.GameServer.Stop();
         return 0;
     }
 

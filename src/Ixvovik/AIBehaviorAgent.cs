@@ -79,7 +79,7 @@ namespace Ixvovik
         {
             if (_bt != null) _bt.DisableBehavior();
             if (_move != null) _move.StopMove();
-            StopFire();
+            if (_weaponManager != null && _weaponManager.MasterWeapon != null) StopFire();
         }
 
         public override void OnBattleFinish(bool isWin = true) { StopBT(); }

@@ -7,7 +7,7 @@ namespace Ixvovik
     public class ActorLevel : SqlDataBase
     {
         public int id;
-        public int level;
+        public int lv;
         public float hp;
         public float def;
         public float atk;
@@ -15,7 +15,7 @@ namespace Ixvovik
         public override SqlDataBase InitWithAttributes(Dictionary<string, object> data)
         {
             id = Convert.ToInt32(data["id"]);
-            level = Convert.ToInt32(data["level"]);
+            lv = Convert.ToInt32(data["lv"]);
             hp = Convert.ToSingle(data["hp"]);
             def = Convert.ToSingle(data["def"]);
             atk = Convert.ToSingle(data["atk"]);

@@ -110,6 +110,7 @@ namespace UnityEngine
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
                 else if (depth >= MaxDepth || budget-- <= 0) continue;
                 else if (ft == typeof(GameObject)) f.SetValue(c, c.transform.FindPath(f.Name, true).gameObject);
+                else if (ft.IsInstanceOfType(c) && ft != typeof(Transform)) f.SetValue(c, c);   // its own kind: itself, not a nested copy
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
                 {
                     var child = c.transform.FindPath(f.Name, true).gameObject;

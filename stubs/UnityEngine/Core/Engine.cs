@@ -31,7 +31,20 @@ namespace UnityStandIn
         public static void PressKey(KeyCode key) { keysPending.Add(key); }
         public static GameObject Placeholder(string name) { return Placeholders.Make(name); }
         public static void SetPaths(string persistent, string streaming, string cache) { Application.SetPaths(persistent, streaming, cache); }
-        public static void Run(float seconds) { for (int i = (int)Math.Ceiling(seconds / FrameTime - 1e-4); i > 0; i--) Frame(); }
+        // Frames keep pace with the wall clock when set (the host, as on a device), so network replies and
+        // other outside work arrive within the game time they take.
+        public static bool RealTime;
+        public static void Run(float seconds)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            int n = (int)Math.Ceiling(seconds / FrameTime - 1e-4);
+            for (int i = 1; i <= n; i++)
+            {
+                Frame();
+                int ahead = (int)(i * FrameTime * 1000 - clock.ElapsedMilliseconds);
+                if (RealTime && ahead > 0) System.Threading.Thread.Sleep(ahead);
+            }
+        }
 
         internal static List<GameObject> AllLive()
         {

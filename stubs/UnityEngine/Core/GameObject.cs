@@ -109,7 +109,7 @@ namespace UnityEngine
         {
             var l = new List<T>();
             Collect(l, includeInactive, false);
-            return l.Count > 0 ? l[0] : default(T);
+            return l.Count > 0 ? l[0] : IsPlaceholder ? GetComponent<T>() : default(T);   // a placeholder has what its prefab had
         }
         public Component GetComponentInChildren(Type type)
         {

@@ -17,7 +17,12 @@ namespace UnityEngine
         public Transform parent { get { return par; } set { SetParent(value); } }
         public Transform root { get { var t = this; while (t.par != null) t = t.par; return t; } }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
+        public Transform GetChild(int index)
+        {
+            // a placeholder stands for a prefab whose children exist: missing ones are made blank
+            while (index >= children.Count && index >= 0 && gameObject.IsPlaceholder) FindPath("child" + children.Count, true);
+            return children[index];
+        }
         public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
         public int GetSiblingIndex() { return par != null ? par.children.IndexOf(this) : Engine.roots.IndexOf(gameObject); }
         public void SetSiblingIndex(int index)
