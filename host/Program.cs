@@ -23,10 +23,14 @@ public static class Program
         { "LeaveGame", new[] { "LoadingPage" } },
     };
 
+    // A stage scene (any other name): the level manager, the level's routine and its waves (the level layout, enemy
+    // placements and behaviour trees are assets: blank here), and the first cover the player goes to.
+    static readonly string[] StageScene = { "PVELevelManager", "GameRoutine", "TaskLevel", "Bunker0=Bunker" };
+
     public static IEnumerable<GameObject> SceneRoots(string scene)
     {
         string[] names;
-        if (!Scenes.TryGetValue(scene, out names)) names = new[] { "PVELevelManager" }; // a stage scene
+        if (!Scenes.TryGetValue(scene, out names)) names = StageScene;
         return names.Select(n =>
         {
             string[] p = n.Split('=');

@@ -265,6 +265,7 @@ public class GameRoutine : MonoBehaviour
 		GameObject go = Instantiate(res, pos.gameObject.transform.position, pos.gameObject.transform.rotation) as GameObject;
 		go.transform.SetParent(null);
 		go.name = "Soldier";
+		go.GetComponent<AIPlayer>();   // the soldier's AI, before its ActionController looks for its agents
 		return go;
 	}
 	

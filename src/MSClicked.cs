@@ -458,7 +458,7 @@ public class MSClicked : MonoBehaviour,IPointerDownHandler
         {
             int chaper = transform.parent.GetComponent<StageMSChangeCtrl>().chaper;
             StageLevel stallLv = StageManager.Instance.GetLastUnLockedStageLevelOfChapter(chaper,ChapterType.Normal);
-            float odd = stallLv.stage_no;
+            float odd = stallLv == null ? 0 : stallLv.stage_no;
             float totalnum = StageManager.Instance.GetMaxStageNumOfChapter(chaper);
             // If GetMaxStageNumOfChapter returns 0 this is a float division, so value becomes
             // infinity or NaN rather than throwing.

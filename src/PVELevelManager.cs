@@ -227,6 +227,7 @@ public class PVELevelManager : MonoBehaviour {
         //加载界面
         GameObject gameObj=Instantiate(ResManager.GetInstance().Load("Prefabs/Pve/BattleUI_PVE")) as GameObject;
         gameObj.name = "BattleUI";
+        gameObj.GetComponent<PVEUIManager>();   // the battle screen's controller (with its controls, indicator, crosshair)
         gameObj.SetActive(true);
 
         //在 GameStart 时才判定场景开始，关卡通关极限时间清空机制

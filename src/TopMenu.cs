@@ -8,6 +8,10 @@ public class TopMenu : MonoBehaviour
     public Text diamondText;
     public GameObject backButton;
 
+    void OnEnable() { EventDispatcher.RegEvent(DataEventDef.Data_GoldChanged, Refresh); EventDispatcher.RegEvent(DataEventDef.Data_DiamondChanged, Refresh); }
+    void OnDisable() { EventDispatcher.UnRegEvent(DataEventDef.Data_GoldChanged, Refresh); EventDispatcher.UnRegEvent(DataEventDef.Data_DiamondChanged, Refresh); }
+    object[] Refresh(bool hasCallback, params object[] options) { Init(); return null; }
+
     public void Init()
     {
         if (UserRoleManager.Instance == null || UserRoleManager.Instance.userRoleInfo == null) return;

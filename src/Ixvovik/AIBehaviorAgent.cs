@@ -52,6 +52,13 @@ namespace Ixvovik
                 _botMoveAgent.SetMoveSpeed(_acOwner.ConfigData.speed);
                 var skills = _acOwner.ConfigData.skills;
                 _curSkillType = skills != null && skills.Count > 0 ? (ESkillType)skills[0].skillType : ESkillType.None;
+                // The bot's weapons from its data (BotBase iMainWeaponResId), once, in its hand.
+                if (_weaponManager != null && _weaponManager.MasterWeapon == null && _acOwner.ConfigData.botWeaponIds != null)
+                {
+                    _weaponManager.Init(_acOwner, _acOwner.HoldPoints(WeaponHoldType.Right_Hand) ?? transform);
+                    foreach (int id in _acOwner.ConfigData.botWeaponIds) if (id > 0) _weaponManager.CreateWeapon(id);
+                    _weaponManager.EnableMaster();
+                }
             }
             _target = null;
             _dietarget = null;
@@ -99,6 +106,7 @@ namespace Ixvovik
             IsHeadshot = type == BodyType.Head;
             IsChestshot = type == BodyType.Chest;
             IsLimbashot = type == BodyType.Limb;
+            if (_acOwner != null) _acOwner.TakeDamage(attack, damage, type, isCrit);
             base.OnHit(attack, damage, hitPoint, hitDir, type, hitPart, isCrit, strick, addStrike, needLockBlood);
         }
 

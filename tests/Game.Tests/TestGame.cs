@@ -1,18 +1,111 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using GameServerStandIn;
 using UnityStandIn;
 
-// A fresh engine with its own persistent folder; StreamingAssets holds the databases the build made from src/Data.
+// The game as the host starts it, on a fresh persistent folder; StreamingAssets holds the databases the build made
+// from src/Data.
 static class TestGame
 {
     public static string StreamingAssets => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+
+    // The tests' own server port, so that a host running beside them keeps its own.
+    static TestGame()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
+    }
+
+    // As a new play session of Unity does (a domain reload): the game's static state back to what it was at the
+    // first start, copied anew each time so that collections and plain objects start clean.
+    static List<KeyValuePair<FieldInfo, object>> initialStatics;
+
+    static object Copy(object v)
+    {
+        if (v == null || v is string || v is Delegate || v is UnityEngine.Object || v.GetType().IsValueType || v is Type) return v;
+        if (v is Array a) return a.Clone();
+        Type t = v.GetType();
+        if (v is IDictionary d && t.GetConstructor(Type.EmptyTypes) != null)
+        {
+            var c = (IDictionary)Activator.CreateInstance(t);
+            foreach (DictionaryEntry e in d) c[e.Key] = e.Value;
+            return c;
+        }
+        if (v is IEnumerable items && t.GetConstructor(Type.EmptyTypes) != null && t.GetMethod("Add") is MethodInfo add && add.GetParameters().Length == 1)
+        {
+            object c = Activator.CreateInstance(t);
+            foreach (object i in items) add.Invoke(c, new[] { i });
+            return c;
+        }
+        return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+    }
+
+    static void ReloadGameStatics()
+    {
+        if (initialStatics == null)
+        {
+            initialStatics = new List<KeyValuePair<FieldInfo, object>>();
+            foreach (Type t in typeof(GameRoot).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                try { RuntimeHelpers.RunClassConstructor(t.TypeHandle); } catch (TypeInitializationException) { continue; }
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (!f.IsLiteral && !f.IsInitOnly) initialStatics.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+            }
+            return;
+        }
+        foreach (var kv in initialStatics) kv.Key.SetValue(null, Copy(kv.Value));
+    }
 
     public static string Fresh()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Engine.Reset();
+        ReloadGameStatics();
         Engine.SetPaths(dir, StreamingAssets, Path.Combine(dir, "cache"));
         return dir;
+    }
+
+    // The start from the boot scene to the main menu of the shipped player.
+    public static void Boot()
+    {
+        Fresh();
+        GameServer.Start();
+        Engine.SceneRoots = Program.SceneRoots;
+        Engine.LoadScene(Program.BootScene);
+        if (!RunUntil(() => PageManager.Instance.GetCurPageName() == "GameMainPage", 30))
+            throw new TimeoutException("the main menu did not open; open page: " + PageManager.Instance.GetCurPageName());
+    }
+
+    // Frames, kept to the wall clock (replies of the server stand-in take real time), until cond holds.
+    public static bool RunUntil(Func<bool> cond, float seconds)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!cond())
+        {
+            if (clock.Elapsed.TotalSeconds > seconds) return false;
+            Engine.Frame();
+            System.Threading.Thread.Sleep(5);
+        }
+        return true;
+    }
+
+    public static void Run(float seconds)
+    {
+        bool real = Engine.RealTime;
+        Engine.RealTime = true;
+        Engine.Run(seconds);
+        Engine.RealTime = real;
     }
 }

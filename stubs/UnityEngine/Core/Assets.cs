@@ -95,30 +95,57 @@ namespace UnityEngine
         internal static void Fill(Component c, int depth)
         {
             if (filling++ == 0) budget = 400;
-            try { FillFields(c, depth); } finally { filling--; }
+            try { FillFields(c, c, depth); } finally { filling--; }
         }
-        static void FillFields(Component c, int depth)
+        // o is the component or a serializable class it holds (its objects are the component's children too).
+        static void FillFields(object o, Component c, int depth)
         {
-            foreach (var f in Fields(c.GetType()))
+            foreach (var f in Fields(o.GetType()))
             {
                 if (f.DeclaringType.Assembly == core && !f.IsPublic) continue;
                 var ft = f.FieldType;
-                var v = f.GetValue(c);
+                var v = f.GetValue(o);
                 if (v is Object uo ? uo : v != null) continue;
-                if (ft == typeof(string)) f.SetValue(c, "");
-                else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                if (ft == typeof(string)) f.SetValue(o, "");
+                else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+                else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != core && Wired(c, f.Name, ft) is Component w) f.SetValue(o, w);
+                else if (ft == typeof(Material)) f.SetValue(o, Blank(ft, f.Name));   // the prefab's material asset
                 else if (depth >= MaxDepth || budget-- <= 0) continue;
-                else if (ft == typeof(GameObject)) f.SetValue(c, c.transform.FindPath(f.Name, true).gameObject);
-                else if (ft.IsInstanceOfType(c) && ft != typeof(Transform)) f.SetValue(c, c);   // its own kind: itself, not a nested copy
+                else if (ft == typeof(GameObject)) f.SetValue(o, c.transform.FindPath(f.Name, true).gameObject);
+                else if (ft.IsInstanceOfType(c) && ft != typeof(Transform)) f.SetValue(o, c);   // its own kind: itself, not a nested copy
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
                 {
                     var child = c.transform.FindPath(f.Name, true).gameObject;
                     child.phDepth = depth + 1;
-                    f.SetValue(c, child.Get(ft) ?? child.Attach(ft, true));
+                    f.SetValue(o, child.Get(ft) ?? child.Attach(ft, true));
                 }
-                else if (PlainData(ft)) f.SetValue(c, Activator.CreateInstance(ft));
+                else if (PlainData(ft) && ft != o.GetType())
+                {
+                    var n = Activator.CreateInstance(ft);
+                    f.SetValue(o, n);
+                    FillFields(n, c, depth);
+                }
             }
+        }
+
+        // A game script the prefab already holds, as its widgets' fields share it: one above (e.g. their page), or one made
+        // for a field of the same name.
+        static Component Wired(Component c, string name, Type t)
+        {
+            var root = c.transform;
+            for (var p = c.transform.parent; p != null; p = p.parent)
+            {
+                if (p.gameObject.Get(t) is Component x) return x;
+                root = p;
+            }
+            return Named(root, name, t);
+        }
+        static Component Named(Transform t, string name, Type type)
+        {
+            if (t.name == name && t.gameObject.Get(type) is Component x) return x;
+            foreach (var ch in t.children) if (Named(ch, name, type) is Component y) return y;
+            return null;
         }
 
         internal static GameObject CloneTree(GameObject s, Dictionary<Object, Object> map)

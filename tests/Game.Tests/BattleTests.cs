@@ -1,0 +1,95 @@
+using BehaviorDesigner.Runtime.Tasks;
+using UnityEngine;
+using UnityStandIn;
+using Ixvovik;
+using Xunit;
+
+namespace GameTests;
+
+using Assert = Xunit.Assert;
+
+public class BattleTests
+{
+    static GameObject Prefab(string path) { return (GameObject)ResManager.GetInstance().Load(path); }
+
+    // Stage 10101 entered as the mission page enters it, its scene as the host gives it (GameRoutine makes the player).
+    // The prefabs (assets, blank here) get what they hold: the bot and the soldier their agents, the soldier a hit box.
+    static ActionController EnterBattle()
+    {
+        TestGame.Boot();
+        SectionManager.Instance.SetSubLevelId(10101);
+        GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.SinglePVE;
+        foreach (var p in new[] { Prefab(Constant.Bot + "Bot_Rifle"), Prefab("Characters/Prefabs/Soldier_PVE") })
+        {
+            if (p.name == "Bot_Rifle") p.AddComponent<BotAgent>(); else p.AddComponent<AIPlayer>();
+            p.transform.Find("WeaponManager").gameObject.AddComponent<PVEWeaponManager>();
+            p.AddComponent<ActionController>();
+        }
+        var head = Prefab("Characters/Prefabs/Soldier_PVE").transform.Find("Head").gameObject;
+        head.AddComponent<HitTriggerAgent>().bodyType = BodyType.Head;
+        head.AddComponent<BoxCollider>();
+        head.layer = 8;
+        Engine.LoadScene(SectionManager.Instance.stageLevel.scene_name);
+        Assert.True(TestGame.RunUntil(() => ActorManager.Instance.LocalPlayer != null && PVELevelManager.Instance.IsBattleProcessing, 5));
+        ActionController player = ActorManager.Instance.LocalPlayer;
+        PVEWeaponManager wm = player.AIAgent._weaponManager;
+        if (wm.MasterWeapon == null)   // no code in src arms the player yet: the player's primary weapon, as its data says
+        {
+            wm.Init(player, player.transform);
+            wm.CreateWeaponByDetail(UserRoleManager.Instance.userRoleInfo.GetPrimaryWeapon());
+        }
+        return player;
+    }
+
+    static ActionController SpawnBot(int dbId, Vector3 at)
+    {
+        var point = new GameObject("SpawnPoint");
+        point.transform.position = at;
+        return TaskLevel.Instance.Spawn(new SpawnItem { _spawnPoint = point, _dbId = dbId }).GetComponent<ActionController>();
+    }
+
+    [Fact]
+    public void ShotsLowerABotsHpByBodyPartAndKillItAtZero()
+    {
+        var player = EnterBattle();
+        var bot = SpawnBot(1, new Vector3(0, 0, 20));
+        float damage = player.AIAgent._weaponManager.MasterWeapon.WeaponManagerDamage;   // the primary weapon's data: 100
+        Assert.Equal(100, damage);
+        Assert.Equal(500, bot._hitPoint.Value);                                         // BotProp 100 hp x BotBase fHealthFactor 5
+        Assert.Contains(bot, Pawn.AlivedPawns);
+        foreach (var (part, hp) in new[] { (BodyType.Limb, 450f), (BodyType.Chest, 350f), (BodyType.Head, 50f) })
+        {
+            bot.OnHit(player, damage, bot.transform.position, Vector3.forward, part);  // limbBeHit 0.5, chestBeHit 1, heatBeHit 3
+            Assert.Equal(hp, bot._hitPoint.Value);
+        }
+        Assert.True((bot.AIAgent as AIBehaviorAgent).IsHeadshot);
+        bot.OnHit(player, damage, bot.transform.position, Vector3.forward, BodyType.Head);
+        Assert.Equal(0, bot._hitPoint.Value);
+        Assert.False(bot.IsAlived);
+        Assert.DoesNotContain(bot, Pawn.AlivedPawns);
+        Assert.Contains(player, Pawn.AlivedPawns);
+    }
+
+    [Fact]
+    public void ABotsAttackShootsThePlayerAndFailsOnceThePlayerIsDead()
+    {
+        var player = EnterBattle();
+        var agent = (AIBehaviorAgent)SpawnBot(1, new Vector3(0, 0, 20)).AIAgent;
+        HWeapon gun = agent._weaponManager.MasterWeapon;                               // BotBase iMainWeaponResId 101001
+        Assert.NotNull(gun);
+        agent.SetTarget(player);
+        agent.CurBt.AddTask(new Attack());
+        float hp = player._hitPoint.Value;
+        for (int i = 0; i < 90 && player._hitPoint.Value == hp; i++) Engine.Frame();
+        Assert.Equal(hp - gun.WeaponManagerDamage, player._hitPoint.Value);            // one shot through the head collider
+        Assert.Equal(AI_STATE.Firing, agent.StateMech.CurrentState);
+        Assert.True(gun.IsFiring);
+        Assert.Equal(TaskStatus.Running, agent.CurBt.ExecutionStatus);
+
+        player.killSelf();
+        Engine.Frame();
+        Assert.Equal(TaskStatus.Failure, agent.CurBt.ExecutionStatus);
+        Assert.False(gun.IsFiring);
+        Assert.False(player.IsAlived);
+    }
+}

@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using Ixvovik;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+namespace GameTests;
+
+using Assert = Xunit.Assert;
+
+public class ManagerTests
+{
+    static int Gold() { return DAO<T_PlayerMoney>.GetInfoWithCondition("player_money", "player_id", 39).Gold; }
+
+    static int Count(int propId)
+    {
+        var row = DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", "player_id", 39, "prop_id", propId);
+        return row == null ? 0 : row.Count;
+    }
+
+    // The shipped player has won 10101: 10102 is open, 10103 waits for 10102. A win written as the end service writes
+    // it (a player_stage_level row with status 1) opens the next stage through the table's event.
+    [Fact]
+    public void AWonStageUnlocksTheNextAndAnUnwonOneKeepsItLocked()
+    {
+        TestGame.Boot();
+        StageManager stages = StageManager.Instance;
+        Assert.True(stages.IsStageLevelWin(10101));
+        Assert.False(stages.IsStageLevelLocked(10102));
+        Assert.True(stages.IsStageLevelLocked(10103));
+
+        var win = JsonMapper.ToObject("{\"ec\":0,\"sync\":{\"update\":[{\"tbl\":\"player_stage_level\",\"data\":\"39|10102|1|{\\\"1\\\":1}|1|150|0|1|0\"}]}}");
+        DataManager.Instance.handleData(win, true, false, null);
+        Assert.True(stages.IsStageLevelWin(10102));
+        Assert.False(stages.IsStageLevelLocked(10103));
+    }
+
+    // What the pages' buy buttons call: the price comes off the player's gold and the goods are added.
+    [Fact]
+    public void PurchaseTakesGoldAndAddsTheItem()
+    {
+        TestGame.Boot();
+        List<AwardData> got = null;
+        StoreManager.Instance.ReqPurchaseGoodswithCount(3001, 2, false, (int)PriceType.Gold, a => got = a, (ec, msg) => Assert.Fail("failed " + ec));
+        Assert.Equal(5000 - 2 * 100, Gold());
+        Assert.Equal(5 + 2, Count(3001));
+        Assert.Equal(7, StorageManager.Instance.consumableDict[3001].count);
+        Assert.Contains(got, a => a.id == 3001 && a.count == 2);
+    }
+
+    // Too little gold: the shop service answers 104, handleData shows its error pop-up and nothing changes.
+    [Fact]
+    public void PurchaseWithTooLittleGoldFailsWithTheCodeAndChangesNothing()
+    {
+        TestGame.Boot();
+        int failed = 0;
+        StoreManager.Instance.ReqPurchaseGoodswithCount(3001, 60, false, (int)PriceType.Gold, a => Assert.Fail("bought"), (ec, msg) => failed = ec);
+        Assert.Equal(StoreManager.GoldNotEnough, failed);
+        Assert.Equal(5000, Gold());
+        Assert.Equal(5, Count(3001));
+        Assert.Contains(Object.FindObjectsOfType<SimplePopPage>(), p => p.contentLabel.Text == Localization.Instance.GetText("104"));
+    }
+}
