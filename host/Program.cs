@@ -24,8 +24,9 @@ public static class Program
     };
 
     // A stage scene (any other name): the level manager, the level's routine and its waves (the level layout, enemy
-    // placements and behaviour trees are assets: blank here), and the first cover the player goes to.
-    static readonly string[] StageScene = { "PVELevelManager", "GameRoutine", "TaskLevel", "Bunker0=Bunker" };
+    // placements and behaviour trees are assets: blank here), the first cover the player goes to, the bullet-time and
+    // scene-sound managers.
+    static readonly string[] StageScene = { "PVELevelManager", "GameRoutine", "TaskLevel", "Bunker0=Bunker", "BtManager", "SceneSoundEffectManager" };
 
     public static IEnumerable<GameObject> SceneRoots(string scene)
     {

@@ -160,7 +160,9 @@ public class StageManager : MonoBehaviour
 
     // ---- stage tables ----
 
-    static int Mode(StageLevel s) { return s.id / 100000; }
+    // Story ids are chapter*10000 + chapter type*1000 + index*10 + level type (SectionManager, Booter's gates);
+    // blacklist ids 200000 + chapter*100 + n (BlacklistModel); target-range ids from 300000.
+    static int Mode(StageLevel s) { return s.id >= 300000 ? 3 : s.id >= 200000 ? 2 : 1; }
 
     static List<StageLevel> Stages(int mode, int chapter)
     {

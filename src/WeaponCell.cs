@@ -46,6 +46,8 @@ public class WeaponCell : MonoBehaviour
 
     ///红色提示显示个数
     public Text RedNumber;
+    // The count's badge holds RedNumber; where the cell holds RedNumber itself, hiding the badge must not hide the cell.
+    GameObject RedBadge { get { return RedNumber.transform.parent == transform ? RedNumber.gameObject : RedNumber.transform.parent.gameObject; } }
     private int ID;
     public Text Leveluptim;
     private bool IsBuy;
@@ -216,7 +218,7 @@ public class WeaponCell : MonoBehaviour
         int ShowRedNum =StorageManager.Instance.WeaponShowRedNum(ID);
         // The badge parent was just shown or hidden by the lock state; a count of zero hides it
         // below.
-        if (RedNumber.transform.parent.gameObject.activeSelf)
+        if (RedBadge.activeSelf)
         {
             RedNumber.text = ShowRedNum.ToString();
         }
@@ -230,7 +232,7 @@ public class WeaponCell : MonoBehaviour
         }
         if (ShowRedNum == 0)
         {
-            RedNumber.transform.parent.gameObject.SetActive(false);
+            RedBadge.SetActive(false);
         }
     }
     /// <summary>
@@ -285,7 +287,7 @@ public class WeaponCell : MonoBehaviour
             Lock.gameObject.SetActive(false);
             _bg.material = null;
             weaponIcon.material = null;
-            RedNumber.transform.parent.gameObject.SetActive(true);
+            RedBadge.SetActive(true);
             weaponIcon.transform.GetChild(0).GetComponent<Image>().enabled = false;
         }
         else
@@ -298,7 +300,7 @@ public class WeaponCell : MonoBehaviour
                 _bg.material = _Blackorwhite;
                 weaponIcon.material = _Blackorwhite;
             }
-            RedNumber.transform.parent.gameObject.SetActive(false);
+            RedBadge.SetActive(false);
             weaponIcon.transform.GetChild(0).GetComponent<Image>().enabled = true;
         }
         flushnew();

@@ -102,8 +102,7 @@ INSERT INTO LevelResult VALUES (3, 10102, 'task001', 1, 3, 0, 100, 10, 50, 0, 1,
 INSERT INTO LevelResult VALUES (4, 10103, 'task001', 1, 3, 0, 100, 10, 50, 0, 1, 'task001');
 INSERT INTO LevelResult VALUES (5, 10101, 'task002', 21, 30, 0, 100, 10, 50, 1, 0, 'task002');
 INSERT INTO LevelResult VALUES (6, 10102, 'task003', 17, 0, 0, 0, 0, 0, 2, 0, 'task003');
-INSERT INTO LevelResult VALUES (7, 100101, 'task004', 21, 3, 0, 100, 10, 50, 1, 0, 'task004');
-INSERT INTO LevelResult VALUES (8, 100101, 'task005', 17, 0, 0, 0, 0, 0, 2, 0, 'task005');
+INSERT INTO LevelResult VALUES (7, 10102, 'task004', 21, 5, 0, 100, 10, 50, 1, 0, 'task004');
 CREATE TABLE LoadTip ("id" INTEGER, "type" INTEGER, "desc" TEXT, PRIMARY KEY (id));
 INSERT INTO LoadTip VALUES (1, 1, 'tip001');
 INSERT INTO LoadTip VALUES (2, 1, 'tip002');
@@ -123,7 +122,7 @@ INSERT INTO Localization ("key", "content_en") VALUES ('Equip034', 'Energy could
 INSERT INTO Localization ("key", "content_en") VALUES ('guide004', 'Come back and continue your missions!');
 INSERT INTO Localization ("key", "content_en") VALUES ('Settlement18', 'Retry');
 INSERT INTO Localization ("key", "content_en") VALUES ('task4', 'Free video');
-INSERT INTO Localization ("key", "content_en") VALUES ('warn001', 'Notice');
+INSERT INTO Localization ("key", "content_en", "content_fr") VALUES ('warn001', 'Notice', 'Avis');
 INSERT INTO Localization ("key", "content_en") VALUES ('warn002', 'Not enough energy. Buy {1} energy for {0} diamonds? ({2} times left today)');
 INSERT INTO Localization ("key", "content_en") VALUES ('warn004', 'You have used all of today''s energy purchases.');
 INSERT INTO Localization ("key", "content_en") VALUES ('warn008', 'Not enough gold.');
@@ -156,6 +155,7 @@ INSERT INTO Props VALUES (1011, 'ep', 0, 0, 0, 0, 0, 0, 'icon_ep', '', 'prop1011
 INSERT INTO Props VALUES (101001, 'weapon1', 1, 1, 1, 1, 1000, 0, 'weapon1', '', 'weapon1', '', 'weapon1_desc', 1011);
 INSERT INTO Props VALUES (101002, 'weapon2', 1, 1, 2, 1, 2000, 0, 'weapon2', '', 'weapon2', '', 'weapon2_desc', 1011);
 INSERT INTO Props VALUES (101003, 'weapon3', 1, 1, 3, 1, 3000, 0, 'weapon3', '', 'weapon3', '', 'weapon3_desc', 1011);
+INSERT INTO Props VALUES (103024, 'weapon103024', 1, 1, 4, 1, 5000, 0, 'weapon103024', '', 'weapon103024', '', 'weapon103024_desc', 1011);
 INSERT INTO Props VALUES (3001, 'prop1', 3, 1, 1, 1, 100, 0, 'prop1', '', 'prop1', '', 'prop1_desc', 0);
 INSERT INTO Props VALUES (3002, 'prop2', 3, 2, 1, 1, 200, 0, 'prop2', '', 'prop2', '', 'prop2_desc', 0);
 INSERT INTO Props VALUES (3003, 'prop3', 3, 3, 1, 1, 300, 0, 'prop3', '', 'prop3', '', 'prop3_desc', 0);
@@ -176,6 +176,8 @@ CREATE TABLE PurchaseItem ("id" INTEGER, "name" TEXT, "store_type" INTEGER, "sho
 INSERT INTO PurchaseItem VALUES (101001, 'weapon1', 1, 1, 1, 'weapon1', '', '', 1, 1000, '', 1.0, 1, 0, 0, 0, 0, 101001, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 1011, 0, 0, 0, 0, 0);
 INSERT INTO PurchaseItem VALUES (101002, 'weapon2', 1, 1, 2, 'weapon2', '', '', 1, 2000, '', 1.0, 1, 0, 0, 0, 0, 101002, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 1011, 0, 0, 0, 0, 0);
 INSERT INTO PurchaseItem VALUES (101003, 'weapon3', 1, 1, 3, 'weapon3', '', '', 1, 3000, '', 1.0, 1, 0, 0, 0, 0, 101003, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 1011, 0, 0, 0, 0, 0);
+INSERT INTO PurchaseItem VALUES (103024, 'weapon103024', 0, 0, 0, 'weapon103024', '', '', 2, 0, '', 1.0, 0, 0, 0, 0, 0, 103024, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 1011, 0, 0, 0, 0, 0);
+INSERT INTO PurchaseItem VALUES (70002, 'discount_weapon', 0, 0, 0, 'weapon3', '', '', 1, 1500, '', 1.0, 1, 0, 0, 0, 0, 101003, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 1011, 0, 0, 0, 0, 0);
 INSERT INTO PurchaseItem VALUES (3001, 'prop1', 1, 2, 1, 'prop1', 'prop1_desc', 'prop1_effect', 1, 100, '', 1.0, 0, 0, 0, 0, 0, 3001, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO PurchaseItem VALUES (3002, 'prop2', 1, 2, 2, 'prop2', 'prop2_desc', 'prop2_effect', 1, 200, '', 1.0, 0, 0, 0, 0, 0, 3002, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO PurchaseItem VALUES (3003, 'prop3', 1, 2, 3, 'prop3', 'prop3_desc', 'prop3_effect', 1, 300, '', 1.0, 0, 0, 0, 0, 0, 3003, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
@@ -247,10 +249,9 @@ INSERT INTO Stage VALUES (2, 1, 2, 0, 1, 'stage002', 'stage002_desc', 'stage_ico
 INSERT INTO Stage VALUES (3, 1, 3, 0, 1, 'stage003', 'stage003_desc', 'stage_icon', 0, 0);
 CREATE TABLE StageLevel ("id" INTEGER, "level_id" INTEGER, "chapter_id" INTEGER, "stage_no" INTEGER, "is_elite" INTEGER, "level" INTEGER, "series_id" INTEGER, "scene_name" TEXT, "req_stage_level_id" INTEGER, "req_lv" INTEGER, "req_star" INTEGER, "mode_lv" INTEGER, "lv_bunker" INTEGER, "ep" INTEGER, "power" INTEGER, "fire" REAL, "mode_enter" INTEGER, "mode_leave" INTEGER, "gold_base" INTEGER, "gold_base_mk" INTEGER, "gold_mk" INTEGER, "gold_hs" INTEGER, "gold_max" INTEGER, "score_base" INTEGER, "score_base_mk" INTEGER, "score_mk" INTEGER, "score_hs" INTEGER, "score_time" INTEGER, "time_min" INTEGER, "time_max" INTEGER, "times" INTEGER, "award1" TEXT, "award2" TEXT, "award3" TEXT, "award4" TEXT, "award5" TEXT, "award6" TEXT, "weight" INTEGER, "exp" INTEGER, "real_fov" REAL, "delay" REAL, "guardtime" REAL, "time_0" REAL, "time_1" REAL, "time_2" REAL, "time_3" REAL, "time_4" REAL, "time_5" REAL, "enemy_0" REAL, "enemy_1" REAL, "enemy_2" REAL, "enemy_3" REAL, "power_revise" REAL, "rewardlevel" INTEGER, "levellimit" INTEGER, "music" INTEGER, "atm_gem" INTEGER, "atm_gold" INTEGER, "distance" REAL, "hitheadnum1" TEXT, "hitheadnum2" TEXT, "hitheadnum3" TEXT, "discount1" REAL, "discount2" REAL, "discount3" REAL, "wind_direction" REAL, "atm_gem1" INTEGER, "atm_gem2" INTEGER, "atm_gem3" INTEGER, "atm_gem4" INTEGER, "atm_gem5" INTEGER, PRIMARY KEY (id));
 INSERT INTO StageLevel VALUES (100001, 100001, 1, 1, 0, 1, 0, 'Stage_1_1', 0, 0, 0, 0, 1, 0, 10, 1.0, 0, 0, 100, 0, 0, 0, 500, 100, 0, 0, 0, 0, 30, 120, 99, '1000;1;100', '0;0;0', '0;0;0', '0;0;0', '0;0;0', '0;0;0', 1, 50, 30.0, 1.0, 5.0, 10.0, 20.0, 30.0, 0, 0, 0, 1.0, 1.0, 0, 0, 1.0, 1, 0, 0, 1, 10, 100.0, '1', '2', '3', 1.0, 1.0, 1.0, 0.0, 1, 2, 3, 4, 5);
-INSERT INTO StageLevel VALUES (10101, 10101, 1, 1, 0, 1, 0, 'Stage_1_1', 0, 0, 0, 0, 1, 5, 10, 1.0, 0, 0, 100, 0, 0, 0, 500, 100, 0, 0, 0, 0, 30, 120, 99, '1000;100', '', '', '', '', '', 1, 50, 30.0, 1.0, 5.0, 10.0, 20.0, 30.0, 0, 0, 0, 1.0, 1.0, 0, 0, 1.0, 1, 0, 0, 1, 10, 100.0, '1', '2', '3', 1.0, 1.0, 1.0, 0.0, 1, 2, 3, 4, 5);
-INSERT INTO StageLevel VALUES (10102, 10102, 1, 2, 0, 1, 0, 'Stage_1_2', 10101, 0, 0, 0, 1, 5, 20, 1.0, 0, 0, 100, 0, 0, 0, 500, 100, 0, 0, 0, 0, 30, 120, 99, '1000;100', '', '', '', '', '', 1, 50, 30.0, 1.0, 5.0, 10.0, 20.0, 30.0, 0, 0, 0, 1.0, 1.0, 0, 0, 1.0, 1, 0, 0, 1, 10, 100.0, '1', '2', '3', 1.0, 1.0, 1.0, 1.5, 1, 2, 3, 4, 5);
-INSERT INTO StageLevel VALUES (10103, 10103, 1, 3, 0, 1, 0, 'Stage_1_3', 10102, 0, 0, 0, 1, 5, 30, 1.0, 0, 0, 100, 0, 0, 0, 500, 100, 0, 0, 0, 0, 30, 120, 99, '1000;100', '', '', '', '', '', 1, 50, 30.0, 1.0, 5.0, 10.0, 20.0, 30.0, 0, 0, 0, 1.0, 1.0, 0, 0, 1.0, 1, 0, 0, 1, 10, 100.0, '1', '2', '3', 1.0, 1.0, 1.0, -2.0, 1, 2, 3, 4, 5);
-INSERT INTO StageLevel VALUES (100101, 100101, 1, 2, 0, 1, 0, 'Stage_1_2', 100001, 0, 0, 0, 1, 5, 10, 1.0, 0, 0, 100, 0, 0, 0, 500, 100, 0, 0, 0, 0, 30, 120, 99, '1000;1;100', '0;0;0', '0;0;0', '0;0;0', '0;0;0', '0;0;0', 1, 50, 30.0, 1.0, 5.0, 10.0, 20.0, 30.0, 0, 0, 0, 1.0, 1.0, 0, 0, 1.0, 1, 0, 0, 1, 10, 100.0, '1', '2', '3', 1.0, 1.0, 1.0, 0.0, 1, 2, 3, 4, 5);
+INSERT INTO StageLevel VALUES (10101, 10101, 1, 1, 0, 1, 0, 'Stage_1_1', 0, 0, 0, 0, 1, 5, 10, 1.0, 0, 0, 100, 0, 0, 0, 500, 100, 0, 0, 0, 0, 30, 120, 99, '1000;1;100', '0;0;0', '0;0;0', '0;0;0', '0;0;0', '0;0;0', 1, 50, 30.0, 1.0, 5.0, 10.0, 20.0, 30.0, 0, 0, 0, 1.0, 1.0, 0, 0, 1.0, 1, 0, 0, 1, 10, 100.0, '1', '2', '3', 1.0, 1.0, 1.0, 0.0, 1, 2, 3, 4, 5);
+INSERT INTO StageLevel VALUES (10102, 10102, 1, 2, 0, 1, 0, 'Stage_1_2', 10101, 0, 0, 0, 1, 5, 20, 1.0, 0, 0, 100, 0, 0, 0, 500, 100, 0, 0, 0, 0, 30, 120, 99, '1000;1;100', '0;0;0', '0;0;0', '0;0;0', '0;0;0', '0;0;0', 1, 50, 30.0, 1.0, 5.0, 10.0, 20.0, 30.0, 0, 0, 0, 1.0, 1.0, 0, 0, 1.0, 1, 0, 0, 1, 10, 100.0, '1', '2', '3', 1.0, 1.0, 1.0, 1.5, 1, 2, 3, 4, 5);
+INSERT INTO StageLevel VALUES (10103, 10103, 1, 3, 0, 1, 0, 'Stage_1_3', 10102, 0, 0, 0, 1, 5, 30, 1.0, 0, 0, 100, 0, 0, 0, 500, 100, 0, 0, 0, 0, 30, 120, 99, '1000;1;100', '0;0;0', '0;0;0', '0;0;0', '0;0;0', '0;0;0', 1, 50, 30.0, 1.0, 5.0, 10.0, 20.0, 30.0, 0, 0, 0, 1.0, 1.0, 0, 0, 1.0, 1, 0, 0, 1, 10, 100.0, '1', '2', '3', 1.0, 1.0, 1.0, -2.0, 1, 2, 3, 4, 5);
 CREATE TABLE StaticValue ("id" INTEGER, "value" REAL, PRIMARY KEY (id));
 INSERT INTO StaticValue VALUES (1, 1);
 INSERT INTO StaticValue VALUES (2, 0.05);
@@ -295,6 +296,7 @@ CREATE TABLE WeaponInfo ("id" INTEGER, "name" TEXT, "desc" TEXT, "type" INTEGER,
 INSERT INTO WeaponInfo VALUES (101001, 'weapon1', 'weapon1_desc', 1, 1, 1, '0', 'C', 'Weapon_1', 1, '1', 5, 1, 100.0, 300.0, 1.0, 500.0, 2.0, 0.1, 0.1, 4.0, 5, 4.0, 1, 0.1, 0.1, 0.2, 10.0, 5.0, '1');
 INSERT INTO WeaponInfo VALUES (101002, 'weapon2', 'weapon2_desc', 1, 1, 1, '0', 'C', 'Weapon_2', 1, '1', 5, 1, 200.0, 600.0, 1.0, 500.0, 2.0, 0.1, 0.1, 4.0, 5, 4.0, 1, 0.1, 0.1, 0.2, 10.0, 5.0, '1');
 INSERT INTO WeaponInfo VALUES (101003, 'weapon3', 'weapon3_desc', 1, 1, 1, '0', 'C', 'Weapon_3', 1, '1', 5, 1, 300.0, 900.0, 1.0, 500.0, 2.0, 0.1, 0.1, 4.0, 5, 4.0, 1, 0.1, 0.1, 0.2, 10.0, 5.0, '1');
+INSERT INTO WeaponInfo VALUES (103024, 'weapon103024', 'weapon103024_desc', 1, 1, 1, '1', 'B', 'Weapon_103024', 3, '3', 5, 1, 400.0, 1200.0, 1.0, 500.0, 2.0, 0.1, 0.1, 4.0, 5, 4.0, 1, 0.1, 0.1, 0.2, 10.0, 5.0, '1');
 CREATE TABLE WeaponOff ("id" INTEGER, "off" TEXT, PRIMARY KEY (id));
 INSERT INTO WeaponOff VALUES (1, 1.0);
 CREATE TABLE WeaponPartInfo ("id" INTEGER, "weapon_id" INTEGER, "type" INTEGER, "level" INTEGER, "icon" TEXT, "cost_type" INTEGER, "cost_gold" INTEGER, "cost_gem" INTEGER, "time" INTEGER, "fire_growth" INTEGER, "gun_length" REAL, "gunbarrel_length" REAL, "gun_weight" REAL, "gunbarrel_caliber" REAL, "effective_range" REAL, "muzzle_velocity" REAL, PRIMARY KEY (id));

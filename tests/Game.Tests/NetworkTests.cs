@@ -72,11 +72,11 @@ public class NetworkTests
     [Fact]
     public void WithoutTheServerLoginTakesThePhonesDayAndOffersToGoOnWithoutTheEnergySync()
     {
+        TestGame.Fresh();
         string setting = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:1");   // nothing listens there
         try
         {
-            TestGame.Fresh();
             Engine.SceneRoots = Program.SceneRoots;
             Engine.LoadScene(Program.BootScene);
             SimplePopPage pop = null;
