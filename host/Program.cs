@@ -87,7 +87,7 @@ public static class Program
                         string[] a = arg.Split(new[] { ' ' }, 3);
                         GameObject go = a.Length > 1 ? FindActive(a[0]) : null;
                         if (go == null) { Console.WriteLine("usage: send OBJECT METHOD [ARG] (active object)"); break; }
-                        if (a.Length > 2) go.SendMessage(a[1], a[2]); else go.SendMessage(a[1]);
+                        if (a.Length > 2) go.SendMessage(a[1], Argument(go, a[1], a[2])); else go.SendMessage(a[1]);
                         Engine.Frame();
                         break;
                     }
@@ -99,6 +99,19 @@ public static class Program
             Console.WriteLine("error: " + e);
         }
         return true;
+    }
+
+    // The typed argument as the handler's parameter type (a button wired in a prefab passes an int, a float ...).
+    static object Argument(GameObject go, string method, string arg)
+    {
+        foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>())
+            foreach (System.Reflection.MethodInfo m in c.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            {
+                if (m.Name != method || m.GetParameters().Length != 1) continue;
+                Type t = m.GetParameters()[0].ParameterType;
+                return t.IsEnum ? Enum.Parse(t, arg, true) : t == typeof(object) ? arg : Convert.ChangeType(arg, t, CultureInfo.InvariantCulture);
+            }
+        return arg;
     }
 
     static string PathOf(Transform t)

@@ -19,6 +19,37 @@ public class AIPlayer : AIPlayerBase
         _cameraController = PVECameraController.Instance;
     }
 
+    /// <summary>Spawned (GameRoutine.StartGame): the weapons and skill items of the player's data, once, in his hand and on the battle screen.</summary>
+    protected override void OnBorn()
+    {
+        base.OnBorn();
+        ActorData data = _acOwner.ConfigData;
+        if (_weaponManager == null) _weaponManager = gameObject.AddComponent<PVEWeaponManager>();
+        if (_weaponManager.MasterWeapon != null || data == null || data.playerWeapons == null) return;
+        _weaponManager.Init(_acOwner, _acOwner.HoldPoints(WeaponHoldType.Right_Hand) ?? transform);
+        foreach (WeaponData w in data.playerWeapons) if (w != null) _weaponManager.CreateWeaponByDetail(w);
+        _weaponManager.SetPlayerAndLansWeaponParam(data.reloadSpeedFactor);
+        _weaponManager.EnableMaster();
+        if (data.skills != null)
+            _weaponManager.InitPlayerSkill(data.skills.ConvertAll(s => DAO<SkillBase>.GetById(s.skillId)), data.propStrength, data.propCdFactor);
+        if (PVEUIManager.Instance == null) return;
+        PVEUIManager.Instance.InitWeapons(_weaponManager.MasterWeapon);
+        PVEUIManager.Instance.crosshairMng.ChangeWeaponCrosshair(_weaponManager.MasterWeapon);
+        PVEUIManager.Instance.InitItems(data.skills);
+    }
+
+    /// <summary>The reload button (or an empty magazine, ActionController.OnAmmoOver): the weapon in hand reloads.</summary>
+    public override void ReloadAmmo()
+    {
+        HWeapon w = _weaponManager != null ? _weaponManager.CurrentWeapon() : null;
+        if (w != null) w.Reload();
+    }
+
+    public override void OnReloadOver(HWeapon weapon)
+    {
+        if (PVEUIManager.Instance != null) PVEUIManager.Instance.OnCurrentWeaponReloadOver(weapon, _stateMech.CurrentState != AI_STATE.Std);
+    }
+
     public override Bunker CurrentBunker { get { return _moveInfo != null ? _moveInfo.curBunker : null; } }
 
     public bool IsInSwitchBunker()

@@ -109,7 +109,7 @@ public class ATMManager : MonoBehaviour
         T_Player T_Player_curMaxChpater = DAO<T_Player>.GetInfoWithCondition("player", new object[] { "id", UserRoleManager.Instance.userRoleInfo.srvData.id });
         if (pms.int2 > thisCh.atm_gem_max * 0.5 && pms.int3 != T_Player_curMaxChpater.Last_login)
         {
-            PageManager.Instance.PopPage("ATMPage");
+            PageManager.Instance.PopPage("AtmPageNew");
             if (_AtmType == AtmType.Normal)
             {
                 SDK.SniperSDKMgr.GetInstance().gaManager.GiftShow("PigBank");
@@ -141,7 +141,7 @@ public class ATMManager : MonoBehaviour
         {
             SDK.SniperSDKMgr.GetInstance().gaManager.GiftShow("AdvancedPigBank");
         }
-        PageManager.Instance.PopPage("ATMPage");
+        PageManager.Instance.PopPage("AtmPageNew");
     }
     /// <summary>
     ///是否出现红点

@@ -15,9 +15,9 @@ public class CrosshairManager : MonoBehaviour
     private float aimCheckInterval = 0.2f;
 
     Dictionary<CrosshairType, Crosshair> map;
-    [HideInInspector]
+    [HideInInspector, System.NonSerialized]   // set here at run time, not wired in the prefab
     public Crosshair currCrosshair;
-    [HideInInspector]
+    [HideInInspector, System.NonSerialized]
     public Crosshair defaultCrosshair;
 
     public Crosshair_Snipe CS;
@@ -45,7 +45,7 @@ public class CrosshairManager : MonoBehaviour
             map.Add(list[i].type, list[i]);
             list[i].Enable(false);
         }
-        reloadIndicator = GetComponentInChildren<ReloadIndicator>();
+        reloadIndicator = GetComponentInChildren<ReloadIndicator>() ?? gameObject.AddComponent<ReloadIndicator>();   // the reload ring, one even if the prefab holds none
         defaultCrosshair = map[CrosshairType.Default];        
         defaultCrosshair.Enable(true);
     }
@@ -328,7 +328,7 @@ public class CrosshairManager : MonoBehaviour
 
     public void OnFireAmmo()
     {
-        currCrosshair.OnFireAmmo();
+        if (currCrosshair) currCrosshair.OnFireAmmo();
     }
 
     /// <summary>
@@ -336,21 +336,21 @@ public class CrosshairManager : MonoBehaviour
     /// </summary>
     public void ShowSinperRecoil()
     {
-        currCrosshair.RecoilEffect();
+        if (currCrosshair) currCrosshair.RecoilEffect();   // none until a weapon's reticle is chosen
     }
 
     public void ShowBx()
     {
-        currCrosshair.BxEffext();
+        if (currCrosshair) currCrosshair.BxEffext();
     }
 
     public void QuitBx()
     {
-        currCrosshair.QuitBX();
+        if (currCrosshair) currCrosshair.QuitBX();
     }
 
     public void ShowMoveAni(float x, float y)
     {
-        currCrosshair.ShowMoveAni(x, y);
+        if (currCrosshair) currCrosshair.ShowMoveAni(x, y);
     }
 }

@@ -13,7 +13,7 @@ using UnityEngine.UI;
 /// Stage selection sequence. The items fly one by one from StartPos to their layout spots. Then the
 /// chosen stage moves to _transform at 1.5 times its scale, and the enter button fades in.
 /// </summary>
-public class EnterBackList : PageBase
+public class EnterBlackList : PageBase // named as its page prefab (was EnterBackList, which left the page without its script)
 {
     StageLevel _Level;
     public float sp = 1f;
@@ -79,7 +79,8 @@ public class EnterBackList : PageBase
         });
 
 
-        // pos is 0 unless ChangeLevel found _Level in the chapter list.
+        // pos is 0 unless ChangeLevel found _Level in the chapter list; the prefab's items may be fewer than the stages.
+        if (pos >= _blackitem.Count) yield break;
         _blackitem[pos].transform.DOLocalMove(_transform.localPosition, sp);
         _blackitem[pos].transform.DOScale(_transform.localScale * 1.5f, sp);
         // Moving the chosen item to the last sibling draws it above the others.
@@ -87,8 +88,7 @@ public class EnterBackList : PageBase
     }
     void ChangeLevel()
     {
-        // _blackitem needs at least as many entries as this list. Entries past its length are not
-        // refreshed.
+        // Stages past the prefab's _blackitem entries are not shown.
         List<StageLevel> _levelList = StageManager.Instance.GetAllBlackListNum(_Level.chapter_id);
 
         for (int i = 0; i < _levelList.Count; i++)
@@ -98,7 +98,7 @@ public class EnterBackList : PageBase
             {
                 pos = i;
             }
-            _blackitem[i].refashui(_levelList[i]);
+            if (i < _blackitem.Count) _blackitem[i].refashui(_levelList[i]);
         }
         LevelPosTaionChange();
     }

@@ -163,6 +163,7 @@ public class ServiceUtil
         {
             id = NextId(Constant.tbl_player_weapon, ref _lastWeaponId), playerId = playerId, weaponId = weaponId,
             star = rev.star, appraise = rev.appraise, revId = rev.id, level = 1, createTime = now,
+            lvCrit = 1, lvRof = 1, lvAmmo = 1, lvPrecise = 1, lvPenetrate = 1, lvRecoil = 1,   // parts start at level 1 (WeaponPartInfo level-1 rows)
             expire = rev.lease > 0 ? now + rev.lease : 0
         };
     }

@@ -181,9 +181,8 @@ public class WeaponData
     /// weapon when the player has none).</summary>
     public static WeaponData GetTargetRangeWeaponData()
     {
-        WeaponData owned;
-        int primary = UserRoleManager.Instance.userRoleInfo.srvData.primary;
-        if (StorageManager.Instance.weaponDict.TryGetValue(primary, out owned) && owned.weaponInfo != null)
+        WeaponData owned = StorageManager.Instance.GetWeaponData(UserRoleManager.Instance.userRoleInfo.srvData.primary);
+        if (owned != null && owned.weaponInfo != null)
         {
             return GetMaxLvWeaponDataWithId(owned.weaponInfo.id, owned.props.rev_id, owned.props.appraise);
         }

@@ -1312,7 +1312,7 @@ public class WeaponSystemPage : PageBase
         playershow.Deletemodel();
         // clicknumber is the owned weapon's props id from flushequip; weaponpos is the selected
         // cell.
-        PageManager.Instance.GoPage("Weaponpartinfopage", partid, clicknumber, weaponpos);
+        PageManager.Instance.GoPage("WeaponPartInfoPage", partid, clicknumber, weaponpos);
     }
     private object[] CalcWeaponinfo(bool flag, params object[] obj)
     {
@@ -1322,9 +1322,9 @@ public class WeaponSystemPage : PageBase
     }
     public void ReplaceBtnClicked()
     {
-        // clicknumber is used as the PurchaseItem id here. Equipping is refused until stage
-        // unlock_num has been won.
-        PurchaseItem PI = DAO<PurchaseItem>.GetById(clicknumber);
+        // clicknumber is the owned weapon's player_weapon id; its weapon id is the PurchaseItem id.
+        // Equipping is refused until stage unlock_num has been won.
+        PurchaseItem PI = DAO<PurchaseItem>.GetById(StorageManager.Instance.GetWeaponData(clicknumber).weaponInfo.id);
         if (!StageManager.Instance.IsStageLevelWin(PI.unlock_num))
         {
             StageLevel stagel = DAO<StageLevel>.GetById(PI.unlock_num);

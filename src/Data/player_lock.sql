@@ -6,7 +6,7 @@ INSERT INTO player_achivement VALUES (39, 1, 0, 0, 0, 1);
 CREATE TABLE player_challenge ("player_id" INTEGER, "lastest_index" INTEGER, "lastest_score" INTEGER, "max_score" INTEGER, "update_time" INTEGER, "day" INTEGER, "gold" INTEGER, "clg_gold" INTEGER, "max_index" INTEGER, "week" INTEGER, "week_index" INTEGER, "week_score" INTEGER, PRIMARY KEY (player_id));
 CREATE TABLE player_consumable ("player_id" INTEGER, "prop_id" INTEGER, "count" INTEGER, "equiped" INTEGER, "equiped_count" INTEGER, PRIMARY KEY (player_id,prop_id));
 INSERT INTO player_consumable VALUES (39, 3001, 5, 1, 1);
-INSERT INTO player_consumable VALUES (39, 3002, 3, 1, 1);
+INSERT INTO player_consumable VALUES (39, 3002, 3, 2, 1);
 CREATE TABLE player_daily_task ("player_id" INTEGER, "task_id" INTEGER, "series" INTEGER, "degree" INTEGER, "day" INTEGER, "param1" INTEGER, "param2" INTEGER, "param3" INTEGER, "status" INTEGER, PRIMARY KEY (player_id,task_id));
 INSERT INTO player_daily_task VALUES (39, 1, 1, 0, 0, 0, 0, 0, 1);
 INSERT INTO player_daily_task VALUES (39, 2, 1, 0, 0, 0, 0, 0, 1);
@@ -22,8 +22,10 @@ CREATE TABLE player_material ("player_id" INTEGER, "prop_id" INTEGER, "count" IN
 CREATE TABLE player_money ("player_id" INTEGER, "gold" INTEGER, "diamond" INTEGER, "pvp_gold" INTEGER, "clg_gold" INTEGER, PRIMARY KEY (player_id));
 INSERT INTO player_money VALUES (39, 5000, 100, 0, 0);
 CREATE TABLE player_module_status ("player_id" INTEGER, "type" INTEGER, "int1" INTEGER, "int2" INTEGER, "int3" INTEGER, "int4" INTEGER, "int5" INTEGER, "int6" INTEGER, PRIMARY KEY (player_id,type));
+INSERT INTO player_module_status VALUES (39, 2, 0, 0, 0, 0, 0, 0);
 INSERT INTO player_module_status VALUES (39, 300, 2, 0, 0, 0, 0, 0);
 INSERT INTO player_module_status VALUES (39, 301, 1700000000, 0, 0, 0, 0, 0);
+INSERT INTO player_module_status VALUES (39, 305, 1, 20, 0, 0, 0, 0);
 CREATE TABLE player_multiple_stage ("player_id" INTEGER, "stage_level_id" INTEGER, "count" INTEGER, "win" INTEGER, "lose" INTEGER, PRIMARY KEY (player_id,stage_level_id));
 CREATE TABLE player_puchase_limit_record ("player_id" INTEGER, "prop_id" INTEGER, "total_num" INTEGER, "buy_time" INTEGER, PRIMARY KEY (player_id,prop_id));
 CREATE TABLE player_skill ("id" INTEGER, "player_id" INTEGER, "skill_id" INTEGER, "star" INTEGER, "star_exp" INTEGER, "appraise" INTEGER, "locked" INTEGER, "equiped" INTEGER, PRIMARY KEY (id));
@@ -31,7 +33,7 @@ CREATE TABLE player_stage_level ("player_id" INTEGER, "stage_level_id" INTEGER, 
 INSERT INTO player_stage_level VALUES (39, 100001, 1, '{"1":1,"2":1,"3":1}', 1, 100, 0, 1, 0);
 INSERT INTO player_stage_level VALUES (39, 10101, 1, '{"1":1,"2":1,"3":1}', 1, 200, 0, 1, 0);
 CREATE TABLE player_weapon ("id" INTEGER, "player_id" INTEGER, "weapon_id" INTEGER, "star" INTEGER, "level" INTEGER, "exp" INTEGER, "star_exp" INTEGER, "appraise" INTEGER, "lv_crit" INTEGER, "lv_rof" INTEGER, "lv_ammo" INTEGER, "lv_precise" INTEGER, "lv_penetrate" INTEGER, "lv_recoil" INTEGER, "rev_id" INTEGER, "create_time" INTEGER, "locked" INTEGER, "equiped" INTEGER, "expire" INTEGER, "crit_time" INTEGER, "rof_time" INTEGER, "ammo_time" INTEGER, "precise_time" INTEGER, "penetrate_time" INTEGER, "recoil_time" INTEGER, PRIMARY KEY (id));
-INSERT INTO player_weapon VALUES (1, 39, 101001, 1, 1, 0, 0, 1, 0, 0, 0, 0, 0, 0, 1011, 1700000000, 0, 1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO player_weapon VALUES (1, 39, 101001, 1, 1, 0, 0, 1, 1, 1, 1, 1, 1, 1, 1011, 1700000000, 0, 1, 0, 0, 0, 0, 0, 0, 0);
 CREATE TABLE player_avatar ("player_id" INTEGER, "prop_id" INTEGER, PRIMARY KEY (player_id,prop_id));
 CREATE TABLE player_daily_stats ("player_id" INTEGER, "day" INTEGER, "ep_bought" INTEGER, PRIMARY KEY (player_id));
 INSERT INTO player_daily_stats VALUES (39, 0, 0);

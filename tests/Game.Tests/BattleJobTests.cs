@@ -13,6 +13,8 @@ public class BattleJobTests
 {
     static T_Player Player => DAO<T_Player>.GetInfoWithCondition("player", "id", 39);
     static T_PlayerMoney Money => DAO<T_PlayerMoney>.GetInfoWithCondition("player_money", "player_id", 39);
+    static T_PlayerMouduleStatus Module(int type) => DAO<T_PlayerMouduleStatus>.GetInfoWithCondition("player_module_status", new object[] { "player_id", 39, "type", type });
+    static T_PlayerGveStage Gve(int id) => DAO<T_PlayerGveStage>.GetInfoWithCondition("player_gve_stage", new object[] { "player_id", 39, "stage_id", id });
     static T_PlayerStageLevel Stage(int id) => DAO<T_PlayerStageLevel>.GetInfoWithCondition("player_stage_level", new object[] { "player_id", 39, "stage_level_id", id });
 
     // Story stage 10102 (the stage after the won 10101; won by its time task): the attack button spends an EP, Loading leads to its scene, the
@@ -42,5 +44,231 @@ public class BattleJobTests
 
         PVEUIManager.Instance.winPage.OnClickOK();
         Assert.True(TestGame.RunUntil(() => Engine.ActiveScene == "UIScene" && PageManager.Instance.GetCurPageName() == "WeaponDisplayPage", 15));
+    }
+
+    // The same stage lost: the player dies before the time task ends it (LevelResult row 6, PlayerDead, loses the level), StageEndService
+    // records the loss (EP spent, the stage unwon, no exp, kill gold only), LosePage tells the failed task, and Home returns to the hub page.
+    [Fact]
+    public void StoryStageLossShowsLosePageAndReturnsToTheHub()
+    {
+        TestGame.Boot();
+        PageManager.Instance.GoPage("WeaponDisplayPage");
+        TestGame.Run(0.5f);
+        Object.FindObjectOfType<WeaponDisplayPage>().GoSurvivalModePage();
+        TestGame.Run(0.5f);
+        Object.FindObjectOfType<SurvivalModePage>().EnterBattlePushGift();
+        Assert.True(TestGame.RunUntil(() => PVELevelManager.Instance != null && PVELevelManager.Instance.IsBattleProcessing, 15));
+
+        ActorManager.Instance.LocalPlayer.killSelf();
+        Assert.True(TestGame.RunUntil(() => !PVELevelManager.Instance.IsBattleProcessing, 3));
+        TestGame.Run(0.5f);
+        Assert.True(PVEUIManager.Instance.losePage.gameObject.activeInHierarchy);
+        Assert.Equal("task003", PVEUIManager.Instance.losePage.WhyLose.text);
+        Assert.Equal(0, Stage(10102).Status);
+        Assert.Equal(29, Player.ep);
+        Assert.Equal(50, Player.Exp);
+        Assert.Equal(5000, Money.Gold);
+
+        PVEUIManager.Instance.losePage.OnClickHome();
+        Assert.True(TestGame.RunUntil(() => Engine.ActiveScene == "UIScene" && PageManager.Instance.GetCurPageName() == "WeaponDisplayPage", 15));
+    }
+
+    // A new player (no tutorial row, module status 300): the start sends him by StageStartService to the tutorial battle, whose manager
+    // runs the shooting phase; the phase's mask button moves it on a step.
+    [Fact]
+    public void NewPlayerStartsInTheTutorialBattle()
+    {
+        TestGame.Fresh();
+        GameServerStandIn.GameServer.Start();
+        Engine.SceneRoots = Program.SceneRoots;
+        Engine.LoadScene(Program.BootScene);
+        Assert.True(TestGame.RunUntil(() => Object.FindObjectOfType<EnterPage>() != null, 10));
+        DBManager.Instance.executeUpdate("DELETE FROM player.player_module_status WHERE player_id = ? AND type = ?", 39, 300);
+
+        Assert.True(TestGame.RunUntil(() => Engine.ActiveScene == GameRoot.TUTORIAL_02 && TutorialManager.UIInstance != null && TutorialManager.UIInstance.Phases != null, 20));
+        Assert.Equal(TutorialPhase.TutorialShoot, GlobalMiscData.TutorialPhase);
+        var phase = Assert.IsType<TutorialShoot>(TutorialManager.UIInstance.Phases);
+        Assert.True(phase.IsProcessingTutorial);
+        Assert.Same(phase, PageManager.Instance.tutorial);
+        Assert.Equal(102022, ActorManager.Instance.LocalPlayer.AIAgent._weaponManager.MasterWeapon.WeaponInfo.id);   // the tutorial's weapon
+        Assert.Equal(0, phase.TutorialStep);
+
+        TestGame.Run(0.5f);
+        Object.FindObjectOfType<TutorialExcute>().NextStep();
+        Assert.Equal(1, phase.TutorialStep);
+    }
+
+    static SurvivalModePage MissionSelect()
+    {
+        TestGame.Boot();
+        PageManager.Instance.GoPage("WeaponDisplayPage");
+        TestGame.Run(0.5f);
+        Object.FindObjectOfType<WeaponDisplayPage>().GoSurvivalModePage();
+        TestGame.Run(0.5f);
+        return Object.FindObjectOfType<SurvivalModePage>();
+    }
+
+    static void WinBattle(string scene, float seconds)
+    {
+        Assert.True(TestGame.RunUntil(() => PVELevelManager.Instance != null && PVELevelManager.Instance.IsBattleProcessing, 15));
+        Assert.Equal(scene, Engine.ActiveScene);
+        Assert.True(TestGame.RunUntil(() => !PVELevelManager.Instance.IsBattleProcessing, seconds));
+        TestGame.Run(0.5f);
+        Assert.True(PVEUIManager.Instance.winPage.gameObject.activeInHierarchy);
+    }
+
+    // Bounty (open once stage 10101, StaticValue 23, is won): the reward tab draws an open story stage (10101, won by its 30 s task); its
+    // start button spends an EP and counts the play (module status 2) by RewardStartService; RewardEndService pays the newest open
+    // stage's gold_base (10102: 100) times the play's RewardLevel clearing (1.5), plus the stage award (100).
+    [Fact]
+    public void BountyWinIsPaidByThePlaysRewardLevel()
+    {
+        SurvivalModePage page = MissionSelect();
+        page.ClickRewardModel();
+        page.Rm.EnterGameIng();
+        TestGame.Run(0.3f);
+        Assert.Equal(29, Player.ep);
+        Assert.Equal(1, Module(2).Int1);
+        WinBattle("Stage_1_1", 40);
+        Assert.Equal(10101, SectionManager.Instance.CurLevelId);
+        Assert.Equal(5250, Money.Gold);
+    }
+
+    // Blacklist (open once stage 10101, StaticValue 24, is won): the tab's enter button opens the EnterBlackList page on the chapter's
+    // first blacklist stage, whose start spends two EP and opens its player_gve_stage row (SpecialActionStartService); the win counts it
+    // there, pays the stage's gold_base (200) plus its award (100), and unlocks nothing else (SpecialActionEndService).
+    [Fact]
+    public void BlacklistWinIsCountedInTheGveStage()
+    {
+        SurvivalModePage page = MissionSelect();
+        page.ClickBlackListModel();
+        page.blacklistmodel.EnterBlacklist();
+        TestGame.Run(0.5f);
+        Assert.Equal("EnterBlackList", PageManager.Instance.GetCurPageName());
+        Object.FindObjectOfType<EnterBlackList>().EnterGame();
+        TestGame.Run(0.3f);
+        Assert.Equal(28, Player.ep);
+        Assert.Equal(0, Gve(200101).Count);
+        WinBattle("Black_1_1", 10);
+        Assert.Equal(1, Gve(200101).Count);
+        Assert.True(StageManager.Instance.IsBlackStageWin(200101));
+        Assert.Equal(5300, Money.Gold);
+    }
+
+    // Daily target range (open once stage 10101, StaticValue 28, is won): the tab draws the chapter's range stage; its enter button spends
+    // an EP by TargetRangeStartService and starts the day's wait (time 601); the player shoots his primary lent at its top level; the
+    // win pays the newest open stage's gold_base (100) plus its award (100) by TargetRangeEndService.
+    [Fact]
+    public void TargetRangeRunsOncePerDayWithATrialWeapon()
+    {
+        SurvivalModePage page = MissionSelect();
+        page.ClickDaliyTaskModel();
+        page.taskLevelInfo.Enterbattle();
+        TestGame.Run(0.3f);
+        Assert.Equal(29, Player.ep);
+        Assert.NotEqual(TimeState.Complete, StageManager.Instance.GetTargetRangeTime().timeState);
+        WinBattle("Range_1_1", 10);
+        WeaponData trial = ActorManager.Instance.LocalPlayer.AIAgent._weaponManager.MasterWeapon.Detail;
+        Assert.Equal(101001, trial.props.weapon_id);
+        Assert.Equal(50, trial.Level);   // WeaponStar 5's top level
+        Assert.Equal(5200, Money.Gold);
+    }
+}
+
+// In battle, through the handlers the battle screen's buttons call (BattleControl, PVEUIManager, PausePage).
+public class BattleCommandTests
+{
+    // The mission select's attack on a story stage (the level tile's selection), into the running battle.
+    static AIPlayer EnterStage(int stageNo)
+    {
+        TestGame.Boot();
+        PageManager.Instance.GoPage("WeaponDisplayPage");
+        TestGame.Run(0.5f);
+        Object.FindObjectOfType<WeaponDisplayPage>().GoSurvivalModePage();
+        TestGame.Run(0.5f);
+        EventDispatcher.SendEvent("SurvivalModePage_StageSelectChange", new StageSelect(1, ChapterType.Normal, stageNo, LevelType.Normal));
+        Object.FindObjectOfType<SurvivalModePage>().EnterBattlePushGift();
+        Assert.True(TestGame.RunUntil(() => PVELevelManager.Instance != null && PVELevelManager.Instance.IsBattleProcessing, 15));
+        TestGame.Run(0.5f);
+        return (AIPlayer)ActorManager.Instance.LocalPlayer._aiAgent;
+    }
+
+    // Stage 10103 (a 120 s time task): the scope opens with the zoom slider; the first shot stands the player up, a held
+    // press holds the breath (slow time) until released, which shoots: one round less; reload refills the magazine.
+    [Fact]
+    public void FireHoldBreathAndReload()
+    {
+        AIPlayer player = EnterStage(3);
+        BattleControl control = PVEUIManager.Instance.control;
+        HWeapon gun = player._weaponManager.MasterWeapon;
+        Assert.Equal(5, gun.CurrAmmo);
+        control.SniperSlider.value = 0.5f;
+        control.OnSliderValueChanged();
+        Assert.True(gun.IsAiming);
+        control.OnFireBtnPress(null);
+        control.OnFireBtnRelease(null);
+        TestGame.Run(0.5f);
+        Assert.Equal(AI_STATE.Std, player.Whatstate());
+        Assert.Equal(5, gun.CurrAmmo);
+
+        control.OnFireBtnPress(null);
+        TestGame.Run(0.4f);
+        Assert.True(HeartCD.Instance.Isbx);
+        control.OnFireBtnRelease(null);
+        TestGame.Run(0.5f);
+        Assert.False(HeartCD.Instance.Isbx);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(4, gun.CurrAmmo);
+
+        TestGame.Run(1f);
+        control.OnReloadBtnClick();
+        Assert.True(gun.IsReloading);
+        Assert.True(TestGame.RunUntil(() => !gun.IsReloading, 10));
+        Assert.Equal(5, gun.CurrAmmo);
+    }
+
+    // Pause (the pause button) stops time and continue resumes it; restart starts the stage
+    // again for an EP; abort leaves for the UI scene's hub page.
+    [Fact]
+    public void PauseContinueRestartAndAbort()
+    {
+        EnterStage(3);
+        int ep = DAO<T_Player>.GetInfoWithCondition("player", "id", 39).ep;
+        PVEUIManager.Instance.control.OnPauseBtnClick();
+        PausePage pause = PVEUIManager.Instance.pausePage;
+        Assert.True(pause.gameObject.activeInHierarchy);
+        Assert.Equal(0f, Time.timeScale);
+        pause.OnClickContinue();
+        Assert.False(pause.gameObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+
+        PVEUIManager.Instance.control.OnPauseBtnClick();
+        pause.PauseBtn();
+        Assert.True(TestGame.RunUntil(() => PVELevelManager.Instance != null && PVELevelManager.Instance.IsBattleProcessing && PVEUIManager.Instance.pausePage != pause, 15));
+        Assert.Equal("Stage_1_3", Engine.ActiveScene);
+        Assert.Equal(ep - 1, DAO<T_Player>.GetInfoWithCondition("player", "id", 39).ep);
+
+        PVEUIManager.Instance.control.OnPauseBtnClick();
+        PVEUIManager.Instance.pausePage.OnClickAbort();
+        Assert.True(TestGame.RunUntil(() => Engine.ActiveScene == "UIScene" && PageManager.Instance.GetCurPageName() == "WeaponDisplayPage", 15));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    // Stage 10102 (won after 5 s): the first skill slot's button uses a medkit (3001, 5 brought): the battle's count drops at
+    // once, and the won stage's end service takes the used one from player_consumable.
+    [Fact]
+    public void SkillUseIsCountedAndTakenFromTheStock()
+    {
+        AIPlayer player = EnterStage(2);
+        EquipSkill medkit = player.AcOwner.SkillMap[3001];
+        Assert.Equal(5, medkit.Count);
+        PVEUIManager.Instance.control.P1.GetComponentInChildren<SkillUIItem>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.True(TestGame.RunUntil(() => medkit.Count == 4, 3));
+        Assert.Equal(4, medkit.Count);
+        Assert.Equal(1, medkit.RealUsedCount);
+
+        Assert.True(TestGame.RunUntil(() => !PVELevelManager.Instance.IsBattleProcessing, 10));
+        TestGame.Run(0.5f);
+        Assert.Equal(4, DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", new object[] { "player_id", 39, "prop_id", 3001 }).Count);
     }
 }

@@ -113,4 +113,172 @@ public class MenuJobTests
         Pop<EvaluatePopPage>("EvaluatePopPage").EvaluateGame();
         Assert.Equal("open app page", SdkStandIn.PlayStore.Calls.Last());
     }
+
+    static T_PlayerMouduleStatus Status(int type) => DAO<T_PlayerMouduleStatus>.GetInfoWithCondition("player_module_status", "player_id", 39, "type", type);
+    static T_PlayerWeapon Weapon(int id) => DAO<T_PlayerWeapon>.GetInfoWithCondition("player_weapon", "player_id", 39, "weapon_id", id);
+
+    // The seven-day sign-in's claim pays day 1 (100 gold) and records today; a second claim the same day only says so.
+    [Fact]
+    public void DailySignInPaysTheDayOnce()
+    {
+        TestGame.Boot();
+        Assert.True(TestGame.RunUntil(() => PushgitManager.Instance._dateTime.Year > 1970, 5));   // the server's day, as the sign-in button waits for
+        var page = Pop<Sign7PopPage>("Sign7PopPage");
+        page.OnClickOk();
+        TestGame.Run(0.3f);
+        Assert.Equal(5100, Money.Gold);
+        Assert.Equal(1, Status(100).Int4);
+        Assert.True(page.TimeText.enabled);
+        page.OnClickOk();
+        TestGame.Run(0.2f);
+        Assert.Equal(5100, Money.Gold);
+        Assert.Equal("You have already signed in today. Come back tomorrow!", Object.FindObjectOfType<SimplePopPage>().contentLabel.Text);
+    }
+
+    // Three single-mode wins complete daily task 1; its cell on the mission page claims the gold and leaves the list.
+    [Fact]
+    public void DailyTaskCellClaimsItsAward()
+    {
+        TestGame.Boot();
+        DailyTaskService.Instance.UpdateDailyTaskService(DailyTaskType.CompleteSingleMode, 3, null);
+        var page = Pop<MissionPage>("MissionPage");
+        var cell = page.dailyRect.GetComponentsInChildren<TaskCell>(true).Single(c => c.name == "1");   // its bar's holder is the blank cell itself, hidden once complete
+        Assert.True(cell.IsCompleted);
+        int award = SystemTaskManager.Instance.GetDailyTask().Single(t => t.serverData.id == 1).GetAwards().Single(a => a[0] == 1000)[2];
+        cell.OnClickFinish();
+        TestGame.Run(0.2f);
+        Assert.Equal(5000 + award, Money.Gold);
+        Assert.Equal(3, DAO<T_PlayerDailyTask>.GetInfoWithCondition("player_daily_task", "player_id", 39, "task_id", 1).Status);
+        Assert.DoesNotContain(page.dailyRect.GetComponentsInChildren<TaskCell>(true), c => c.name == "1");
+    }
+
+    // Ten kills complete achievement 1 (recorded as a battle's end records them); its cell claims 10 diamonds, once.
+    [Fact]
+    public void AchievementCellClaimsItsAward()
+    {
+        TestGame.Boot();
+        var rows = new List<T_PlayerAchivement>();
+        ServiceUtil.Instance.updateAchivement(Constant.achieve_kill_enemy, 10, 0, 39, rows);
+        var reply = new LitJson.JsonData { ["ec"] = 0, ["sync"] = new LitJson.JsonData() };
+        ServiceUtil.Instance.addPlayerAchiveToSync(rows.Single(), reply["sync"]);
+        DataManager.Instance.handleData(reply, true, false, _ => { });
+        var cell = ((GameObject)Object.Instantiate(ResManager.GetInstance().Load(Constant.UIWidgetsPath + "AchievementsItem"))).GetComponent<AchievementsItem>();
+        cell.Refresh(1, 2, 10);
+        cell.OnClickItem();
+        TestGame.Run(0.2f);
+        Assert.Equal(110, Money.Diamond);
+        Assert.Equal(3, DAO<T_PlayerAchivement>.GetInfoWithCondition("player_achivement", "player_id", 39, "achive_id", 1).Status);
+    }
+
+    // The holiday pack is sold for money: unpaid, nothing changes; paid, it gives promotion 9's gold and diamonds and weapon 103024.
+    [Fact]
+    public void HolidayPackGivesItsGoodsOnlyWhenPaid()
+    {
+        TestGame.Boot();
+        var main = Object.FindObjectOfType<GameMainPage>();
+        main.BuyShengDan();
+        TestGame.Run(0.3f);
+        Assert.Equal(5000, Money.Gold);
+        Assert.Null(Weapon(103024));
+        SdkStandIn.Billing.PayNextPurchaseForTest();
+        main.BuyShengDan();
+        TestGame.Run(0.3f);
+        Assert.Equal(8000, Money.Gold);
+        Assert.Equal(200, Money.Diamond);
+        Assert.NotNull(Weapon(103024));
+        Assert.False(main.jierilibao.activeSelf);
+    }
+
+    // The discount offer sells weapon 101003 for 1500 gold (item 70002) and shows the weapon got.
+    [Fact]
+    public void DiscountWeaponIsBoughtWithGold()
+    {
+        TestGame.Boot();
+        Go<DisCountWeaponPopPage>("DisCountWeaponPopPage").ClickBuy();
+        TestGame.Run(0.3f);
+        Assert.Equal(3500, Money.Gold);
+        Assert.NotNull(Weapon(101003));
+        Assert.NotNull(GameObject.Find("StoreGetWeaponPopPage"));
+    }
+
+    // Choosing French in the settings keeps the choice, and the next notice the page shows is in French.
+    [Fact]
+    public void SettingsLanguageSwitchesTheTexts()
+    {
+        TestGame.Boot();
+        var page = Pop<SettingPage>("SettingPage");
+        page.ChangeLanguge(3);
+        Assert.Equal(3, PlayerPrefs.GetInt("ChangeLanguage"));
+        page.SyncData();
+        TestGame.Run(0.2f);
+        Assert.Equal("Avis", Object.FindObjectOfType<SimplePopPage>().titleLabel.Text);
+    }
+
+    static T_PlayerForce Force => DAO<T_PlayerForce>.GetInfoWithCondition("player_force", "player_id", 39);
+
+    // The weapon shop lists the three weapons; weapon 2 is bought for 2000 gold, weapon 3 for 50 diamonds and equipped.
+    [Fact]
+    public void WeaponShopBuysWithGoldOrDiamondsAndEquips()
+    {
+        TestGame.Boot();
+        var page = Go<WeaponSystemPage>("WeaponSystemPage");
+        var cells = page.weaponConten.GetComponentsInChildren<WeaponCell>();
+        Assert.Equal(new[] { 101001, 101002, 101003 }, cells.Select(c => c.WeaponId));
+        cells[1].OnthisBtnClick();
+        page.OnBuyBtnClick();
+        Assert.Equal(3000, Money.Gold);
+        Assert.NotNull(Weapon(101002));
+        cells[2].OnthisBtnClick();
+        page.OnBuyBtnClick();
+        page.ReplaceBtnClicked();
+        Assert.Equal(50, Money.Diamond);
+        Assert.Equal(Weapon(101003).id, Force.PrimaryWeapon);
+    }
+
+    // A part upgrade for 100 gold runs on its 60 s timer; finishing it now costs the gem its time is worth.
+    [Fact]
+    public void WeaponPartUpgradeRunsOnItsTimerAndSpeedsUpWithGems()
+    {
+        TestGame.Boot();
+        Go<WeaponSystemPage>("WeaponSystemPage").partbtn(3);
+        TestGame.Run(0.3f);
+        var page = Object.FindObjectOfType<WeaponPartInfoPage>();
+        page.OnUpgradeBtn(0);
+        Assert.Equal(4900, Money.Gold);
+        Assert.Equal(1, Weapon(101001).lvPrecise);
+        Assert.True(page._TimeLevelUp.gameObject.activeSelf);
+        page.OnUpgradeBtn(3);
+        Assert.Equal(99, Money.Diamond);
+        Assert.Equal(2, Weapon(101001).lvPrecise);
+    }
+
+    // The consumables page's default item 200001 is bought for 10 diamonds and replaces the first skill slot's item.
+    [Fact]
+    public void ConsumableIsBoughtAndEquippedToASkillSlot()
+    {
+        TestGame.Boot();
+        var page = Go<PropPage>("PropPage");
+        page.OnBuyBtnClick();
+        Assert.Equal(90, Money.Diamond);
+        page.ChangeBtnclick(0);
+        Object.FindObjectOfType<SimplePopPage>().BtnClicked(1);
+        Assert.Equal(200001, Force.Primaryskill);
+        Assert.Equal(1, DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", "player_id", 39, "prop_id", 200001).Equiped);
+    }
+
+    // The piggy bank's 20 saved diamonds are paid out only when billing pays, and the bank is emptied.
+    [Fact]
+    public void PiggyBankPaysOutOnlyWhenPaid()
+    {
+        TestGame.Boot();
+        Object.FindObjectOfType<GameMainPage>().PopAtm();
+        var page = Object.FindObjectOfType<AtmPageNew>();
+        page.Buy();
+        Assert.Equal(100, Money.Diamond);
+        SdkStandIn.Billing.PayNextPurchaseForTest();
+        page.Buy();
+        TestGame.Run(0.3f);
+        Assert.Equal(120, Money.Diamond);
+        Assert.Equal(0, ATMManager.Instance.GetAtmValue());
+    }
 }

@@ -86,7 +86,7 @@ namespace UnityEngine
             var list = new List<FieldInfo>();
             for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
                 foreach (var fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (t.Assembly == core ? !fi.IsInitOnly : (fi.IsPublic || fi.IsDefined(typeof(SerializeField), false)) && !fi.IsNotSerialized && !fi.IsInitOnly)
+                    if (t.Assembly == core ? !fi.IsInitOnly : (fi.IsPublic || fi.IsDefined(typeof(SerializeField), false)) && (fi.Attributes & FieldAttributes.NotSerialized) == 0 && !fi.IsInitOnly)
                         list.Add(fi);
             return fieldCache[type] = list.ToArray();
         }
