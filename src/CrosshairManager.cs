@@ -297,16 +297,16 @@ public class CrosshairManager : MonoBehaviour
     #region cool down
 
     /// <summary>
-    /// These forwarders require currCrosshair to be set.
+    /// These forwarders reach the weapon's reticle once one is chosen.
     /// </summary>
     public void ShowCoolDown(float cdTime)
     {
-        currCrosshair.ShowCoolDown(cdTime);
+        if (currCrosshair) currCrosshair.ShowCoolDown(cdTime);
     }
 
     public void StopCoolDown()
     {
-        currCrosshair.StopCoolDown();
+        if (currCrosshair) currCrosshair.StopCoolDown();
     }
     #endregion
 

@@ -250,7 +250,7 @@ INSERT INTO SignAward VALUES (1201, 12, 1, 1000, 100, 0, 1);
 INSERT INTO SignAward VALUES (1202, 12, 2, 1000, 200, 0, 1);
 INSERT INTO SignAward VALUES (1203, 12, 3, 1000, 300, 0, 1);
 CREATE TABLE SkillBase ("id" INTEGER, "type" INTEGER, "iItemResId" INTEGER, "weapon_id" INTEGER, "skill_attribute" INTEGER, "skill_attribute_factor" REAL, "effect" REAL, "multiAttack" INTEGER, "fPlayerSkillFactor" REAL, "fPlayerSkillFactor2" REAL, "iPlayerBaseDamage" INTEGER, "iEnemyBaseDamage" INTEGER, "fEnemySkillFactor" REAL, "iLansquenetBaseDamage" INTEGER, "fLansquenetSkillFactor" REAL, "fInitCoolDown" REAL, "fCoolDown" REAL, "fDuration" REAL, "fSkillRange" REAL, "fSkillDamageRange" REAL, "szPrefab" TEXT, "szIconName" TEXT, PRIMARY KEY (id));
-INSERT INTO SkillBase VALUES (3001, 1, 3001, 0, 0, 0, 0, 0, 1.0, 0, 100, 0, 0, 0, 0, 5.0, 10.0, 3.0, 5.0, 3.0, 'Medkit', 'prop1');
+INSERT INTO SkillBase VALUES (3001, 1, 3001, 0, 0, 0, 0, 0, 1.0, 0, 100, 0, 0, 0, 0, 1.0, 10.0, 3.0, 5.0, 3.0, 'Medkit', 'prop1');
 INSERT INTO SkillBase VALUES (3002, 2, 3002, 0, 0, 0, 0, 0, 1.0, 0, 100, 0, 0, 0, 0, 5.0, 10.0, 3.0, 5.0, 3.0, 'Stoic_Skill', 'prop2');
 INSERT INTO SkillBase VALUES (3003, 3, 3003, 0, 0, 0, 0, 0, 1.0, 0, 100, 0, 0, 0, 0, 5.0, 10.0, 3.0, 5.0, 3.0, 'Skill_3', 'prop3');
 CREATE TABLE Stage ("id" INTEGER, "chapter_id" INTEGER, "no" INTEGER, "is_elite" INTEGER, "type" INTEGER, "name" TEXT, "desc" TEXT, "icon" TEXT, "mode_enter" INTEGER, "mode_leave" INTEGER, PRIMARY KEY (id));

@@ -262,6 +262,7 @@ public class BattleCommandTests
         AIPlayer player = EnterStage(2);
         EquipSkill medkit = player.AcOwner.SkillMap[3001];
         Assert.Equal(5, medkit.Count);
+        TestGame.Run(1f);   // its first cooldown
         PVEUIManager.Instance.control.P1.GetComponentInChildren<SkillUIItem>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Assert.True(TestGame.RunUntil(() => medkit.Count == 4, 3));
         Assert.Equal(4, medkit.Count);
