@@ -170,6 +170,18 @@ public class MenuJobTests
         Assert.Equal(3, DAO<T_PlayerAchivement>.GetInfoWithCondition("player_achivement", "player_id", 39, "achive_id", 1).Status);
     }
 
+    // The main menu's achievements button opens the page listing the shipped running achievement 1 with its progress.
+    [Fact]
+    public void AchievementsPageListsTheRunningAchievement()
+    {
+        TestGame.Boot();
+        Object.FindObjectOfType<GameMainPage>().TempAchieveBtnClick();
+        TestGame.Run(0.2f);
+        var cell = Object.FindObjectsOfType<AchievementsItem>().Single();
+        Assert.Equal("achive1", cell._lbName.Key);
+        Assert.Contains("0</color> / 10", cell._lbProgress.Text);
+    }
+
     // The holiday pack is sold for money: unpaid, nothing changes; paid, it gives promotion 9's gold and diamonds and weapon 103024.
     [Fact]
     public void HolidayPackGivesItsGoodsOnlyWhenPaid()
@@ -264,6 +276,23 @@ public class MenuJobTests
         Object.FindObjectOfType<SimplePopPage>().BtnClicked(1);
         Assert.Equal(200001, Force.Primaryskill);
         Assert.Equal(1, DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", "player_id", 39, "prop_id", 200001).Equiped);
+    }
+
+    // Bought item 200001 is equipped through the equip popup's second slot, which then shows it; item 3002 leaves that slot.
+    [Fact]
+    public void EquipPopupPutsABoughtConsumableInTheSecondSlot()
+    {
+        TestGame.Boot();
+        var page = Go<PropPage>("PropPage");
+        page.OnBuyBtnClick();
+        page.PopEquipPage();
+        TestGame.Run(0.2f);
+        var pop = Object.FindObjectOfType<EquipPopPage>();
+        pop.ClickItem2();
+        TestGame.Run(0.3f);
+        Assert.Equal(200001, Force.Secondaryskill);
+        Assert.Equal(0, DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", "player_id", 39, "prop_id", 3002).Equiped);
+        Assert.Equal(Localization.Instance.GetText(DAO<PurchaseItem>.GetById(200001).name), pop.item2Name.text);
     }
 
     // The piggy bank's 20 saved diamonds are paid out only when billing pays, and the bank is emptied.

@@ -12,8 +12,9 @@ namespace UnityEngine
 {
     internal static class Placeholders
     {
-        const int MaxDepth = 4;
+        const int MaxDepth = 5;
         static int filling, budget;   // nesting of Fill, and blank children it may still make
+        internal static bool Filling { get { return filling > 0; } }   // components made by a fill wake after the one it fills
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
         static readonly Dictionary<string, Type> scripts = new Dictionary<string, Type>();
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
@@ -94,7 +95,7 @@ namespace UnityEngine
         // Wires a placeholder component's serialized fields as a prefab would: blank children, empty arrays and lists.
         internal static void Fill(Component c, int depth)
         {
-            if (filling++ == 0) budget = 400;
+            if (filling++ == 0) budget = 800;
             try { FillFields(c, c, depth); } finally { filling--; }
         }
         // o is the component or a serializable class it holds (its objects are the component's children too).

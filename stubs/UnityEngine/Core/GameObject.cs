@@ -70,7 +70,7 @@ namespace UnityEngine
             components.Add(c);
             if (!lifecycle) return c;
             if (IsPlaceholder) Placeholders.Fill(c, PlaceholderDepth);
-            if (Live) Lifecycle.Propagate(this, true);
+            if (Live && !Placeholders.Filling) Lifecycle.Propagate(this, true);   // a fill's own components wake with its root's
             return c;
         }
         void ReplaceTransform()
