@@ -23,7 +23,8 @@ CREATE TABLE player_money ("player_id" INTEGER, "gold" INTEGER, "diamond" INTEGE
 INSERT INTO player_money VALUES (39, 5000, 100, 0, 0);
 CREATE TABLE player_module_status ("player_id" INTEGER, "type" INTEGER, "int1" INTEGER, "int2" INTEGER, "int3" INTEGER, "int4" INTEGER, "int5" INTEGER, "int6" INTEGER, PRIMARY KEY (player_id,type));
 INSERT INTO player_module_status VALUES (39, 2, 0, 0, 0, 0, 0, 0);
-INSERT INTO player_module_status VALUES (39, 300, 2, 0, 0, 0, 0, 0);
+INSERT INTO player_module_status VALUES (39, 300, 16, 0, 0, 0, 0, 0);
+INSERT INTO player_module_status VALUES (39, 502, 0, 0, 0, 0, 0, 0);
 INSERT INTO player_module_status VALUES (39, 301, 1700000000, 0, 0, 0, 0, 0);
 INSERT INTO player_module_status VALUES (39, 305, 1, 20, 0, 0, 0, 0);
 CREATE TABLE player_multiple_stage ("player_id" INTEGER, "stage_level_id" INTEGER, "count" INTEGER, "win" INTEGER, "lose" INTEGER, PRIMARY KEY (player_id,stage_level_id));
