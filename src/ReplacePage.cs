@@ -27,7 +27,7 @@ public class ReplacePage : PopPageBase {
 
     public void LeftBtnClick(){
         if(_type ==1){
-            // The fourth argument picks the slot, 1 here for the first skill; the icons refresh
+            // The third argument picks the slot, 1 here for the first skill; the icons refresh
             // only in the success callback.
             StorageManager.Instance.ReqItemSkillChange(_id,UserRoleManager.Instance.userRoleInfo.srvData.id,1,1,()=>{
                 RefreshUI();
@@ -38,7 +38,7 @@ public class ReplacePage : PopPageBase {
     }
     public void RightBtnClick(){
         if(_type ==1){
-            StorageManager.Instance.ReqItemSkillChange(_id,UserRoleManager.Instance.userRoleInfo.srvData.id,1,2,()=>{
+            StorageManager.Instance.ReqItemSkillChange(_id,UserRoleManager.Instance.userRoleInfo.srvData.id,2,1,()=>{
                 RefreshUI();
             },(ec,em)=>{
 
