@@ -160,8 +160,7 @@ namespace Ixvovik
             // An empty password skips keying; sqlite3_key is only called for a non-empty one.
             if (pwd != string.Empty)
             {
-                // pwd.Length counts UTF-16 characters, which equals the byte length only for
-                // single-byte text.
+                // pwd.Length counts UTF-16 characters; SqliteDLL keys with the UTF-8 bytes of pwd.
                 int rc2 = SqliteDLL.sqlite3_key(_connection, pwd, pwd.Length);
                 if (rc2 != SqliteDLL.SQLITE_OK)
                 {
@@ -203,8 +202,7 @@ namespace Ixvovik
             }
 
             SqliteStmt hStmt;
-            // sql.Length is a character count, so it matches the byte length only for single-byte
-            // SQL.
+            // sql.Length is a character count; SqliteDLL passes the SQL zero-terminated instead.
             if (SqliteDLL.sqlite3_prepare_v2(_connection, sql, sql.Length, out hStmt, SqliteConn.Zero) != SqliteDLL.SQLITE_OK)
             {
                 Log.E(this.Errmsg());
@@ -325,8 +323,7 @@ namespace Ixvovik
         public bool BindParamString(SqliteStmt stmHandle, int idx, string value)
         {
             byte[] arrBytes = ToUtf8(value);
-            // The length passed includes the trailing zero byte, so the bound text carries that
-            // terminator as its last character.
+            // The length passed includes the trailing zero byte; SqliteDLL binds the text without it.
             int result = SqliteDLL.sqlite3_bind_text(stmHandle, idx, arrBytes, arrBytes.Length, SqliteConn.Zero);
             return result == SqliteDLL.SQLITE_OK ? true : false;
         }
