@@ -114,7 +114,6 @@ namespace UnityEngine
                 else if (ft == typeof(Material)) f.SetValue(o, Blank(ft, f.Name));   // the prefab's material asset
                 else if (depth >= MaxDepth || budget-- <= 0) continue;
                 else if (ft == typeof(GameObject)) f.SetValue(o, c.transform.FindPath(f.Name, true).gameObject);
-                else if (ft.IsInstanceOfType(c) && ft != typeof(Transform)) f.SetValue(o, c);   // its own kind: itself, not a nested copy
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
                 {
                     var child = c.transform.FindPath(f.Name, true).gameObject;
@@ -130,12 +129,12 @@ namespace UnityEngine
             }
         }
 
-        // A game script the prefab already holds, as its widgets' fields share it: one above (e.g. their page), or one made
-        // for a field of the same name.
+        // A game script the prefab already holds, as its widgets' fields share it: its own object's or one above (e.g.
+        // their page; a field of its own kind is itself, not a nested copy), or one made for a field of the same name.
         static Component Wired(Component c, string name, Type t)
         {
             var root = c.transform;
-            for (var p = c.transform.parent; p != null; p = p.parent)
+            for (var p = c.transform; p != null; p = p.parent)
             {
                 if (p.gameObject.Get(t) is Component x) return x;
                 root = p;
