@@ -184,15 +184,22 @@ namespace Ixvovik
             return rows != null && rows.Count > 0 ? rows[0] : null;
         }
 
-        private Dictionary<string, object> Write(string tbl, string data)
+        // The row's values in the player table's column order, or null (logged) for an unknown table or bad data.
+        private object[] Values(string tbl, string data, out TableInfo info)
         {
-            TableInfo info = GetTable(tbl);
+            info = GetTable(tbl);
             if (info == null)
             {
                 Debug.LogError("DataStore: no player table " + tbl);
                 return null;
             }
-            object[] values = Parse(info, tbl, data);
+            return Parse(info, tbl, data);
+        }
+
+        private Dictionary<string, object> Write(string tbl, string data)
+        {
+            TableInfo info;
+            object[] values = Values(tbl, data, out info);
             if (values == null)
             {
                 return null;
@@ -208,13 +215,8 @@ namespace Ixvovik
 
         private Dictionary<string, object> Delete(string tbl, string data)
         {
-            TableInfo info = GetTable(tbl);
-            if (info == null)
-            {
-                Debug.LogError("DataStore: no player table " + tbl);
-                return null;
-            }
-            object[] values = Parse(info, tbl, data);
+            TableInfo info;
+            object[] values = Values(tbl, data, out info);
             if (values == null)
             {
                 return null;
