@@ -11,7 +11,7 @@ using Assert = Xunit.Assert;
 // service's record and back to the UI scene.
 public class BattleJobTests
 {
-    static T_Player Player => DAO<T_Player>.GetInfoWithCondition("player", "id", 39);
+    internal static T_Player Player => DAO<T_Player>.GetInfoWithCondition("player", "id", 39);
     static T_PlayerMoney Money => DAO<T_PlayerMoney>.GetInfoWithCondition("player_money", "player_id", 39);
     static T_PlayerMouduleStatus Module(int type) => DAO<T_PlayerMouduleStatus>.GetInfoWithCondition("player_module_status", new object[] { "player_id", 39, "type", type });
     static T_PlayerGveStage Gve(int id) => DAO<T_PlayerGveStage>.GetInfoWithCondition("player_gve_stage", new object[] { "player_id", 39, "stage_id", id });
@@ -22,12 +22,7 @@ public class BattleJobTests
     [Fact]
     public void StoryStageWinIsRecordedAndReturnsToTheHub()
     {
-        TestGame.Boot();
-        PageManager.Instance.GoPage("WeaponDisplayPage");
-        TestGame.Run(0.5f);
-        Object.FindObjectOfType<WeaponDisplayPage>().GoSurvivalModePage();
-        TestGame.Run(0.5f);
-        Object.FindObjectOfType<SurvivalModePage>().EnterBattlePushGift();
+        MissionSelect().EnterBattlePushGift();
         TestGame.Run(0.3f);
         Assert.Equal(29, Player.ep);
         Assert.True(TestGame.RunUntil(() => PVELevelManager.Instance != null && PVELevelManager.Instance.IsBattleProcessing, 15));
@@ -51,12 +46,7 @@ public class BattleJobTests
     [Fact]
     public void StoryStageLossShowsLosePageAndReturnsToTheHub()
     {
-        TestGame.Boot();
-        PageManager.Instance.GoPage("WeaponDisplayPage");
-        TestGame.Run(0.5f);
-        Object.FindObjectOfType<WeaponDisplayPage>().GoSurvivalModePage();
-        TestGame.Run(0.5f);
-        Object.FindObjectOfType<SurvivalModePage>().EnterBattlePushGift();
+        MissionSelect().EnterBattlePushGift();
         Assert.True(TestGame.RunUntil(() => PVELevelManager.Instance != null && PVELevelManager.Instance.IsBattleProcessing, 15));
 
         ActorManager.Instance.LocalPlayer.killSelf();
@@ -78,10 +68,7 @@ public class BattleJobTests
     [Fact]
     public void NewPlayerStartsInTheTutorialBattle()
     {
-        TestGame.Fresh();
-        GameServerStandIn.GameServer.Start();
-        Engine.SceneRoots = Program.SceneRoots;
-        Engine.LoadScene(Program.BootScene);
+        TestGame.Start();
         Assert.True(TestGame.RunUntil(() => Object.FindObjectOfType<EnterPage>() != null, 10));
         DBManager.Instance.executeUpdate("DELETE FROM player.player_module_status WHERE player_id = ? AND type = ?", 39, 300);
 
@@ -98,7 +85,8 @@ public class BattleJobTests
         Assert.Equal(1, phase.TutorialStep);
     }
 
-    static SurvivalModePage MissionSelect()
+    // The main menu's attack button, then the hub page's way to mission select.
+    internal static SurvivalModePage MissionSelect()
     {
         TestGame.Boot();
         PageManager.Instance.GoPage("WeaponDisplayPage");
@@ -181,13 +169,9 @@ public class BattleCommandTests
     // The mission select's attack on a story stage (the level tile's selection), into the running battle.
     static AIPlayer EnterStage(int stageNo)
     {
-        TestGame.Boot();
-        PageManager.Instance.GoPage("WeaponDisplayPage");
-        TestGame.Run(0.5f);
-        Object.FindObjectOfType<WeaponDisplayPage>().GoSurvivalModePage();
-        TestGame.Run(0.5f);
+        SurvivalModePage page = BattleJobTests.MissionSelect();
         EventDispatcher.SendEvent("SurvivalModePage_StageSelectChange", new StageSelect(1, ChapterType.Normal, stageNo, LevelType.Normal));
-        Object.FindObjectOfType<SurvivalModePage>().EnterBattlePushGift();
+        page.EnterBattlePushGift();
         Assert.True(TestGame.RunUntil(() => PVELevelManager.Instance != null && PVELevelManager.Instance.IsBattleProcessing, 15));
         TestGame.Run(0.5f);
         return (AIPlayer)ActorManager.Instance.LocalPlayer._aiAgent;
@@ -233,7 +217,7 @@ public class BattleCommandTests
     public void PauseContinueRestartAndAbort()
     {
         EnterStage(3);
-        int ep = DAO<T_Player>.GetInfoWithCondition("player", "id", 39).ep;
+        int ep = BattleJobTests.Player.ep;
         PVEUIManager.Instance.control.OnPauseBtnClick();
         PausePage pause = PVEUIManager.Instance.pausePage;
         Assert.True(pause.gameObject.activeInHierarchy);
@@ -246,7 +230,7 @@ public class BattleCommandTests
         pause.PauseBtn();
         Assert.True(TestGame.RunUntil(() => PVELevelManager.Instance != null && PVELevelManager.Instance.IsBattleProcessing && PVEUIManager.Instance.pausePage != pause, 15));
         Assert.Equal("Stage_1_3", Engine.ActiveScene);
-        Assert.Equal(ep - 1, DAO<T_Player>.GetInfoWithCondition("player", "id", 39).ep);
+        Assert.Equal(ep - 1, BattleJobTests.Player.ep);
 
         PVEUIManager.Instance.control.OnPauseBtnClick();
         PVEUIManager.Instance.pausePage.OnClickAbort();

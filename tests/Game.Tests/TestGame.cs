@@ -77,13 +77,19 @@ static class TestGame
         return dir;
     }
 
-    // The start from the boot scene to the main menu of the shipped player.
-    public static void Boot()
+    // The start as the host does it: the server stand-in, the scenes' objects, the boot scene.
+    public static void Start()
     {
         Fresh();
         GameServer.Start();
         Engine.SceneRoots = Program.SceneRoots;
         Engine.LoadScene(Program.BootScene);
+    }
+
+    // The start from the boot scene to the main menu of the shipped player.
+    public static void Boot()
+    {
+        Start();
         if (!RunUntil(() => PageManager.Instance.GetCurPageName() == "GameMainPage", 30))
             throw new TimeoutException("the main menu did not open; open page: " + PageManager.Instance.GetCurPageName());
     }
