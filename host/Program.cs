@@ -41,14 +41,20 @@ public static class Program
         }).ToList();
     }
 
+    // The server stand-in (serving hot-update files from serverFiles, if given), the scenes' objects, the boot scene.
+    public static void Start(string serverFiles = null)
+    {
+        GameServerStandIn.GameServer.Start(serverFiles);
+        Engine.SceneRoots = SceneRoots;
+        Engine.LoadScene(BootScene);
+    }
+
     public static int Main(string[] args)
     {
         Console.OutputEncoding = Encoding.UTF8;
         System.Reflection.Assembly.Load("Game"); // the scripts the scenes' objects carry
-        GameServerStandIn.GameServer.Start(Environment.GetEnvironmentVariable("GAME_SERVER_FILES"));
-        Engine.SceneRoots = SceneRoots;
         Engine.RealTime = true;
-        Engine.LoadScene(BootScene);
+        Start(Environment.GetEnvironmentVariable("GAME_SERVER_FILES"));
         Engine.Frame();
         string line;
         while ((line = Console.ReadLine()) != null)

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using GameServerStandIn;
 using UnityStandIn;
 
 // The game as the host starts it, on a fresh persistent folder; StreamingAssets holds the databases the build made
@@ -81,9 +80,7 @@ static class TestGame
     public static void Start()
     {
         Fresh();
-        GameServer.Start();
-        Engine.SceneRoots = Program.SceneRoots;
-        Engine.LoadScene(Program.BootScene);
+        Program.Start();
     }
 
     // The start from the boot scene to the main menu of the shipped player.
