@@ -8,6 +8,8 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandIn;
+using Ixvovik;
+using static UnityStandIn.AssetPart;
 
 public static class Program
 {
@@ -28,6 +30,58 @@ public static class Program
     // scene-sound managers.
     static readonly string[] StageScene = { "PVELevelManager", "GameRoutine", "TaskLevel", "Bunker0=Bunker", "BtManager", "SceneSoundEffectManager" };
 
+    // What the game's absent prefabs hold that its code relies on, by the prefab's name or by a script's class (then for
+    // every object carrying it): see AssetPart. A prefab's root script is found by its name, ignoring case; this table
+    // has the rest. Level content (waves, enemy placements, behaviour trees), art and text stay out.
+    public static readonly Dictionary<string, AssetPart[]> Assets = new Dictionary<string, AssetPart[]>
+    {
+        { "Booter", new[] { Hidden("_permissionPopView") } },
+        { "Player3D", new[] { Holds("WeaponModel/RotateRoot/Holder") } },   // the UI scene's 3D stage; weapon models go under the holder
+        // Pages: the exit animation ends with the event that ends the page's exit.
+        { "PageBase", new[] { Ends("PageExit", 0.3f, "PageBaseExitEnd") } },
+        { "GameMainPage", new[] { Size("_rotate", 1) } },
+        { "WeaponDisplayPage", new[] { Size("_rotate", 1) } },
+        { "SurvivalModePage", new[] { Size("_rotate", 1) } },
+        { "StageAniCtrl", new[] { Size("ChapterName", 3), Holds("ChapterParent/Page") } },
+        { "StageMSChangeCtrl", new[] { Size("msc", 4) } },
+        { "EnterBlackList", new[] { Size("_blackitem", 5) } },
+        { "Sign7PopPage", new[] { Size("_sign7items", 7) } },
+        { "WeaponPartInfoPage", new[] { Size("PartLVText", 5), Size("HightLight", 5), Size("Leveluptext", 5), Size("curimage", 5),
+            At("MoneyText", "GoldPrice/Panel/MoneyText"), At("JewelText", "GemPrice/Panel/JewelText") } },
+        { "WeaponCell", new[] { At("RedNumber", "RedBadge/RedNumber") } },
+        { "TaskCell", new[] { At("TaskPro", "Progress/TaskPro") } },
+        { "PropPage", new[] { Size("CoinOrJewel", 2), Size("images", 2), Size("PropNum", 2) } },
+        { "SettingPage", new[] { Size("_yuyan", 9) } },
+        { "OptionWidget", new[] { Carries(typeof(Label), "On"), Carries(typeof(Label), "Off") } },
+        { "LoadingPage", new[] { Size("item", "3001", "3002", "3003") } },   // the promoted items, named by their PurchaseItem ids
+        { "StorePageLS", new[] { Carries(typeof(StoreItemCell), "_dimondcell"), Wired("_dimondcell", "_thistype", StoreItemTypeNew.Dimond),
+            Carries(typeof(StoreItemCell), "_libaocell"), Wired("_libaocell", "_thistype", StoreItemTypeNew.Gift) } },
+        { "AchievementPopPage", new[] { Wired("_tableView", "cellPrefab", Constant.UIWidgetsPath + "AchievementsItem") } },
+        // The battle screen, with its pages hidden until shown, and its reticles, one of each type.
+        { "BattleUI_PVE", new[] { Carries(typeof(PVEUIManager)), Carries(typeof(HeartChanged)), Carries(typeof(HeartCD), "PlayerControl/Bottom"),
+            Hidden("winPage"), Hidden("pausePage"), Hidden("losePage") } },
+        { "PausePage", new[] { Carries(typeof(SettingPage), "Settingpage"), Hidden("Settingpage") } },
+        { "BattleControl", new[] { Size("positions", "P1", "P2", "P3") } },   // the skill slots
+        { "BattleIndicator", new[] { Size("btvlueshow", 3), Size("Taskobj", 2), Size("NewTaskLable", 2) } },
+        { "CrosshairManager", new[] { Carries(typeof(Crosshair_Default), "Default"), Wired("CS", "type", CrosshairType.SnipeAim),
+            Carries(typeof(Crosshair), "OtherAim"), Wired("OtherAim", "type", CrosshairType.OtherAim),
+            Carries(typeof(Crosshair_Lighting), "LightAim"), Wired("LightAim", "type", CrosshairType.LightAim),
+            Carries(typeof(Crosshair), "RocketAim"), Wired("RocketAim", "type", CrosshairType.RocketAim),
+            Carries(typeof(ReloadIndicator), "ReloadIndicator") } },
+        { "AnimatorManager", new[] { Carries(typeof(GameRoutineAnimation)) } },
+        // Actors: the agents, the weapon manager, the soldier's head as a hit box on the layer shots test.
+        { "Soldier_PVE", new[] { Carries(typeof(AIPlayer)), Carries(typeof(AniAgent)), Carries(typeof(PVEWeaponManager), "WeaponManager"),
+            Carries(typeof(HitTriggerAgent), "Head"), Wired("Head", "bodyType", BodyType.Head), Carries(typeof(BoxCollider), "Head"), Wired("Head", "layer", 8),
+            Carries(typeof(ActionController)) } },
+        { "Bot_Rifle", new[] { Carries(typeof(BotAgent)), Carries(typeof(PVEWeaponManager), "WeaponManager"), Carries(typeof(ActionController)) } },
+        // The guns (all sniper rifles).
+        { "weapon_Weapon_1", new[] { Carries(typeof(Weapon_Snipe)) } },
+        { "weapon_Weapon_2", new[] { Carries(typeof(Weapon_Snipe)) } },
+        { "weapon_Weapon_3", new[] { Carries(typeof(Weapon_Snipe)) } },
+        { "weapon_Weapon_102022", new[] { Carries(typeof(Weapon_Snipe)) } },
+        { "weapon_Weapon_103024", new[] { Carries(typeof(Weapon_Snipe)) } },
+    };
+
     public static IEnumerable<GameObject> SceneRoots(string scene)
     {
         string[] names;
@@ -46,6 +100,7 @@ public static class Program
     {
         GameServerStandIn.GameServer.Start(serverFiles);
         Engine.SceneRoots = SceneRoots;
+        Engine.Assets = Assets;
         Engine.LoadScene(BootScene);
     }
 

@@ -38,8 +38,6 @@ class AchievementPopPage : PopPageBase
 	public override void Init(params object[] options)
 	{
 		AchieveItem = (List<Dictionary<string, object>>)options[0];
-		// The table's cell prefab is the AchievementsItem widget (blank placeholders carry no cell type of their own).
-		_tableView.cellPrefab = (UnityEngine.GameObject)ResManager.GetInstance().Load(Constant.UIWidgetsPath + "AchievementsItem");
 		RefreshAchievement();
 	}
 

@@ -301,7 +301,6 @@ public class BattleControl : MonoBehaviour
         // K is the level's real_fov exponent used in every FOV calculation.
         K = DAO<StageLevel>.GetById(SectionManager.Instance.CurLevelId).real_fov;
         InitFireBtn();
-        if (positions.Length == 0) positions = new[] { P1.transform, P2.transform, P3.transform };   // the item slots, as InitItemCount reads them back
         float a = SniperSlider.value;
         float b = (float)(MaxBeilv - 1) * a;
         _CurrentBl = b + 1;

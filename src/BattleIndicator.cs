@@ -743,7 +743,7 @@ public class BattleIndicator : MonoBehaviour
             // finished task stays visible.
             if (_levelResult.Count < lenght)
             {
-                if (Taskobj.Length > 0) Taskobj[0].SetActive(false);   // the prefab's two task rows (none on a placeholder)
+                Taskobj[0].SetActive(false);
                 ShowOKTask();
                 return;
             }
@@ -874,7 +874,7 @@ public class BattleIndicator : MonoBehaviour
         // This is the index of the phase before the current one. When lenght is 1, nothing has
         // been completed and the row is left unchanged.
         int x = lenght - 2;
-        if (x >= 0 && Taskobj.Length > 1 && NewTaskLable.Length > 1)
+        if (x >= 0)
         {
             Taskobj[1].SetActive(true);
             // Type 29 tasks leave the completed label as it was.

@@ -262,7 +262,7 @@ public class BlacklistModel : MonoBehaviour
                     options2.tipMBtn = text4;
                     options2.actionMBtn = delegate ()
                     {
-                        PageManager.Instance.GoPage("WeaponPartInfoPage", new object[]
+                        PageManager.Instance.GoPage("Weaponpartinfopage", new object[]
                         {
                         UserRoleManager.Instance.userRoleInfo.srvData.primary,
                         this._Level

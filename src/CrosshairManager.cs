@@ -15,9 +15,9 @@ public class CrosshairManager : MonoBehaviour
     private float aimCheckInterval = 0.2f;
 
     Dictionary<CrosshairType, Crosshair> map;
-    [HideInInspector, System.NonSerialized]   // set here at run time, not wired in the prefab
+    [HideInInspector]
     public Crosshair currCrosshair;
-    [HideInInspector, System.NonSerialized]
+    [HideInInspector]
     public Crosshair defaultCrosshair;
 
     public Crosshair_Snipe CS;
@@ -45,7 +45,7 @@ public class CrosshairManager : MonoBehaviour
             map.Add(list[i].type, list[i]);
             list[i].Enable(false);
         }
-        reloadIndicator = GetComponentInChildren<ReloadIndicator>() ?? gameObject.AddComponent<ReloadIndicator>();   // the reload ring, one even if the prefab holds none
+        reloadIndicator = GetComponentInChildren<ReloadIndicator>();
         defaultCrosshair = map[CrosshairType.Default];        
         defaultCrosshair.Enable(true);
     }
@@ -297,16 +297,16 @@ public class CrosshairManager : MonoBehaviour
     #region cool down
 
     /// <summary>
-    /// These forwarders reach the weapon's reticle once one is chosen.
+    /// These forwarders require currCrosshair to be set.
     /// </summary>
     public void ShowCoolDown(float cdTime)
     {
-        if (currCrosshair) currCrosshair.ShowCoolDown(cdTime);
+        currCrosshair.ShowCoolDown(cdTime);
     }
 
     public void StopCoolDown()
     {
-        if (currCrosshair) currCrosshair.StopCoolDown();
+        currCrosshair.StopCoolDown();
     }
     #endregion
 
@@ -328,7 +328,7 @@ public class CrosshairManager : MonoBehaviour
 
     public void OnFireAmmo()
     {
-        if (currCrosshair) currCrosshair.OnFireAmmo();
+        currCrosshair.OnFireAmmo();
     }
 
     /// <summary>
@@ -336,21 +336,21 @@ public class CrosshairManager : MonoBehaviour
     /// </summary>
     public void ShowSinperRecoil()
     {
-        if (currCrosshair) currCrosshair.RecoilEffect();   // none until a weapon's reticle is chosen
+        currCrosshair.RecoilEffect();
     }
 
     public void ShowBx()
     {
-        if (currCrosshair) currCrosshair.BxEffext();
+        currCrosshair.BxEffext();
     }
 
     public void QuitBx()
     {
-        if (currCrosshair) currCrosshair.QuitBX();
+        currCrosshair.QuitBX();
     }
 
     public void ShowMoveAni(float x, float y)
     {
-        if (currCrosshair) currCrosshair.ShowMoveAni(x, y);
+        currCrosshair.ShowMoveAni(x, y);
     }
 }

@@ -79,8 +79,7 @@ public class EnterBlackList : PageBase // named as its page prefab (was EnterBac
         });
 
 
-        // pos is 0 unless ChangeLevel found _Level in the chapter list; the prefab's items may be fewer than the stages.
-        if (pos >= _blackitem.Count) yield break;
+        // pos is 0 unless ChangeLevel found _Level in the chapter list.
         _blackitem[pos].transform.DOLocalMove(_transform.localPosition, sp);
         _blackitem[pos].transform.DOScale(_transform.localScale * 1.5f, sp);
         // Moving the chosen item to the last sibling draws it above the others.
@@ -88,7 +87,8 @@ public class EnterBlackList : PageBase // named as its page prefab (was EnterBac
     }
     void ChangeLevel()
     {
-        // Stages past the prefab's _blackitem entries are not shown.
+        // _blackitem needs at least as many entries as this list. Entries past its length are not
+        // refreshed.
         List<StageLevel> _levelList = StageManager.Instance.GetAllBlackListNum(_Level.chapter_id);
 
         for (int i = 0; i < _levelList.Count; i++)
@@ -98,7 +98,7 @@ public class EnterBlackList : PageBase // named as its page prefab (was EnterBac
             {
                 pos = i;
             }
-            if (i < _blackitem.Count) _blackitem[i].refashui(_levelList[i]);
+            _blackitem[i].refashui(_levelList[i]);
         }
         LevelPosTaionChange();
     }

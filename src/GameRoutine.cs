@@ -265,8 +265,6 @@ public class GameRoutine : MonoBehaviour
 		GameObject go = Instantiate(res, pos.gameObject.transform.position, pos.gameObject.transform.rotation) as GameObject;
 		go.transform.SetParent(null);
 		go.name = "Soldier";
-		go.GetComponent<AIPlayer>();   // the soldier's AI and animation agent, before its ActionController looks for its agents
-		go.GetComponent<AniAgent>();
 		return go;
 	}
 	

@@ -85,7 +85,6 @@ public class LoadingPage : PageBase
             _asyncOperation.allowSceneActivation = false;
         }
 
-        if (item.Length < 3) return;   // the three promotion items are the prefab's
         GameObject go = item[UnityEngine.Random.Range(0, 3)];//在3个宣传摸范种随机选择一个
         go.SetActive(true);
 

@@ -204,7 +204,6 @@ public class PVELevelManager : MonoBehaviour {
         UnityEngine.Object configAsset = ResManager.GetInstance().Load(cfgPath);
         GameObject cfg = Instantiate(configAsset) as GameObject;
         cfg.name = "AnimatorManager";
-        cfg.GetComponent<GameRoutineAnimation>();   // the stage's cutscenes (GameRoutine and the pause ask it)
         
         string lvPath = SectionManager.Instance.LevelConfigPath + path;
         UnityEngine.Object lvAsset = ResManager.GetInstance().Load(lvPath);
@@ -228,9 +227,6 @@ public class PVELevelManager : MonoBehaviour {
         //加载界面
         GameObject gameObj=Instantiate(ResManager.GetInstance().Load("Prefabs/Pve/BattleUI_PVE")) as GameObject;
         gameObj.name = "BattleUI";
-        gameObj.GetComponent<PVEUIManager>();   // the battle screen's controller (with its controls, indicator, crosshair)
-        gameObj.GetComponent<HeartChanged>();   // the breath gauge, over the fire panel's breath hold (HeartChanged finds it there)
-        gameObj.transform.Find("PlayerControl/Bottom").GetComponent<HeartCD>();
         gameObj.SetActive(true);
 
         //在 GameStart 时才判定场景开始，关卡通关极限时间清空机制

@@ -94,11 +94,6 @@ public class PVEUIManager : MonoBehaviour
         {
             CreatePausePage();
         }
-        else
-        {
-            pausePage.gameObject.SetActive(false);   // the prefab's page starts hidden too, as CreatePausePage leaves it
-        }
-        if (losePage != null) losePage.gameObject.SetActive(false);   // likewise until ShowFailed (CreateLosePage)
         #endregion
         // _hasPlayed starts true and is cleared only in these four modes, and only while the
         // current level has not yet been won. CheckTutorialPhase reads it later to decide whether
@@ -682,7 +677,7 @@ public class PVEUIManager : MonoBehaviour
     {
         if (!CheckTutorialPhase())
         {
-            PageManager.Instance.GoScene("UIScene", "WeaponPartInfoPage",id,sl);
+            PageManager.Instance.GoScene("UIScene", "Weaponpartinfopage",id,sl);
         }
     }
     /// <summary>

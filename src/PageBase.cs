@@ -110,7 +110,8 @@ public class PageBase : MonoBehaviour
 
     public void Exit(System.Action exitCallback)
     {
-        // OnExit and exitCallback run when PageBaseExitEnd is reached, or at once without exit animators.
+        // OnExit and exitCallback run only when PageBaseExitEnd is reached. If that never happens,
+        // the page manager's exit callback never runs either.
         OnExitAnimation(() =>
         {
             OnExit();
@@ -173,11 +174,6 @@ public class PageBase : MonoBehaviour
         // playing the exit state.
         _isOnExiting = true;
         _exitCallback = aniCompleted;
-        // A page with no exit animation has no PageBaseExitEnd event to wait for.
-        if (exitAnis.Count == 0)
-        {
-            OnPageExitEnd();
-        }
     }
 
     protected virtual void OnEnterAnimationEnd()

@@ -79,12 +79,12 @@ public class PausePage : MonoBehaviour
 
         // Paired with OpenBtEffect in OnDisable, so the effect is hidden only while this page is
         // active.
-        if (PVEUIManager.Instance != null) PVEUIManager.Instance.control.HideBtEffect();   // none yet while the battle screen is being made
+        PVEUIManager.Instance.control.HideBtEffect();
 
     }
     private void OnDisable()
     {
-        if (PVEUIManager.Instance != null) PVEUIManager.Instance.control.OpenBtEffect();
+        PVEUIManager.Instance.control.OpenBtEffect();
     }
     private bool CheckTutorialPhase()
     {

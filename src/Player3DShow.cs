@@ -380,7 +380,6 @@ public class Player3DShow : MonoBehaviour,IDragHandler, IPointerUpHandler,IDropH
 		// KillAll stops every DOTween tween in the game without completing them, not only this
 		// stage's tweens.
 		DG.Tweening.DOTween.KillAll(false);
-		if (_weaponModel == null || _weaponParent.transform.childCount == 0) return; // no model placed under the parent yet
 		_weaponModel.transform.parent.parent.DOKill();
 		_weaponParent.transform.DOKill();
 		_weaponParent.transform.GetChild(0).DOKill();

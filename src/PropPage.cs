@@ -382,7 +382,7 @@ public class PropPage : PageBase
         // Unlike the check above, any price_type other than 1 is treated as diamond here.
         if (_purchaseItem.price_type == 1)
         {
-            if (CoinOrJewel.Length > 0) PropMoneyIcon.sprite = CoinOrJewel[0];
+            PropMoneyIcon.sprite = CoinOrJewel[0];
             if (UserRoleManager.Instance.userRoleInfo.srvData.gold < _purchaseItem.price)
             {
                 MoneyText.color = Color.red;
@@ -394,7 +394,7 @@ public class PropPage : PageBase
         }
         else
         {
-            if (CoinOrJewel.Length > 1) PropMoneyIcon.sprite = CoinOrJewel[1];
+            PropMoneyIcon.sprite = CoinOrJewel[1];
             if (UserRoleManager.Instance.userRoleInfo.srvData.diamond < _purchaseItem.price)
             {
                 MoneyText.color = Color.red;
@@ -405,7 +405,6 @@ public class PropPage : PageBase
             }
         }
         MoneyText.text = _purchaseItem.price.ToString();
-        if (images.Length < 2 || PropNum.Length < 2) return;   // the two skill slots' icons and counts
         if (UserRoleManager.Instance.userRoleInfo.srvData.primarySkill != 0)
         {
             images[0].sprite = ResUtil.GetItemBigIconById(DAO<PurchaseItem>.GetById(UserRoleManager.Instance.userRoleInfo.srvData.primarySkill).icon);

@@ -390,7 +390,8 @@ public class SettingPage : PopPageBase
 
     /// <summary>
     /// The index i must follow the same order as _yuyan and the cases below. An index outside 0–8
-    /// loads no language, but it is still stored in Language_int and PlayerPrefs.
+    /// loads no language, but it is still stored in Language_int and PlayerPrefs. An index past the
+    /// end of _yuyan throws before that.
     /// </summary>
     public void ChangeLanguge(int i)
     {
@@ -399,11 +400,8 @@ public class SettingPage : PopPageBase
             _yuyan[a].transform.GetChild(1).gameObject.SetActive(false);
         }
 
-        if (i < _yuyan.Count)
-        {
-            _yuyan[i].transform.GetChild(0).GetComponent<Text>().color = _CurColor;
-            _yuyan[i].transform.GetChild(1).gameObject.SetActive(true);
-        }
+        _yuyan[i].transform.GetChild(0).GetComponent<Text>().color = _CurColor;
+        _yuyan[i].transform.GetChild(1).gameObject.SetActive(true);
         Localization.Instance.Language_int = i;
         string LangStr = string.Empty;
         // Saved under the key "ChangeLanguage" before the switch runs, whether or not i matches a

@@ -230,13 +230,17 @@ public class Sign7PopPage : PopPageBase
 			{
 				this._sign7items[i].gameObject.SetActive(true);
 				this._sign7items[i].Init(newbieSignAward.item1_id, newbieSignAward.item1_rev_id, newbieSignAward.item1_num, i < num);
-			}
-			if (i == num - 1)
-			{
-				PageManager.Instance.PopPage("ActivityAwardShowPage", new object[]
+				if (i == num - 1)
 				{
-					newbieSignAward
-				});
+					PageManager.Instance.PopPage("ActivityAwardShowPage", new object[]
+					{
+						newbieSignAward
+					});
+				}
+			}
+			else
+			{
+				this._sign7items[i].gameObject.SetActive(false);
 			}
 		}
 	}
@@ -521,13 +525,26 @@ public class Sign7PopPage : PopPageBase
 			if (j < this._sign7items.Length)
 			{
 				this._sign7items[j].gameObject.SetActive(true);
+				// _award is the entry at num9 while open, or num9 - 1 once done. OnClickOk and the
+				// analytics calls use it.
 				this._sign7items[j].Init(newbieSignAward.item1_id, newbieSignAward.item1_rev_id, newbieSignAward.item1_num, j < num9);
+				int num14 = 0;
+				if (this.IsQianDao)
+				{
+					num14 = num9;
+				}
+				else
+				{
+					num14 = num9 - 1;
+				}
+				if (j == num14)
+				{
+					this._award = newbieSignAward;
+				}
 			}
-			// _award is the entry at num9 while open, or num9 - 1 once done, whether or not a cell shows it.
-			// OnClickOk and the analytics calls use it.
-			if (j == (this.IsQianDao ? num9 : num9 - 1))
+			else
 			{
-				this._award = newbieSignAward;
+				this._sign7items[j].gameObject.SetActive(false);
 			}
 		}
 		// Shows creation day and seven days later, both computed at UTC midnight and then

@@ -87,8 +87,8 @@ public class StageAniCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 		  }
         }
 
-        // The pages are built once.
-        if (trans.Count == 0)
+        // Same guard for pages: they are built once, while the parent holds its single child.
+        if (ChapterParent.childCount == 1)
         {
 			List<Chapter> count = DAO<Chapter>.GetAllInfos("Chapter");
 			EventDispatcher.SendEvent("SurvivalModePage_ClierList");
@@ -122,7 +122,7 @@ public class StageAniCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 		if (name != null)
 		{
             // Chapters 4 and up show "???", so ChapterName needs only the first three entries.
-            if (chaper < 4 && chaper <= ChapterName.Count)
+            if (chaper < 4)
             {
                 name.text = Localization.Instance.GetText(ChapterName[chaper - 1]);
             }
@@ -344,7 +344,7 @@ public class StageAniCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
         if (name != null)
         {
-            if (chaper < 4 && chaper <= ChapterName.Count)
+            if (chaper < 4)
             {
                 name.text = Localization.Instance.GetText(ChapterName[chaper - 1]);
             }

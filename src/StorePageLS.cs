@@ -169,7 +169,6 @@ public class StorePageLS : PageBase
             zuan.transform.SetParent(Domin.transform);
             zuan.transform.localScale = new Vector3(1, 1, 1);
             zuan.transform.localPosition = Vector3.zero;
-            zuan.GetComponent<StoreItemCell>()._thistype = StoreItemTypeNew.Dimond; // as the diamond cell prefab sets it
             zuan.GetComponent<StoreItemCell>().Init(DomiShop[j]);
         }
         for (var j = 0; j < Libaoshop.Count; j++)
@@ -179,7 +178,6 @@ public class StorePageLS : PageBase
             libao.transform.localScale = new Vector3(1, 1, 1);
             libao.transform.localPosition = Vector3.zero;
             // The filter above guarantees this promotion value is nonzero.
-            libao.GetComponent<StoreItemCell>()._thistype = StoreItemTypeNew.Gift; // as the gift cell prefab sets it
             libao.GetComponent<StoreItemCell>().GiftID = Libaoshop[j].promotion;
             libao.GetComponent<StoreItemCell>().Init(Libaoshop[j]);
         }

@@ -482,7 +482,7 @@ public class SurvivalModePage : PageBase
     public void EnterWeaponPartPage()
     {
         WeaponData data = StorageManager.Instance.GetWeaponData(UserRoleManager.Instance.userRoleInfo.srvData.primary);
-        PageManager.Instance.GoPage("WeaponPartInfoPage", new object[] { UserRoleManager.Instance.userRoleInfo.srvData.primary, infowidget._stageLevel});
+        PageManager.Instance.GoPage("Weaponpartinfopage", new object[] { UserRoleManager.Instance.userRoleInfo.srvData.primary, infowidget._stageLevel});
     }
 
     protected override void OnExit()
@@ -795,7 +795,7 @@ public class SurvivalModePage : PageBase
                 string that = Localization.Instance.GetText("Equip028");
                 SimpoTips(tips, () =>
                 {
-                    PageManager.Instance.GoPage("WeaponPartInfoPage", UserRoleManager.Instance.userRoleInfo.srvData.primary, infowidget._stageLevel);
+                    PageManager.Instance.GoPage("Weaponpartinfopage", UserRoleManager.Instance.userRoleInfo.srvData.primary, infowidget._stageLevel);
                 }, that);
             }
             else

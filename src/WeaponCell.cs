@@ -46,8 +46,6 @@ public class WeaponCell : MonoBehaviour
 
     ///红色提示显示个数
     public Text RedNumber;
-    // The count's badge holds RedNumber; where the cell holds RedNumber itself, hiding the badge must not hide the cell.
-    GameObject RedBadge { get { return RedNumber.transform.parent == transform ? RedNumber.gameObject : RedNumber.transform.parent.gameObject; } }
     private int ID;
     public Text Leveluptim;
     private bool IsBuy;
@@ -218,7 +216,7 @@ public class WeaponCell : MonoBehaviour
         int ShowRedNum =StorageManager.Instance.WeaponShowRedNum(ID);
         // The badge parent was just shown or hidden by the lock state; a count of zero hides it
         // below.
-        if (RedBadge.activeSelf)
+        if (RedNumber.transform.parent.gameObject.activeSelf)
         {
             RedNumber.text = ShowRedNum.ToString();
         }
@@ -232,7 +230,7 @@ public class WeaponCell : MonoBehaviour
         }
         if (ShowRedNum == 0)
         {
-            RedBadge.SetActive(false);
+            RedNumber.transform.parent.gameObject.SetActive(false);
         }
     }
     /// <summary>
@@ -287,7 +285,7 @@ public class WeaponCell : MonoBehaviour
             Lock.gameObject.SetActive(false);
             _bg.material = null;
             weaponIcon.material = null;
-            RedBadge.SetActive(true);
+            RedNumber.transform.parent.gameObject.SetActive(true);
             weaponIcon.transform.GetChild(0).GetComponent<Image>().enabled = false;
         }
         else
@@ -300,7 +298,7 @@ public class WeaponCell : MonoBehaviour
                 _bg.material = _Blackorwhite;
                 weaponIcon.material = _Blackorwhite;
             }
-            RedBadge.SetActive(false);
+            RedNumber.transform.parent.gameObject.SetActive(false);
             weaponIcon.transform.GetChild(0).GetComponent<Image>().enabled = true;
         }
         flushnew();

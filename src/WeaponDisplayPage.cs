@@ -462,7 +462,7 @@ public class WeaponDisplayPage : PageBase
         StageLevel stageLevelWithStageSelect = StageManager.Instance.GetStageLevelWithStageSelect(stageSelect);
         // Needs weapondata and a PurchaseItem with the weapon's id. The third argument is the
         // zero-based order, so order 1 passes 0.
-        PageManager.Instance.GoPage("WeaponPartInfoPage", new object[]
+        PageManager.Instance.GoPage("Weaponpartinfopage", new object[]
         {
             2,
             this.weapondata.weaponInfo.id,

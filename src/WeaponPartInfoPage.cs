@@ -170,7 +170,7 @@ public class WeaponPartInfoPage : PageBase {
         // read.
         FlushInfo ();//刷新武器信息
         RefreshLV ();//刷新最大等级
-        if (HightLight != null && PartId <= HightLight.Length)
+        if (HightLight != null)
         {
             HightLight[PartId - 1].SetActive(true);
         }
@@ -195,7 +195,7 @@ public class WeaponPartInfoPage : PageBase {
         }
             
     //正在排队中的倒计数
-        for (int i = 1; i < 6 && i <= Leveluptext.Count; i++)
+        for (int i = 1; i < 6; i++)
         {
             // Only id / 10 is used for the queue lookup. That drops the level digit, so the entry
             // found depends on weapon and part i alone. For example, 100032 / 10 = 10003.
@@ -289,8 +289,6 @@ public class WeaponPartInfoPage : PageBase {
         }
     void Update(){
         }
-    // A price's panel holds its text two levels up; where the page holds the text itself, the text stands for it.
-    GameObject PricePanel(Text price) { return price.transform.parent == transform ? price.gameObject : price.transform.parent.parent.gameObject; }
     void FlushInfo(){
             _weaponData=StorageManager.Instance.GetWeaponData (WeaponDateID);//先获取这把武器数据
             //获取武器的部件信息
@@ -308,8 +306,8 @@ public class WeaponPartInfoPage : PageBase {
                partinfo = DAO<WeaponPartInfo>.GetById(id + 1);
                if (partinfo.cost_type == 1)
                {
-                   PricePanel(MoneyText).SetActive(true);
-                   PricePanel(JewelText).SetActive(false);
+                   MoneyText.transform.parent.parent.gameObject.SetActive(true);
+                   JewelText.transform.parent.parent.gameObject.SetActive(false);
                    MoneyText.text = partinfo.cost_gold.ToString();
                    MoneyText.color = textcolor;
                    _CoinAndDim.SetActive(false);
@@ -325,8 +323,8 @@ public class WeaponPartInfoPage : PageBase {
                        P = StaticVoidCtrl.MaxChapterAwardInt(P);
                        int count = Mathf.CeilToInt((float)coin / (float)P);
 
-                       PricePanel(JewelText).SetActive(false);
-                       PricePanel(MoneyText).SetActive(false);
+                       JewelText.transform.parent.parent.gameObject.SetActive(false);
+                       MoneyText.transform.parent.parent.gameObject.SetActive(false);
                        _CoinAndDim.SetActive(true);
                        NewCoin.text = coin.ToString();
                        NewDim.text = count.ToString();
@@ -336,8 +334,8 @@ public class WeaponPartInfoPage : PageBase {
                else
                {
                    _CoinAndDim.SetActive(false);
-                   PricePanel(MoneyText).SetActive(false);
-                   PricePanel(JewelText).SetActive(true);
+                   MoneyText.transform.parent.parent.gameObject.SetActive(false);
+                   JewelText.transform.parent.parent.gameObject.SetActive(true);
                    JewelText.text = partinfo.cost_gem.ToString();
                    JewelText.color = textcolor;
                    // Red tint when diamonds are short of the gem price.
@@ -543,8 +541,7 @@ public class WeaponPartInfoPage : PageBase {
         }
         // lv - 1 indexes curimage, so lv must be at least 1 here. The corner marker sits canshu
         // units to the right of the highest lit slot.
-        if (lv >= 1 && lv <= curimage.Length)
-            Jiaobiao.transform.localPosition = curimage[lv-1].transform.localPosition + new Vector3(1, 0, 0) * canshu;
+        Jiaobiao.transform.localPosition = curimage[lv-1].transform.localPosition + new Vector3(1, 0, 0) * canshu;
         float maximum = _weaponData.GetWeaponMaxPower(_weaponData.weaponInfo);
         MaxText.text = maximum.ToString() + Localization.Instance.GetText("Weapon034");
       

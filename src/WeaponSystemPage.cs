@@ -1312,7 +1312,7 @@ public class WeaponSystemPage : PageBase
         playershow.Deletemodel();
         // clicknumber is the owned weapon's props id from flushequip; weaponpos is the selected
         // cell.
-        PageManager.Instance.GoPage("WeaponPartInfoPage", partid, clicknumber, weaponpos);
+        PageManager.Instance.GoPage("Weaponpartinfopage", partid, clicknumber, weaponpos);
     }
     private object[] CalcWeaponinfo(bool flag, params object[] obj)
     {

@@ -222,7 +222,7 @@ public class WeponPartSelect : MonoBehaviour
     {
         // Away from the part-info page, every stored material is forced to black each frame, so
         // the glow stops when the page is left.
-        if (PageManager.Instance.GetCurPageName() != "WeaponPartInfoPage")
+        if (PageManager.Instance.GetCurPageName() != "Weaponpartinfopage")
         {
             for (int j = 0; j < ShowMaterials.Count; j++)
             {

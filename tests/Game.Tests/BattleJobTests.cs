@@ -198,6 +198,7 @@ public class BattleCommandTests
         control.OnFireBtnPress(null);
         TestGame.Run(0.4f);
         Assert.True(HeartCD.Instance.Isbx);
+        Assert.Equal(0.1f, Time.timeScale);
         control.OnFireBtnRelease(null);
         TestGame.Run(0.5f);
         Assert.False(HeartCD.Instance.Isbx);
@@ -211,7 +212,7 @@ public class BattleCommandTests
         Assert.Equal(5, gun.CurrAmmo);
     }
 
-    // Pause (the pause button) stops time and continue resumes it; restart starts the stage
+    // Pause (the pause button) stops time, the level's clock with it, and continue resumes it; restart starts the stage
     // again for an EP; abort leaves for the UI scene's hub page.
     [Fact]
     public void PauseContinueRestartAndAbort()
@@ -221,7 +222,10 @@ public class BattleCommandTests
         PVEUIManager.Instance.control.OnPauseBtnClick();
         PausePage pause = PVEUIManager.Instance.pausePage;
         Assert.True(pause.gameObject.activeInHierarchy);
+        string clock = PVEUIManager.Instance.indicator.timmer.text;
+        TestGame.Run(3f);
         Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(clock, PVEUIManager.Instance.indicator.timmer.text);
         pause.OnClickContinue();
         Assert.False(pause.gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);
@@ -236,6 +240,40 @@ public class BattleCommandTests
         PVEUIManager.Instance.pausePage.OnClickAbort();
         Assert.True(TestGame.RunUntil(() => Engine.ActiveScene == "UIScene" && PageManager.Instance.GetCurPageName() == "WeaponDisplayPage", 15));
         Assert.Equal(1f, Time.timeScale);
+    }
+
+    // The pause page's settings button opens the settings page over the battle, whose music switch turns the music off.
+    [Fact]
+    public void PausePageSettingsSwitchTheMusic()
+    {
+        EnterStage(3);
+        PVEUIManager.Instance.control.OnPauseBtnClick();
+        PVEUIManager.Instance.pausePage.SetingClick();
+        SettingPage settings = PVEUIManager.Instance.pausePage.Settingpage.GetComponent<SettingPage>();
+        Assert.True(settings.gameObject.activeInHierarchy);
+        TestGame.Run(0.1f);
+        Assert.Equal(1, LocalDataManager.Instance.GetSettingMusicState());
+        settings.OnClickMusic();
+        Assert.Equal(0, LocalDataManager.Instance.GetSettingMusicState());
+    }
+
+    // Stage 10103: the second skill slot's Stoic (3002, 3 brought) fills the bullet-time gauge and starts the slot's cooldown;
+    // the bullet-time button then opens bullet time on the sniper rifle, whose scope comes back after the animation.
+    [Fact]
+    public void StoicSkillFillsBulletTimeWhichOpens()
+    {
+        EnterStage(3);
+        TestGame.Run(5f);   // its first cooldown
+        SkillUIItem stoic = PVEUIManager.Instance.control.P2.GetComponentInChildren<SkillUIItem>();
+        stoic.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.True(TestGame.RunUntil(() => BtManager.Instance.CanOpenbt, 3));
+        Assert.True(PVEUIManager.Instance.indicator.btvlueshow[2].activeSelf);
+        Assert.False(stoic.cooldownController.IsCoolDown);   // true while ready
+
+        BtManager.Instance.OpenBtState();
+        Assert.True(BtManager.Instance.isInBt);
+        Assert.False(PVEUIManager.Instance.control.SniperSlider.gameObject.activeSelf);
+        Assert.True(TestGame.RunUntil(() => PVEUIManager.Instance.control.SniperSlider.gameObject.activeSelf, 4));   // the scope back after its animation
     }
 
     // Stage 10102 (won after 5 s): the first skill slot's button uses a medkit (3001, 5 brought): the battle's count drops at

@@ -10,35 +10,16 @@ using Assert = Xunit.Assert;
 
 public class BattleTests
 {
-    static GameObject Prefab(string path) { return (GameObject)ResManager.GetInstance().Load(path); }
-
-    // Stage 10101 entered as the mission page enters it, its scene as the host gives it (GameRoutine makes the player).
-    // The prefabs (assets, blank here) get what they hold: the bot and the soldier their agents, the soldier a hit box.
+    // Stage 10101 entered as the mission page enters it, its scene as the host gives it (GameRoutine makes the player),
+    // the prefabs holding what the host's asset table says.
     static ActionController EnterBattle()
     {
         TestGame.Boot();
         SectionManager.Instance.SetSubLevelId(10101);
         GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.SinglePVE;
-        foreach (var p in new[] { Prefab(Constant.Bot + "Bot_Rifle"), Prefab("Characters/Prefabs/Soldier_PVE") })
-        {
-            if (p.name == "Bot_Rifle") p.AddComponent<BotAgent>(); else p.AddComponent<AIPlayer>();
-            p.transform.Find("WeaponManager").gameObject.AddComponent<PVEWeaponManager>();
-            p.AddComponent<ActionController>();
-        }
-        var head = Prefab("Characters/Prefabs/Soldier_PVE").transform.Find("Head").gameObject;
-        head.AddComponent<HitTriggerAgent>().bodyType = BodyType.Head;
-        head.AddComponent<BoxCollider>();
-        head.layer = 8;
         Engine.LoadScene(SectionManager.Instance.stageLevel.scene_name);
         Assert.True(TestGame.RunUntil(() => ActorManager.Instance.LocalPlayer != null && PVELevelManager.Instance.IsBattleProcessing, 5));
-        ActionController player = ActorManager.Instance.LocalPlayer;
-        PVEWeaponManager wm = player.AIAgent._weaponManager;
-        if (wm.MasterWeapon == null)   // no code in src arms the player yet: the player's primary weapon, as its data says
-        {
-            wm.Init(player, player.transform);
-            wm.CreateWeaponByDetail(UserRoleManager.Instance.userRoleInfo.GetPrimaryWeapon());
-        }
-        return player;
+        return ActorManager.Instance.LocalPlayer;
     }
 
     static ActionController SpawnBot(int dbId, Vector3 at)

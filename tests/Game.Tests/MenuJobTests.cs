@@ -49,7 +49,7 @@ public class MenuJobTests
     static T Go<T>(string name, params object[] options) where T : PageBase
     {
         PageManager.Instance.GoPage(name, options);
-        TestGame.Run(0.3f);
+        TestGame.Run(0.5f);   // the page before ends its exit animation
         return Object.FindObjectOfType<T>();
     }
 
@@ -142,8 +142,9 @@ public class MenuJobTests
         TestGame.Boot();
         DailyTaskService.Instance.UpdateDailyTaskService(DailyTaskType.CompleteSingleMode, 3, null);
         var page = Pop<MissionPage>("MissionPage");
-        var cell = page.dailyRect.GetComponentsInChildren<TaskCell>(true).Single(c => c.name == "1");   // its bar's holder is the blank cell itself, hidden once complete
+        var cell = page.dailyRect.GetComponentsInChildren<TaskCell>().Single(c => c.name == "1");
         Assert.True(cell.IsCompleted);
+        Assert.True(cell.OkBtn.gameObject.activeInHierarchy);
         int award = SystemTaskManager.Instance.GetDailyTask().Single(t => t.serverData.id == 1).GetAwards().Single(a => a[0] == 1000)[2];
         cell.OnClickFinish();
         TestGame.Run(0.2f);
@@ -253,7 +254,7 @@ public class MenuJobTests
     {
         TestGame.Boot();
         Go<WeaponSystemPage>("WeaponSystemPage").partbtn(3);
-        TestGame.Run(0.3f);
+        TestGame.Run(0.5f);
         var page = Object.FindObjectOfType<WeaponPartInfoPage>();
         page.OnUpgradeBtn(0);
         Assert.Equal(4900, Money.Gold);

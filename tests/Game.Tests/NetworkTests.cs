@@ -78,6 +78,7 @@ public class NetworkTests
         try
         {
             Engine.SceneRoots = Program.SceneRoots;
+            Engine.Assets = Program.Assets;
             Engine.LoadScene(Program.BootScene);
             SimplePopPage pop = null;
             Assert.True(TestGame.RunUntil(() => (pop = UnityEngine.Object.FindObjectOfType<SimplePopPage>()) != null, 30));

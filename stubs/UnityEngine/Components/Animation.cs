@@ -5,9 +5,18 @@ namespace UnityEngine
 {
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
 
+    public class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public float time { get; set; }
+    }
+
     public class AnimationClip : Object
     {
+        readonly List<AnimationEvent> evts = new List<AnimationEvent>();
         public float length { get; set; } = 1f;
+        public AnimationEvent[] events { get { return evts.ToArray(); } }
+        public void AddEvent(AnimationEvent evt) { evts.Add(evt); }
     }
 
     public class RuntimeAnimatorController : Object
@@ -42,7 +51,7 @@ namespace UnityEngine
         readonly HashSet<int> triggers = new HashSet<int>();
         string stateName;
         int stateHash, shortHash;
-        float stateStart;
+        float stateStart, eventsUpTo;
 
         public float speed { get; set; } = 1f;
         public AnimatorUpdateMode updateMode { get; set; }
@@ -68,6 +77,18 @@ namespace UnityEngine
             stateHash = hash;
             shortHash = name == null ? hash : StringToHash(name.Substring(name.LastIndexOf('.') + 1));
             stateStart = Now;
+            eventsUpTo = -1f;
+        }
+
+        // The playing state's animation events, each once as its time passes, to the object's scripts.
+        void Update()
+        {
+            AnimationClip clip = Named(shortHash);
+            if (clip == null) return;
+            float t = (Now - stateStart) * speed;
+            foreach (AnimationEvent e in clip.events)
+                if (e.time > eventsUpTo && e.time <= t) gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+            eventsUpTo = t;
         }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { Enter(stateName, StringToHash(stateName)); }

@@ -62,7 +62,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] points = new Vector3[0];
+        Vector3[] points = { Vector3.zero, new Vector3(0f, 0f, 1f) };   // a new line renderer's two points
 
         public bool useWorldSpace { get; set; } = true;
         public Color startColor { get; set; } = Color.white;

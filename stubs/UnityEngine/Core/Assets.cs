@@ -28,12 +28,20 @@ namespace UnityEngine
             var go = new GameObject(name, false, true) { phDepth = 0 };
             var t = Script(name);
             if (t != null) go.AddComponent(t);
+            if (t == null || t.Name != name) Apply(go, Parts(name));
             return go;
         }
 
+        // The script of the prefab's name, else of that name ignoring case.
         static Type Script(string name)
         {
             if (scripts.TryGetValue(name, out var found)) return found;
+            found = ScriptNamed(name, StringComparison.Ordinal) ?? ScriptNamed(name, StringComparison.OrdinalIgnoreCase);
+            return scripts[name] = found;
+        }
+        static Type ScriptNamed(string name, StringComparison cmp)
+        {
+            Type found = null;
             foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
             {
                 var an = asm.GetName().Name;
@@ -41,10 +49,67 @@ namespace UnityEngine
                 Type[] types;
                 try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
                 foreach (var t in types)
-                    if (t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition
+                    if (string.Equals(t.Name, name, cmp) && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition
                         && (found == null || found.Namespace != null && t.Namespace == null)) found = t;
             }
-            return scripts[name] = found;
+            return found;
+        }
+
+        // The host's asset table: the rows of a prefab's name, or of a script's class and the game classes it derives from.
+        static IEnumerable<AssetPart> Parts(string key)
+        {
+            return Engine.Assets != null && Engine.Assets.TryGetValue(key, out var p) ? p : Enumerable.Empty<AssetPart>();
+        }
+        static List<AssetPart> PartsOf(Type type)
+        {
+            var l = new List<AssetPart>();
+            for (var t = type; t != null && t.Assembly != core; t = t.BaseType) l.AddRange(Parts(t.Name));
+            return l;
+        }
+
+        // What the table says the object (a prefab, or one with the script) holds: components, hidden children,
+        // wired values, animation events.
+        static void Apply(GameObject go, IEnumerable<AssetPart> parts)
+        {
+            foreach (var p in parts)
+            {
+                var o = p.kind == AssetPart.Kind.Size || p.kind == AssetPart.Kind.At ? null : go.transform.FindPath(p.path, true).gameObject;
+                switch (p.kind)
+                {
+                    case AssetPart.Kind.Holds: break;   // made by the lookup
+                    case AssetPart.Kind.Carries: if (o.Get(p.type) == null) o.Attach(p.type, true); break;
+                    case AssetPart.Kind.Hidden: o.SetActive(false); break;
+                    case AssetPart.Kind.Wired: Wire(o, p.name, p.value); break;
+                    case AssetPart.Kind.Ends:
+                        var an = (Animator)(o.Get(typeof(Animator)) ?? o.Attach(typeof(Animator), true));
+                        var clip = new AnimationClip { name = p.name, length = p.seconds };
+                        clip.AddEvent(new AnimationEvent { functionName = (string)p.value, time = p.seconds });
+                        an.runtimeAnimatorController.animationClips = an.runtimeAnimatorController.animationClips.Where(c => c.name != p.name).Append(clip).ToArray();
+                        break;
+                }
+            }
+        }
+
+        // A component's field of that name (or the object's layer) set to value; a string for an object field is its prefab's path.
+        static void Wire(GameObject o, string member, object value)
+        {
+            if (member == "layer") { o.layer = Convert.ToInt32(value); return; }
+            foreach (var c in o.components)
+            {
+                var f = c.GetType().GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f == null) continue;
+                var ft = f.FieldType;
+                object v = value;
+                if (value is string path && typeof(Object).IsAssignableFrom(ft))
+                {
+                    var go = (GameObject)Load(path, typeof(GameObject));
+                    v = ft == typeof(GameObject) ? go : (object)go.GetComponent(ft);
+                }
+                else if (!ft.IsInstanceOfType(v)) v = Convert.ChangeType(v, ft);
+                f.SetValue(c, v);
+                return;
+            }
+            Debug.LogError("asset table: no field " + member + " on " + o.name);
         }
 
         internal static Object Load(string path, Type type)
@@ -96,17 +161,29 @@ namespace UnityEngine
         internal static void Fill(Component c, int depth)
         {
             if (filling++ == 0) budget = 800;
-            try { FillFields(c, c, depth); } finally { filling--; }
+            try
+            {
+                var parts = PartsOf(c.GetType());
+                FillFields(c, c, depth, parts);
+                Apply(c.gameObject, parts);
+            }
+            finally { filling--; }
         }
-        // o is the component or a serializable class it holds (its objects are the component's children too).
-        static void FillFields(object o, Component c, int depth)
+        // o is the component or a serializable class it holds (its objects are the component's children too). A field
+        // hidden in the inspector holds no object (none could be wired); the table gives sizes and places.
+        static void FillFields(object o, Component c, int depth, List<AssetPart> parts)
         {
             foreach (var f in Fields(o.GetType()))
             {
                 if (f.DeclaringType.Assembly == core && !f.IsPublic) continue;
                 var ft = f.FieldType;
+                var size = parts.FirstOrDefault(p => p.kind == AssetPart.Kind.Size && p.name == f.Name);
+                if (size != null) { f.SetValue(o, Elements(ft, c, f.Name, size, depth, parts)); continue; }
                 var v = f.GetValue(o);
                 if (v is Object uo ? uo : v != null) continue;
+                if (f.IsDefined(typeof(HideInInspector), false) && typeof(Object).IsAssignableFrom(ft)) continue;
+                var at = parts.FirstOrDefault(p => p.kind == AssetPart.Kind.At && p.name == f.Name);
+                if (at != null) { f.SetValue(o, ft == typeof(GameObject) ? c.transform.FindPath(at.path, true).gameObject : (object)Child(c, at.path, ft, depth)); continue; }
                 if (ft == typeof(string)) f.SetValue(o, "");
                 else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
@@ -114,19 +191,46 @@ namespace UnityEngine
                 else if (ft == typeof(Material)) f.SetValue(o, Blank(ft, f.Name));   // the prefab's material asset
                 else if (depth >= MaxDepth || budget-- <= 0) continue;
                 else if (ft == typeof(GameObject)) f.SetValue(o, c.transform.FindPath(f.Name, true).gameObject);
-                else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
-                {
-                    var child = c.transform.FindPath(f.Name, true).gameObject;
-                    child.phDepth = depth + 1;
-                    f.SetValue(o, child.Get(ft) ?? child.Attach(ft, true));
-                }
+                else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract) f.SetValue(o, Child(c, f.Name, ft, depth));
                 else if (PlainData(ft) && ft != o.GetType())
                 {
                     var n = Activator.CreateInstance(ft);
                     f.SetValue(o, n);
-                    FillFields(n, c, depth);
+                    FillFields(n, c, depth, parts);
                 }
             }
+        }
+
+        // The component of type t on the blank object at path under c.
+        static Component Child(Component c, string path, Type t, int depth)
+        {
+            var child = c.transform.FindPath(path, true).gameObject;
+            child.phDepth = depth + 1;
+            return typeof(Transform).IsAssignableFrom(t) ? child.transform : child.Get(t) ?? child.Attach(t, true);
+        }
+
+        // An array or list of blank elements: objects under c named as the table says or after the field and index,
+        // blank assets, empty strings.
+        static object Elements(Type ft, Component c, string field, AssetPart size, int depth, List<AssetPart> parts)
+        {
+            var et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+            var a = Array.CreateInstance(et, size.size);
+            for (int i = 0; i < size.size; i++)
+            {
+                object e;
+                string name = size.names != null ? size.names[i] : field + i;
+                if (et == typeof(GameObject)) e = c.transform.FindPath(name, true).gameObject;
+                else if (typeof(Component).IsAssignableFrom(et)) e = Child(c, name, et, depth);
+                else if (typeof(Object).IsAssignableFrom(et)) e = Blank(et, name);
+                else if (et == typeof(string)) e = "";
+                else if (PlainData(et)) { e = Activator.CreateInstance(et); FillFields(e, c, depth, parts); }
+                else e = et.IsValueType ? Activator.CreateInstance(et) : null;
+                a.SetValue(e, i);
+            }
+            if (ft.IsArray) return a;
+            var l = (IList)Activator.CreateInstance(ft);
+            foreach (var e in a) l.Add(e);
+            return l;
         }
 
         // A game script the prefab already holds, as its widgets' fields share it: its own object's or one above (e.g.
@@ -257,5 +361,41 @@ namespace UnityEngine
     public class AssetBundleCreateRequest : AsyncOperation
     {
         public AssetBundle assetBundle { get; internal set; }
+    }
+}
+
+namespace UnityStandIn
+{
+    // A row of the host's asset table (Engine.Assets): one thing an absent prefab holds that the game's code relies on.
+    // The table is keyed by a prefab's name (what it holds as a whole) or by a script's class name (what every object
+    // with that script holds); paths are relative to that object, "" being the object itself.
+    public sealed class AssetPart
+    {
+        internal enum Kind { Holds, Carries, Hidden, Size, At, Wired, Ends }
+        internal Kind kind;
+        internal string path = "", name;
+        internal Type type;
+        internal object value;
+        internal int size;
+        internal string[] names;
+        internal float seconds;
+
+        // An object at path (a child the code counts or reaches by index).
+        public static AssetPart Holds(string path) { return new AssetPart { kind = Kind.Holds, path = path }; }
+        // The component type on the object at path.
+        public static AssetPart Carries(Type type, string path = "") { return new AssetPart { kind = Kind.Carries, type = type, path = path }; }
+        // The object at path starts hidden.
+        public static AssetPart Hidden(string path) { return new AssetPart { kind = Kind.Hidden, path = path }; }
+        // The script's array or list field holds n blank elements.
+        public static AssetPart Size(string field, int n) { return new AssetPart { kind = Kind.Size, name = field, size = n }; }
+        // The script's array or list field holds blank objects of these names.
+        public static AssetPart Size(string field, params string[] names) { return new AssetPart { kind = Kind.Size, name = field, size = names.Length, names = names }; }
+        // The object of the script's field sits at path.
+        public static AssetPart At(string field, string path) { return new AssetPart { kind = Kind.At, name = field, path = path }; }
+        // A value wired in the editor: a field of a component of the object at path (or its layer); a string for an
+        // object field is the path of the prefab it holds.
+        public static AssetPart Wired(string path, string member, object value) { return new AssetPart { kind = Kind.Wired, path = path, name = member, value = value }; }
+        // The animator of the object at path has the state, whose clip lasts seconds and ends with the animation event.
+        public static AssetPart Ends(string state, float seconds, string animationEvent, string path = "") { return new AssetPart { kind = Kind.Ends, name = state, seconds = seconds, value = animationEvent, path = path }; }
     }
 }

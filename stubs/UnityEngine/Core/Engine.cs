@@ -11,6 +11,7 @@ namespace UnityStandIn
     public static class Engine
     {
         public static Func<string, IEnumerable<GameObject>> SceneRoots;
+        public static Dictionary<string, AssetPart[]> Assets;   // what absent prefabs hold (the host's asset table)
         public static float FrameTime = 1f / 30f;
         public static string ActiveScene { get; private set; } = "";
         public static event Action<float> BeforeUpdate;
