@@ -21,6 +21,7 @@ public static class Program
         { "UIScene", new[] { "MainUIRoot=UISceneRoot", "Player3D", "Box3D", "Hero_Animation_Animator(Clone)" } },
         { "Loading", new[] { "LoadingPage" } },
         { "LeaveGame", new[] { "LoadingPage" } },
+        { "Launcher", new[] { "GameLauncher" } },   // the start of hot-update builds
     };
 
     // A stage scene (any other name): the level manager, the level's routine and its waves (the level layout, enemy
@@ -41,12 +42,13 @@ public static class Program
         }).ToList();
     }
 
-    // The server stand-in (serving hot-update files from serverFiles, if given), the scenes' objects, the boot scene.
-    public static void Start(string serverFiles = null)
+    // The server stand-in (serving the files under serverFiles, if given), the scenes' objects, the first scene
+    // (the boot scene, or the one named).
+    public static void Start(string serverFiles = null, string scene = BootScene)
     {
         GameServerStandIn.GameServer.Start(serverFiles);
         Engine.SceneRoots = SceneRoots;
-        Engine.LoadScene(BootScene);
+        Engine.LoadScene(scene);
     }
 
     public static int Main(string[] args)
@@ -54,7 +56,7 @@ public static class Program
         Console.OutputEncoding = Encoding.UTF8;
         System.Reflection.Assembly.Load("Game"); // the scripts the scenes' objects carry
         Engine.RealTime = true;
-        Start(Environment.GetEnvironmentVariable("GAME_SERVER_FILES"));
+        Start(Environment.GetEnvironmentVariable("GAME_SERVER_FILES"), args.Length > 0 ? args[0] : BootScene);
         Engine.Frame();
         string line;
         while ((line = Console.ReadLine()) != null)

@@ -12,7 +12,8 @@ namespace GameServerStandIn
     // An HTTP server on 127.0.0.1, on the port of the setting GAME_SERVER_URL (default http://127.0.0.1:8099/), which
     // the game's addresses follow. GET /ServerTime answers {"ec":0,"data":{"currentTime":"yyyy-MM-dd HH:mm:ss"}} (UTC
     // plus ClockOffset); any other GET path is a file under the folder given to Start (the version file version/main,
-    // the hot-update lists and bundles under hotdata/, CDN pictures...); anything else is 404.
+    // the hot-update lists and bundles under hotdata/, CDN pictures, the store page store/apps/details...); anything
+    // else is 404.
     public static class GameServer
     {
         static HttpListener _listener;

@@ -51,17 +51,16 @@ public class NetworkTests
         File.WriteAllText(Util.DataPath + "Ui/a.ab", "bundle of version 1");
         File.WriteAllBytes(Util.DataPath + "Ui/b.ab", same);
         PlayerPrefs.SetString("GameVersion", "1");
-        GameServer.Start(server);
         try
         {
-            Engine.SceneRoots = s => s == "Launcher" ? new[] { Engine.Placeholder("GameLauncher") } : Program.SceneRoots(s);
-            Engine.LoadScene("Launcher");
+            Program.Start(server, "Launcher");
             Assert.True(TestGame.RunUntil(() => PlayerPrefs.GetString("GameVersion") == "2", 10));
             Assert.Equal(changed, File.ReadAllBytes(Util.DataPath + "Ui/a.ab"));
             string[] requests;
             lock (GameServer.Requests) requests = GameServer.Requests.ToArray();
             Assert.Contains("GET /hotdata/2/Ui/a.ab", requests);
             Assert.DoesNotContain("GET /hotdata/2/Ui/b.ab", requests);
+            Assert.True(TestGame.RunUntil(() => PageManager.Instance.GetCurPageName() == "GameMainPage", 30));
         }
         finally
         {

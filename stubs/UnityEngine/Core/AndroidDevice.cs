@@ -36,6 +36,8 @@ namespace UnityEngine
 
         static AndroidJavaObject Obj(string cls, string value = null) { return new AndroidJavaObject(cls, value, true); }
         static string ExternalStorage { get { return Path.GetDirectoryName(Application.persistentDataPath); } }
+        // The user's answer to the storage permission: the setting ANDROID_STORAGE_PERMISSION=refused refuses it, else granted.
+        static bool PermissionGranted { get { return Environment.GetEnvironmentVariable("ANDROID_STORAGE_PERMISSION") != "refused"; } }
 
         // "class member" -> answer; args are the Java call's arguments
         static readonly Dictionary<string, Func<AndroidJavaObject, object[], object>> table = new Dictionary<string, Func<AndroidJavaObject, object[], object>>
@@ -54,11 +56,12 @@ namespace UnityEngine
             ["android.os.Environment getExternalStorageDirectory"] = (o, a) => Obj("java.io.File", ExternalStorage),
             ["java.io.File getPath"] = (o, a) => o.value,
             ["java.io.File getAbsolutePath"] = (o, a) => o.value,
-            ["com.hero.tea.unitypermissionlib.UnityPermissionUtils hasSelfPermissions"] = (o, a) => true,
+            ["com.hero.tea.unitypermissionlib.UnityPermissionUtils hasSelfPermissions"] = (o, a) => PermissionGranted,
             ["com.hero.tea.unitypermissionlib.UnityPermissionUtils requestPermissions"] = (o, a) =>
             {
-                // the plug-in answers later through UnitySendMessage(..., "OnAndroidEvents", "true")
-                Engine.nextFrame.Add(() => { foreach (var r in Engine.Roots) r.BroadcastMessage("OnAndroidEvents", "true", SendMessageOptions.DontRequireReceiver); });
+                // the plug-in asks the user and answers later through UnitySendMessage(..., "OnAndroidEvents", "true"/"false")
+                string answer = PermissionGranted ? "true" : "false";
+                Engine.nextFrame.Add(() => { foreach (var r in Engine.Roots) r.BroadcastMessage("OnAndroidEvents", answer, SendMessageOptions.DontRequireReceiver); });
                 return true;
             },
         };

@@ -20,6 +20,7 @@ namespace UnityEngine
         internal Fetch(string url, int timeoutSeconds)
         {
             if (url == null) { Finish(null, 0, "URL is null"); return; }
+            url = Redirect(url);
             if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 Task.Run(() => Http(url, timeoutSeconds));
@@ -34,6 +35,18 @@ namespace UnityEngine
             {
                 Finish(null, 0, "Couldn't open file " + path);
             }
+        }
+
+        // The setting UNITY_REDIRECT ("FROM=TO", several separated by spaces) sends an address that starts with FROM to TO
+        // and the rest, e.g. an outside page to the server stand-in on this machine.
+        static string Redirect(string url)
+        {
+            foreach (string pair in (Environment.GetEnvironmentVariable("UNITY_REDIRECT") ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries))
+            {
+                int eq = pair.IndexOf('=');
+                if (eq > 0 && url.StartsWith(pair.Substring(0, eq), StringComparison.OrdinalIgnoreCase)) return pair.Substring(eq + 1) + url.Substring(eq);
+            }
+            return url;
         }
 
         async Task Http(string url, int timeoutSeconds)
