@@ -26,7 +26,7 @@ public class StorageManager : MonoBehaviour
         get { return GameRoot.Instance != null ? GameRoot.Instance.storageManager : null; }
     }
 
-    /// <summary>Owned weapons by weapon id (WeaponInfo id).</summary>
+    /// <summary>Owned weapons by player_weapon row id (as srvData.primary holds it).</summary>
     public Dictionary<int, WeaponData> weaponDict { get { return _weaponDict; } }
     /// <summary>Owned sub-weapon skills by player_skill row id.</summary>
     public Dictionary<int, WeaponSkillData> weaponSkillDict { get { return _weaponSkillDict; } }
@@ -111,7 +111,7 @@ public class StorageManager : MonoBehaviour
             srv.InitWithDB(row);
             WeaponData data = new WeaponData();
             data.Init(srv);
-            _weaponDict[srv.weapon_id] = data;
+            _weaponDict[srv.id] = data;
         }
     }
 
@@ -167,13 +167,13 @@ public class StorageManager : MonoBehaviour
         return DAO<Props>.GetById(id);
     }
 
-    /// <summary>By weapon id, or by player_weapon row id (the force's primary).</summary>
+    /// <summary>By player_weapon row id (the force's primary), or by weapon id.</summary>
     public WeaponData GetWeaponData(int id)
     {
         WeaponData data;
         if (_weaponDict.TryGetValue(id, out data)) return data;
         foreach (WeaponData w in _weaponDict.Values)
-            if (w.props != null && w.props.id == id) return w;
+            if (w.props != null && w.props.weapon_id == id) return w;
         return null;
     }
 

@@ -138,17 +138,17 @@ public class UserRoleInfo : RoleBase {
 	}
 	public int GetRoleFire()
 	{
-		return (0 == srvData.primary)?0:StorageManager.Instance.GetWeaponData(srvData.primary).power.Value;
+		return (0 == srvData.primary)?0:StorageManager.Instance.weaponDict [srvData.primary].power.Value;
 	}
 
 	public int GetRolePrimaryFire(){
 		if (0 == srvData.primary) {
 			return 0;
 		}
-		return StorageManager.Instance.GetWeaponData(srvData.primary).power.Value;
+		return StorageManager.Instance.weaponDict [srvData.primary].power.Value;
 	}
 	public float GetRolePrimaryChapterid(){
-		return StorageManager.Instance.GetWeaponData(srvData.primary).weaponInfo.chapter_id;
+		return StorageManager.Instance.weaponDict [srvData.primary].weaponInfo.chapter_id;
 	}
 		
 	/// <summary>
@@ -157,8 +157,8 @@ public class UserRoleInfo : RoleBase {
 	/// </summary>
 	public bool GetRolePrimaryPartFull(){
 		int partCount = 0;
-		for (int i = 1; i < StorageManager.Instance.GetWeaponData(srvData.primary).props.widgets.Length; i++) {
-			if (StorageManager.Instance.GetWeaponData(srvData.primary).props.widgets [i] < 5) {
+		for (int i = 1; i < StorageManager.Instance.weaponDict [srvData.primary].props.widgets.Length; i++) {
+			if (StorageManager.Instance.weaponDict [srvData.primary].props.widgets [i] < 5) {
 				partCount += 1;
 			}
 		}
@@ -203,7 +203,7 @@ public class UserRoleInfo : RoleBase {
 				data = _tempWeapondata.TempWeapondata;
 			}
 		}else {
-			data = StorageManager.Instance.GetWeaponData(srvData.primary); // primary is the player_weapon row id
+			StorageManager.Instance.weaponDict.TryGetValue (srvData.primary, out data);
 		}
 		return data;
 	}
@@ -338,12 +338,12 @@ public class UserRoleInfo : RoleBase {
 	/// </summary>
 	private void UpdateRoleBaseInfo(){
 		if (userRoleBaseInfo != null) {
-			roleAttr.maxHp -= (int)userRoleBaseInfo.hp;
+			roleAttr.maxHp -= userRoleBaseInfo.hp;
 			roleAttr.defense -= userRoleBaseInfo.def;
 		}
 
 		userRoleBaseInfo =  DAO<ActorLevel>.GetInfoWithCondition("ActorLevel", "lv", srvData.lv);
-		roleAttr.maxHp += (int)userRoleBaseInfo.hp;
+		roleAttr.maxHp += userRoleBaseInfo.hp;
 		roleAttr.defense += userRoleBaseInfo.def;
 	}
 
@@ -354,7 +354,7 @@ public class UserRoleInfo : RoleBase {
 		roleAttr.ResetData ();
 
 		userRoleBaseInfo =  DAO<ActorLevel>.GetInfoWithCondition("ActorLevel", "lv", srvData.lv);
-		roleAttr.maxHp += (int)userRoleBaseInfo.hp;
+		roleAttr.maxHp += userRoleBaseInfo.hp;
 		roleAttr.defense += userRoleBaseInfo.def;
 	
 		for (int i = 0; i < srvData.equips.Length; i++) {

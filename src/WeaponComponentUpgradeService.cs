@@ -104,7 +104,7 @@ public class WeaponComponentUpgradeService {
             return;
         }
         WeaponData pwd_entity;
-        pwd_entity = StorageManager.Instance.GetWeaponData(playerWeaponId);   // weaponDict is keyed by weapon id; this is the player_weapon id
+        StorageManager.Instance.weaponDict.TryGetValue(playerWeaponId, out pwd_entity);
 
         if (costType == 0)   // 金币
         {
