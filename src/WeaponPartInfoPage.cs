@@ -913,9 +913,6 @@ public class WeaponPartInfoPage : PageBase {
     {
         WeaponPartInfo part = DAO<WeaponPartInfo>.GetById(id + 1);
         string str = string.Empty + _weaponData.weaponInfo.id+ PartId+0+ _weaponData.props.widgets[PartId];
-        // 3 finishes the running timed upgrade now, for the gems its remaining time costs.
-        PartUpgradeItem running = WeaponPartUpgradeManager.Instance.GetInfo(partinfo.id / 10);
-        if (i == 3 && running != null) needjewelvalue = running.CureentConsumGem();
         if (i == 0 && part.cost_gold > UserRoleManager.Instance.userRoleInfo.srvData.gold)
         {
             // The gold shortfall decides whether a video reward is offered. The cap is the newest
@@ -961,7 +958,7 @@ public class WeaponPartInfoPage : PageBase {
             HudManager.Instance.PopSimplePopView(Popoptions);
             return;
         }
-        else if ((i == 2 || i == 3) && needjewelvalue > UserRoleManager.Instance.userRoleInfo.srvData.diamond)
+        else if (i == 2 && needjewelvalue > UserRoleManager.Instance.userRoleInfo.srvData.diamond)
         {
             SimplePopPage.Options Popoptions = new SimplePopPage.Options();
             Popoptions.style = SimplePopPage.Style.OneBtn;

@@ -155,7 +155,7 @@ public class WeaponPartUpgradeManager : MonoBehaviour
             if(TimeManager.Instance.GetTime(WeaponParts[i].id) == 0){
                 continue;
             }
-            Upgrade(WeaponParts[i].weapon_id,WeaponParts[i].type,WeaponParts[i].cost_type, () =>
+            Upgrade(StorageManager.Instance.GetWeaponData(WeaponParts[i].weapon_id).props.id,WeaponParts[i].type,WeaponParts[i].cost_type, () =>
             {
             });
         }

@@ -247,21 +247,30 @@ public class MenuJobTests
         Assert.Equal(Weapon(101003).id, Force.PrimaryWeapon);
     }
 
-    // A part upgrade for 100 gold runs on its 60 s timer; finishing it now costs the gem its time is worth.
-    [Fact]
-    public void WeaponPartUpgradeRunsOnItsTimerAndSpeedsUpWithGems()
+    static WeaponPartInfoPage PartPage()
     {
-        TestGame.Boot();
         Go<WeaponSystemPage>("WeaponSystemPage").partbtn(3);
         TestGame.Run(0.3f);
-        var page = Object.FindObjectOfType<WeaponPartInfoPage>();
-        page.OnUpgradeBtn(0);
+        return Object.FindObjectOfType<WeaponPartInfoPage>();
+    }
+
+    // A part upgrade for 100 gold runs on its 60 s timer, still running when the game starts again on the same player
+    // folder; once it has ended, finishing it (NowLevelUp) gives the part its level.
+    [Fact]
+    public void WeaponPartUpgradeTimerOutlivesARestartAndEndsInTheLevel()
+    {
+        TestGame.Boot();
+        PartPage().OnUpgradeBtn(0);
         Assert.Equal(4900, Money.Gold);
-        Assert.Equal(1, Weapon(101001).lvPrecise);
+        TestGame.Boot(Application.persistentDataPath);
+        var page = PartPage();
         Assert.True(page._TimeLevelUp.gameObject.activeSelf);
-        page.OnUpgradeBtn(3);
-        Assert.Equal(99, Money.Diamond);
+        Assert.Equal(1, Weapon(101001).lvPrecise);
+        UnityStandIn.Engine.Run(60);
+        Assert.Equal("00:00:00", page._TimeLevelUp.timeText.text);
+        page.NowLevelUp();
         Assert.Equal(2, Weapon(101001).lvPrecise);
+        Assert.False(page._TimeLevelUp.gameObject.activeSelf);
     }
 
     // The consumables page's default item 200001 is bought for 10 diamonds and replaces the first skill slot's item.

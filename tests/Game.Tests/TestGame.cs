@@ -66,9 +66,10 @@ static class TestGame
         foreach (var kv in initialStatics) kv.Key.SetValue(null, Copy(kv.Value));
     }
 
-    public static string Fresh()
+    // A fresh player folder, or the given one (the game quit and started again).
+    public static string Fresh(string dir = null)
     {
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        dir = dir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Engine.Reset();
         ReloadGameStatics();
@@ -77,16 +78,16 @@ static class TestGame
     }
 
     // The start as the host does it: the server stand-in, the scenes' objects, the boot scene.
-    public static void Start()
+    public static void Start(string dir = null)
     {
-        Fresh();
+        Fresh(dir);
         Program.Start();
     }
 
     // The start from the boot scene to the main menu of the shipped player.
-    public static void Boot()
+    public static void Boot(string dir = null)
     {
-        Start();
+        Start(dir);
         if (!RunUntil(() => PageManager.Instance.GetCurPageName() == "GameMainPage", 30))
             throw new TimeoutException("the main menu did not open; open page: " + PageManager.Instance.GetCurPageName());
     }
