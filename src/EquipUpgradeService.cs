@@ -258,23 +258,23 @@ public class EquipUpgradeService
 
     private int getEquipmentLevel(T_PlayerForce pfe, int type)
     {
-        if (type == (int)EquipmentType.Helmet)
+        if (type == EquipType.HELMET)
         {
             return pfe.LvHelmet;
         }
-        else if (type == (int)EquipmentType.Vest)
+        else if (type == EquipType.VEST)
         {
             return pfe.LvVest;
         }
-        else if (type == (int)EquipmentType.Uniform)
+        else if (type == EquipType.UNIFORM)
         {
             return pfe.LvUniform;
         }
-        else if (type == (int)EquipmentType.Boot)
+        else if (type == EquipType.BOOT)
         {
             return pfe.LvBoot;
         }
-        else if (type == (int)EquipmentType.Glove)
+        else if (type == EquipType.GLOVE)
         {
             return pfe.LvGlove;
         }
@@ -287,23 +287,23 @@ public class EquipUpgradeService
     /// </summary>
     private void addEquipmentLevel(T_PlayerForce pfe, int type, int addLevel)
     {
-        if (type == (int)EquipmentType.Helmet)
+        if (type == EquipType.HELMET)
         {
             pfe.LvHelmet = pfe.LvHelmet + addLevel;
         }
-        else if (type == (int)EquipmentType.Vest)
+        else if (type == EquipType.VEST)
         {
             pfe.LvVest = pfe.LvVest + addLevel;
         }
-        else if (type == (int)EquipmentType.Uniform)
+        else if (type == EquipType.UNIFORM)
         {
             pfe.LvUniform = pfe.LvUniform + addLevel;
         }
-        else if (type == (int)EquipmentType.Boot)
+        else if (type == EquipType.BOOT)
         {
             pfe.LvBoot = pfe.LvBoot + addLevel;
         }
-        else if (type == (int)EquipmentType.Glove)
+        else if (type == EquipType.GLOVE)
         {
             pfe.LvGlove = pfe.LvGlove + addLevel;
         }

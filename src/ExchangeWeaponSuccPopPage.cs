@@ -47,7 +47,7 @@ public class ExchangeWeaponSuccPopPage : PopPageBase
         weaponTypeName.Key = _weaponData.typeDesc;
 
         weaponName.Key = _weaponData.name;
-        weaponName.OriginalText.color = Ixvovik.ResUtil.GetWeaponColorByPropColor(_weaponData.props.appraise);
+        weaponName.OriginalText.color = Ixvovik.ResUtil.GetWeaponColorByPropColor(_weaponData.appraise);
 
         _starLvWidget.SetShowLv(_weaponData.Star);
     }

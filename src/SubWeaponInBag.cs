@@ -38,7 +38,7 @@ public class SubWeaponInBag : WidgetBase {
 		s_weapon_name.Key = weaponskill.weaponInfo.name;
 		s_gun_img.overrideSprite = ResUtil.GetWeaponSmallIconById(weaponskill.weaponInfo.id);
 		s_gun_img.rectTransform.localScale = new Vector3(0.7f,0.7f,1f);
-		s_qualty_fram.color = ResUtil.GetWeaponColorByPropColor(weaponskill.props.appraise);
+		s_qualty_fram.color = ResUtil.GetWeaponColorByPropColor(weaponskill.appraise);
 		s_weapon_selected.gameObject.SetActive(IsSelected);
 		s_gun_type_img.overrideSprite = ResUtil.GetWeaponPropIconByWeaponSubType(weaponskill, false);
 		s_gun_type_img.SetNativeSize();

@@ -20,7 +20,8 @@ public class WeaponData
 
     public int Level { get { return props.lv; } }
     public int Star { get { return props.star; } }
-    public string appraise { get { return weaponInfo == null ? null : weaponInfo.appraise; } }
+    // The copy's quality (player_weapon.appraise, 1 white to 5 orange) as text: the pages show it and colour by it.
+    public string appraise { get { return props == null ? null : props.appraise.ToString(); } }
     // The name key: the item's own (a skill weapon's prop), else the weapon definition's.
     public string name { get { return propsCfg != null ? propsCfg.name : weaponInfo == null ? null : weaponInfo.name; } }
     public string typeDesc { get { return weaponInfo == null ? null : weaponInfo.type_desc; } }

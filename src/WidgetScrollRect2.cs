@@ -41,7 +41,7 @@ public class WeponInBag : WidgetBase
         _gun_img.overrideSprite = Ixvovik.ResUtil.GetPropIconByIconName(_weapondata.propsCfg.icon);
         // The icon is scaled to 80% on every refresh, not only once.
         _gun_img.rectTransform.localScale = new Vector3(0.8f, 0.8f, 1);
-        _qualty_fram.color = Ixvovik.ResUtil.GetWeaponColorByPropColor(_weapondata.props.appraise);
+        _qualty_fram.color = Ixvovik.ResUtil.GetWeaponColorByPropColor(_weapondata.appraise);
         _weapon_selected.gameObject.SetActive(IsSelected);
     }
     public void WeaponChangeOKClick()

@@ -8,7 +8,7 @@ namespace Ixvovik
     {
         public int id;
         public int lv;
-        public float hp;
+        public int hp;
         public float def;
         public float atk;
 
@@ -16,7 +16,7 @@ namespace Ixvovik
         {
             id = Convert.ToInt32(data["id"]);
             lv = Convert.ToInt32(data["lv"]);
-            hp = Convert.ToSingle(data["hp"]);
+            hp = Convert.ToInt32(data["hp"]);
             def = Convert.ToSingle(data["def"]);
             atk = Convert.ToSingle(data["atk"]);
             return this;

@@ -63,6 +63,14 @@ namespace Ixvovik
             return colors[Mathf.Clamp(appraise, 1, colors.Length) - 1];
         }
 
+        // The same from the quality as a weapon's text carries it (WeaponData.appraise).
+        public static Color GetWeaponColorByPropColor(string appraise)
+        {
+            int n;
+            int.TryParse(appraise, out n);
+            return GetWeaponColorByPropColor(n);
+        }
+
         // The thin frame line: the quality colour, darker.
         public static Color GetLineColorByPropColor(int appraise)
         {

@@ -1,11 +1,14 @@
-// One award {item id, count, rev id}. It was Response.SrvAward (unused) and is now the one AwardData type that callers and JsonMapper use.
-public class AwardData
-{
-    public int id;
-    public int count;
-    public int rev;
-}
+using Response;
 
 namespace Response
 {
+	/// <summary>
+	/// A data holder with only the fields id, count and rev, and no logic.
+	/// </summary>
+	public class SrvAward
+	{
+		public int id;
+		public int count;
+		public int rev;
+	}
 }
