@@ -160,8 +160,8 @@ namespace Ixvovik
             // An empty password skips keying; sqlite3_key is only called for a non-empty one.
             if (pwd != string.Empty)
             {
-                // pwd.Length counts UTF-16 characters; SqliteDLL keys with the UTF-8 bytes of pwd.
-                int rc2 = SqliteDLL.sqlite3_key(_connection, pwd, pwd.Length);
+                // The key's length is its UTF-8 byte count, the bytes SQLite reads.
+                int rc2 = SqliteDLL.sqlite3_key(_connection, pwd, Encoding.UTF8.GetByteCount(pwd));
                 if (rc2 != SqliteDLL.SQLITE_OK)
                 {
                     Log.E("Bad password for database file");
@@ -202,8 +202,8 @@ namespace Ixvovik
             }
 
             SqliteStmt hStmt;
-            // sql.Length is a character count; SqliteDLL passes the SQL zero-terminated instead.
-            if (SqliteDLL.sqlite3_prepare_v2(_connection, sql, sql.Length, out hStmt, SqliteConn.Zero) != SqliteDLL.SQLITE_OK)
+            // The SQL's length is its UTF-8 byte count, the bytes SQLite reads.
+            if (SqliteDLL.sqlite3_prepare_v2(_connection, sql, Encoding.UTF8.GetByteCount(sql), out hStmt, SqliteConn.Zero) != SqliteDLL.SQLITE_OK)
             {
                 Log.E(this.Errmsg());
                 return SqliteStmt.Zero;
@@ -323,14 +323,16 @@ namespace Ixvovik
         public bool BindParamString(SqliteStmt stmHandle, int idx, string value)
         {
             byte[] arrBytes = ToUtf8(value);
-            // The length passed includes the trailing zero byte; SqliteDLL binds the text without it.
-            int result = SqliteDLL.sqlite3_bind_text(stmHandle, idx, arrBytes, arrBytes.Length, SqliteConn.Zero);
+            // The text's bytes without the trailing zero. SQLite copies them (SQLITE_TRANSIENT): the array may move or
+            // be collected before the statement runs.
+            int result = SqliteDLL.sqlite3_bind_text(stmHandle, idx, arrBytes, arrBytes.Length - 1, SqliteDLL.SQLITE_TRANSIENT);
             return result == SqliteDLL.SQLITE_OK ? true : false;
         }
 
         public bool BindParamBytes(SqliteStmt stmHandle, int idx, byte[] value, int valueLen)
         {
-            int result = SqliteDLL.sqlite3_bind_blob(stmHandle, idx, value, valueLen, IntPtr.Zero);
+            // SQLite copies the bytes, as for text.
+            int result = SqliteDLL.sqlite3_bind_blob(stmHandle, idx, value, valueLen, SqliteDLL.SQLITE_TRANSIENT);
             return result == SqliteDLL.SQLITE_OK ? true : false;
         }
         #endregion

@@ -16,7 +16,7 @@ public class DatabaseTests
     {
         var session = new DBSession();
         Assert.True(session.Open(DataDb, CommonConstants.PASSWORD));
-        var stmt = session.PrepareWithParam("SELECT id FROM Props WHERE name = ?", "diamond");
+        var stmt = session.PrepareWithParam("SELECT id, 'é' FROM Props WHERE name = ?", "diamond");   // SQL longer in bytes than in characters
         Assert.Equal(100, session.Step(stmt));
         Assert.Equal(1001, session.ColumnInt(stmt, 0));
         session.Finalize(stmt);
