@@ -395,11 +395,6 @@ public class AdvertisingManager : MonoBehaviour
             });
         },AdvertisementType.DoubleReward);
     }
-    /// <summary>
-    /// 观看视频金币不足增加金币
-    /// </summary>
-    /// <param name="gold">Gold.</param>
-    /// <param name="callback">Callback.</param>
     // A rewarded video that grants gold and gem once watched.
     public void AutoVideoAdvertisiment(int gold, int gem, AdvertisementType advertisementType, System.Action<AddMoney> callback = null)
     {
@@ -416,6 +411,11 @@ public class AdvertisingManager : MonoBehaviour
         }, advertisementType);
     }
 
+    /// <summary>
+    /// 观看视频金币不足增加金币
+    /// </summary>
+    /// <param name="gold">Gold.</param>
+    /// <param name="callback">Callback.</param>
     public void CoinNotEnoughVideoAdvertisiment(int gold, System.Action<AddMoney> callback = null)
     {
         if (_AdvertisementType == AdvertisementType.NotClickAd)

@@ -731,19 +731,19 @@ public class PVEUIManager : MonoBehaviour
             PageManager.Instance.GoScene("UIScene", "MissionPage");
         }
     }
+    /// <summary>
+    /// An enemy's state towards a pawn (a UAV attacking it). Nothing to show it with: the battle UI has no state
+    /// hint, and the warnings the indicator could raise (WarningIndicator) have empty bodies in the game's code.
+    /// </summary>
+    public void ShowAIState(AIState state, Pawn target)
+    {
+    }
 
     #endregion
     #region 暂停
     /// <summary>
     /// 显示暂停界面
     /// </summary>
-    /// <summary>
-    /// An enemy's state towards a pawn (a UAV attacking it): the state hint is drawn by the battle UI prefab.
-    /// </summary>
-    public void ShowAIState(AIState state, Pawn target)
-    {
-    }
-
     public void ShowPause()
     {
         // No pause is allowed while a routine animation plays or during bullet-fly time.

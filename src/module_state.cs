@@ -18,11 +18,7 @@ public class module_state {
       return _instance; }
   }
 
-  /// <summary>
-  /// Builds the reply locally and hands it to DataManager.handleData as a response: ec 10000 for a
-  /// missing pid or type, 2 for an unknown player, 0 with sync on success.
-  /// </summary>
-  /// <summary>Writes one module status row of player pid as the request form above does.</summary>
+  /// <summary>Writes one module status row of player pid as the request form below does.</summary>
   public void UpdateModule_State(int pid, PlayerModuleStatus pms, Action<JsonData> succ, Action<int> fail, Action<int> sysFail)
   {
     int[] v = { pms.int1, pms.int2, pms.int3, pms.int4, pms.int5, pms.int6 };
@@ -31,6 +27,10 @@ public class module_state {
     UpdateModule_State(p, succ, fail, sysFail);
   }
 
+  /// <summary>
+  /// Builds the reply locally and hands it to DataManager.handleData as a response: ec 10000 for a
+  /// missing pid or type, 2 for an unknown player, 0 with sync on success.
+  /// </summary>
   public void UpdateModule_State(Dictionary<string,string> requestParam, Action<JsonData> succ, Action<int> fail = null, Action<int> sysFail = null){
 
     JsonData responseData = new JsonData();
