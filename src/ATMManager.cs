@@ -60,7 +60,8 @@ public class ATMManager : MonoBehaviour
     }
 
     // Breaks the bank: billed through the SDK with the bank's Recharge offer; once paid, GetATMMoney hands
-    // over the diamonds saved and done receives that count.
+    // over the diamonds saved and done receives that count. A cancelled purchase ends there: the wait view the
+    // page raised for it goes.
     public void BuyATM(System.Action<int> done)
     {
         ATM atm = ATM;
@@ -71,7 +72,7 @@ public class ATMManager : MonoBehaviour
             parameters.Add("type", "2");
             parameters.Add("pid", UserRoleManager.Instance.userRoleInfo.srvData.id.ToString());
             GetATMMoney.Instance.GetATMBuy(parameters, (data) => { done(gem); }, null, null);
-        });
+        }, () => HudManager.Instance.HideWaitView());
     }
 
     // Leaving the page during its countdown: nothing was billed (BuyATM bills only on the SDK's answer), so only

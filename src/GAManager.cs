@@ -60,7 +60,7 @@ public class GAManager
 
         SDK.GAEventKey.DirectSendEvent(SDK.GAEventKey.AverageEndTime + StageId, AverageTime);
 
-        PlayerPrefs.SetFloat("Stage" + StageId, AverageTime);
+        PlayerPrefs.SetFloat("StageTime" + StageId, TimeStage);
         TutorialStageCheck("Tutorial" + StageId);
     }
     public void ConsumGlod(int gold)

@@ -14,7 +14,7 @@ public class Packagelweight : MonoBehaviour
     {
         this.packId = packId;
         this.weaponId = weaponId;
-        PurchaseItem pack = DAO<PurchaseItem>.GetById(packId);
+        promotion pack = DAO<promotion>.GetById(packId);
         if (pack != null) packName.text = Localization.Instance.GetText(pack.name);
         WeaponInfo wi = weaponId == 0 ? null : DAO<WeaponInfo>.GetById(weaponId);
         weaponName.text = wi != null ? Localization.Instance.GetText(wi.name) : string.Empty;

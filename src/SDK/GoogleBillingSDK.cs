@@ -15,8 +15,8 @@ namespace SDK
             Debug.Log("SDK: billing ready");
         }
 
-        /// <summary>Buys an item; paid calls back, a cancelled purchase only logs.</summary>
-        public void Buy(string sku, Action paid)
+        /// <summary>Buys an item; paid calls back, a cancelled purchase logs and calls cancelled back, if given.</summary>
+        public void Buy(string sku, Action paid, Action cancelled = null)
         {
             Billing.Purchase(sku, false, () => SDKCallbacks.Later(() =>
             {
@@ -24,7 +24,14 @@ namespace SDK
                 {
                     paid();
                 }
-            }), () => Debug.Log("SDK: purchase cancelled: " + sku));
+            }), () =>
+            {
+                Debug.Log("SDK: purchase cancelled: " + sku);
+                if (cancelled != null)
+                {
+                    SDKCallbacks.Later(cancelled);
+                }
+            });
         }
 
         public void Subscription(string sku)

@@ -201,6 +201,16 @@ public class MenuJobTests
         Assert.False(main.jierilibao.activeSelf);
     }
 
+    // A gift pack's pop-up (promotion 4, the shared layout) shows the pack's name.
+    [Fact]
+    public void GiftPackShowsItsName()
+    {
+        TestGame.Boot();
+        Object.FindObjectOfType<GameMainPage>().poplibao(4);
+        TestGame.Run(0.2f);
+        Assert.Equal(Localization.Instance.GetText(DAO<promotion>.GetById(4).name), Object.FindObjectOfType<Packagelweight>().packName.text);
+    }
+
     // The discount offer sells weapon 101003 for 1500 gold (item 70002) and shows the weapon got.
     [Fact]
     public void DiscountWeaponIsBoughtWithGold()
@@ -304,7 +314,8 @@ public class MenuJobTests
         Assert.Equal(Localization.Instance.GetText(DAO<PurchaseItem>.GetById(200001).name), pop.item2Name.text);
     }
 
-    // The piggy bank's 20 saved diamonds are paid out only when billing pays, and the bank is emptied.
+    // The piggy bank's 20 saved diamonds are paid out only when billing pays, and the bank is emptied; a cancelled
+    // purchase takes its wait view down.
     [Fact]
     public void PiggyBankPaysOutOnlyWhenPaid()
     {
@@ -312,7 +323,9 @@ public class MenuJobTests
         Object.FindObjectOfType<GameMainPage>().PopAtm();
         var page = Object.FindObjectOfType<AtmPageNew>();
         page.Buy();
+        TestGame.Run(0.2f);
         Assert.Equal(100, Money.Diamond);
+        Assert.False(HudManager.Instance.WaitViewIsShow());
         SdkStandIn.Billing.PayNextPurchaseForTest();
         page.Buy();
         TestGame.Run(0.3f);
