@@ -202,6 +202,16 @@ public class MenuJobTests
         Assert.False(main.jierilibao.activeSelf);
     }
 
+    // A gift pack's pop-up (promotion 4, the shared layout) shows the pack's name.
+    [Fact]
+    public void GiftPackShowsItsName()
+    {
+        TestGame.Boot();
+        Object.FindObjectOfType<GameMainPage>().poplibao(4);
+        TestGame.Run(0.2f);
+        Assert.Equal(Localization.Instance.GetText(DAO<promotion>.GetById(4).name), Object.FindObjectOfType<Packagelweight>().packName.text);
+    }
+
     // The discount offer sells weapon 101003 for 1500 gold (item 70002) and shows the weapon got.
     [Fact]
     public void DiscountWeaponIsBoughtWithGold()
@@ -248,21 +258,30 @@ public class MenuJobTests
         Assert.Equal(Weapon(101003).id, Force.PrimaryWeapon);
     }
 
-    // A part upgrade for 100 gold runs on its 60 s timer; finishing it now costs the gem its time is worth.
-    [Fact]
-    public void WeaponPartUpgradeRunsOnItsTimerAndSpeedsUpWithGems()
+    static WeaponPartInfoPage PartPage()
     {
-        TestGame.Boot();
         Go<WeaponSystemPage>("WeaponSystemPage").partbtn(3);
         TestGame.Run(0.5f);
-        var page = Object.FindObjectOfType<WeaponPartInfoPage>();
-        page.OnUpgradeBtn(0);
+        return Object.FindObjectOfType<WeaponPartInfoPage>();
+    }
+
+    // A part upgrade for 100 gold runs on its 60 s timer, still running when the game starts again on the same player
+    // folder; once it has ended, finishing it (NowLevelUp) gives the part its level.
+    [Fact]
+    public void WeaponPartUpgradeTimerOutlivesARestartAndEndsInTheLevel()
+    {
+        TestGame.Boot();
+        PartPage().OnUpgradeBtn(0);
         Assert.Equal(4900, Money.Gold);
-        Assert.Equal(1, Weapon(101001).lvPrecise);
+        TestGame.Boot(Application.persistentDataPath);
+        var page = PartPage();
         Assert.True(page._TimeLevelUp.gameObject.activeSelf);
-        page.OnUpgradeBtn(3);
-        Assert.Equal(99, Money.Diamond);
+        Assert.Equal(1, Weapon(101001).lvPrecise);
+        UnityStandIn.Engine.Run(60);
+        Assert.Equal("00:00:00", page._TimeLevelUp.timeText.text);
+        page.NowLevelUp();
         Assert.Equal(2, Weapon(101001).lvPrecise);
+        Assert.False(page._TimeLevelUp.gameObject.activeSelf);
     }
 
     // The consumables page's default item 200001 is bought for 10 diamonds and replaces the first skill slot's item.
@@ -296,7 +315,8 @@ public class MenuJobTests
         Assert.Equal(Localization.Instance.GetText(DAO<PurchaseItem>.GetById(200001).name), pop.item2Name.text);
     }
 
-    // The piggy bank's 20 saved diamonds are paid out only when billing pays, and the bank is emptied.
+    // The piggy bank's 20 saved diamonds are paid out only when billing pays, and the bank is emptied; a cancelled
+    // purchase takes its wait view down.
     [Fact]
     public void PiggyBankPaysOutOnlyWhenPaid()
     {
@@ -304,7 +324,9 @@ public class MenuJobTests
         Object.FindObjectOfType<GameMainPage>().PopAtm();
         var page = Object.FindObjectOfType<AtmPageNew>();
         page.Buy();
+        TestGame.Run(0.2f);
         Assert.Equal(100, Money.Diamond);
+        Assert.False(HudManager.Instance.WaitViewIsShow());
         SdkStandIn.Billing.PayNextPurchaseForTest();
         page.Buy();
         TestGame.Run(0.3f);
