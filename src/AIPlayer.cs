@@ -5,15 +5,12 @@ using Ixvovik;
 public class AIPlayer : AIPlayerBase
 {
     public Transform TargetForward;
-    public bool ShowingRate { get; private set; }
-    public SkillBase LastSkill { get; private set; }
 
     protected override void Awake()
     {
         base.Awake();
         _groupId = GROUP_ID.LocalPlayer;
         _moveAgent = GetComponent<PVEMoveAgent>();
-        if (_moveAgent == null) _moveAgent = gameObject.AddComponent<PVEMoveAgent>();
         _moveInfo = new PVEMoveAgent.MoveInfo();
         _playerEffect = GetComponent<PlayerEffect>();
         _cameraController = PVECameraController.Instance;
@@ -24,7 +21,6 @@ public class AIPlayer : AIPlayerBase
     {
         base.OnBorn();
         ActorData data = _acOwner.ConfigData;
-        if (_weaponManager == null) _weaponManager = gameObject.AddComponent<PVEWeaponManager>();
         if (_weaponManager.MasterWeapon != null || data == null || data.playerWeapons == null) return;
         _weaponManager.Init(_acOwner, _acOwner.HoldPoints(WeaponHoldType.Right_Hand) ?? transform);
         foreach (WeaponData w in data.playerWeapons) if (w != null) _weaponManager.CreateWeaponByDetail(w);
@@ -141,9 +137,7 @@ public class AIPlayer : AIPlayerBase
         SendPlayerEventToAI(PlayerEvent.AimingStart);
     }
 
-    public void StopShowRate() { ShowingRate = false; }
-
-    public override void UseSkill(SkillBase sk) { LastSkill = sk; }
+    public void StopShowRate() { }
 
     /// <summary>Every live pawn's agent and the level hear the player's action.</summary>
     protected void SendPlayerEventToAI(PlayerEvent evt)

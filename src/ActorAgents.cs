@@ -6,8 +6,6 @@ public class MoveAgent : HObject, HLAgent
 {
     protected ActionController _owner;
     NavMeshAgent _nav;
-    public bool NavMeshEnabled { get; private set; } = true;
-    public Vector3 LastMove { get; private set; }
 
     public virtual void Init(HObject owner)
     {
@@ -18,19 +16,16 @@ public class MoveAgent : HObject, HLAgent
     /// <summary>Steps the actor along dir at speed for this frame.</summary>
     public void Move(Vector3 dir, float speed)
     {
-        LastMove = dir.normalized * speed * Time.deltaTime;
-        transform.position += LastMove;
+        transform.position += dir.normalized * speed * Time.deltaTime;
     }
 
     public void StopMove()
     {
-        LastMove = Vector3.zero;
         if (_nav != null && _nav.enabled) _nav.isStopped = true;
     }
 
     public void EnableNavMesh(bool on)
     {
-        NavMeshEnabled = on;
         if (_nav != null) _nav.enabled = on;
     }
 
@@ -46,11 +41,9 @@ public class MoveAgent : HObject, HLAgent
 public class PlayerEffect : MonoBehaviour
 {
     public AudioClip _zipSound;
-    public int ZipCount { get; private set; }
 
     public void PlayZipSound()
     {
-        ZipCount++;
         AudioSource src = GetComponent<AudioSource>();
         if (src != null && _zipSound != null) src.PlayOneShot(_zipSound);
     }
@@ -58,15 +51,10 @@ public class PlayerEffect : MonoBehaviour
 
 public class BotSndEffect : MonoBehaviour
 {
-    public AudioClip[] _hit, _attack;
-    public AudioClip _charge;
-    public string LastPlayed { get; private set; }
-    public bool Charging { get; private set; }
-
-    public void PlayHit() { LastPlayed = "hit"; }
-    public void PlayAttack(int index = -1) { LastPlayed = "attack"; }
-    public void PlayCharge() { Charging = true; LastPlayed = "charge"; }
-    public void StopPlayCharge() { Charging = false; }
+    public void PlayHit() { }
+    public void PlayAttack(int index = -1) { }
+    public void PlayCharge() { }
+    public void StopPlayCharge() { }
 }
 
 namespace Ixvovik

@@ -6,8 +6,6 @@ public class Aimer
     protected HWeapon _weapon;
     protected int _hitPercent = 100;
     public float AimDistance { get; protected set; }
-    public int HitCount { get; private set; }
-    public int MissCount { get; private set; }
 
     public virtual void Init(HWeapon weapon)
     {
@@ -28,8 +26,8 @@ public class Aimer
     }
 
     public virtual void SetHitPercent(int percent) { _hitPercent = percent; }
-    public virtual void OnHitTarget() { HitCount++; }
-    public virtual void OnMissTarget() { MissCount++; }
+    public virtual void OnHitTarget() { }
+    public virtual void OnMissTarget() { }
 }
 
 public class PlayerAimer : Aimer

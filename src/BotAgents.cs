@@ -66,12 +66,5 @@ public class AIBoss_Eye : BossAgent
 
 public class BossBattleInforUIAgent : UIAgent
 {
-    public bool BreakTimeShown { get; private set; }
-    public float BreakTime { get; private set; }
-
-    public void SetBreakTime(bool show, float time)
-    {
-        BreakTimeShown = show;
-        BreakTime = time;
-    }
+    public void SetBreakTime(bool show, float time) { }
 }

@@ -18,17 +18,13 @@ public class Bunker : MonoBehaviour
     public bool isJump;
     public bool isJumping;
     public int MoveAnimaitonID;                 // cutscene played on arrival, 0: none
-    public int NetID { get; private set; }
 
     public Vector3 GetCoverPosition()
     {
         return transform.position;
     }
 
-    public void RegisterNetID(int id)
-    {
-        NetID = id;
-    }
+    public void RegisterNetID(int id) { }
 
     public MeleeAttackPoint GetUnoccupiedMeleeAttackPoint(GameObject attacker, MeleeAttackPoint except, float maxDistance)
     {

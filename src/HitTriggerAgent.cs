@@ -6,7 +6,6 @@ public class HitTriggerAgent : MonoBehaviour
 {
     public BodyType bodyType = BodyType.Chest;
     public float energyFactor = 1f;
-    public int HitEffectCount { get; private set; }
     Pawn _owner;
 
     public void SetOwnerPawn(Pawn owner) { _owner = owner; }
@@ -21,5 +20,5 @@ public class HitTriggerAgent : MonoBehaviour
 
     public float GetLimbEnergy(float energy) { return energy * energyFactor; }
 
-    public void HitEffect() { HitEffectCount++; }
+    public void HitEffect() { }
 }

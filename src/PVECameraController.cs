@@ -1,4 +1,4 @@
-// The battle camera: the main (Core) camera that follows the local player's view, the UI camera, and the view's FOV, base rotation, shakes and lock.
+// The battle camera: the main (Core) camera that follows the local player's view, the UI camera, and the view's FOV, base rotation and lock (shakes and effects show nothing here).
 using UnityEngine;
 using Ixvovik;
 
@@ -29,14 +29,6 @@ public class PVECameraController : MonoBehaviour
     public Vector3 WeaponPunchAngle;
     public float playerAimingTime;
     public bool IsLocked { get; private set; }
-    public bool InBtEffect { get; private set; }
-    public float BaseYaw { get; private set; }
-    public float BasePitch { get; private set; }
-    public Vector2 Waggle { get; private set; }
-    public float ShakeSize { get; private set; }
-    float _shakeEnd;
-
-    public bool IsShaking { get { return Time.time < _shakeEnd; } }
 
     void Awake()
     {
@@ -74,8 +66,6 @@ public class PVECameraController : MonoBehaviour
     /// <summary>Yaw and pitch (degrees, pitch up positive) of the view.</summary>
     public void SetBaseCameraRotation(float yaw, float pitch)
     {
-        BaseYaw = yaw;
-        BasePitch = pitch;
         if (!IsLocked) Core.transform.eulerAngles = new Vector3(-pitch, yaw, 0);
     }
 
@@ -89,15 +79,10 @@ public class PVECameraController : MonoBehaviour
 
     public void SetFieldSize(Bunker bunker, bool immediately) { Core.fieldOfView = DefaultFOV; }
 
-    public void ShakeCamera(float size, float speed, int count, float duration)
-    {
-        ShakeSize = size;
-        _shakeEnd = Time.time + duration;
-    }
-
-    public void WaggleCamera(float x, float y) { Waggle = new Vector2(x, y); }
+    public void ShakeCamera(float size, float speed, int count, float duration) { }
+    public void WaggleCamera(float x, float y) { }
     public void LockCamera() { IsLocked = true; }
     public void UnLockCamera() { IsLocked = false; }
-    public void ShowBtEffect() { InBtEffect = true; }
-    public void Bteffectend() { InBtEffect = false; }
+    public void ShowBtEffect() { }
+    public void Bteffectend() { }
 }

@@ -24,7 +24,6 @@ public class VehicleController : Pawn
 {
     public VehicleInfo Info { get; private set; }
     public bool IsFiring { get; private set; }
-    public bool IsDestroyed { get; private set; }
 
     /// <summary>hp = (VehicleBase iBaseHP + iGrowHP * (level - 1)) * VehicleInfo.fHealthFactor, level = iLevel + incLevel.</summary>
     public void InitWithData(ActorData data, VehicleInfo info, int incLevel)
@@ -46,12 +45,11 @@ public class VehicleController : Pawn
     public override void OnHit(Pawn targ, float damage, Vector3 hitPoint, Vector3 hitDir, BodyType type = BodyType.None, GameObject hitPart = null, bool isCrit = false)
     {
         base.OnHit(targ, damage, hitPoint, hitDir, type, hitPart, isCrit);
-        if (!IsAlived && !IsDestroyed) OnDead();
+        if (!IsAlived) OnDead();
     }
 
     public virtual void OnDead()
     {
-        IsDestroyed = true;
         StopFire();
     }
 
