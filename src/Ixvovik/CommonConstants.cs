@@ -9,7 +9,7 @@ namespace Ixvovik
     public class CommonConstants
     {
         // The game's servers are one server here (its stand-in): the setting GAME_SERVER_URL (environment, default
-        // http://127.0.0.1:8099/, as HttpManager reads it). Every address of the game's servers below follows it.
+        // http://127.0.0.1:8099/; HttpManager's base too). Every address of the game's servers below follows it.
         public static string GameServerUrl
         {
             get { return (System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8099").TrimEnd('/') + "/"; }

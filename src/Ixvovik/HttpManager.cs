@@ -10,8 +10,7 @@ using UnityEngine;
 
 namespace Ixvovik
 {
-    // Requests to the game's server over HTTP. The base address is the setting GAME_SERVER_URL (environment, default
-    // http://127.0.0.1:8099), the CDN's GAME_CDN_URL (default the server's). A reply is JSON {"ec", "data", "sync"...}
+    // Requests to the game's server over HTTP, at CommonConstants.GameServerUrl (the CDN is that server too). A reply is JSON {"ec", "data", "sync"...}
     // and goes through DataManager.handleData like the local services' replies (a reply without "ec" is the data
     // itself); an unreachable server or an HTTP error calls sysFail with the status (-1 without one).
     public class HttpManager : MonoBehaviour
@@ -27,12 +26,11 @@ namespace Ixvovik
         string _cookie;
 
         public string ServerBase { get; private set; }
-        public string CdnBase { get; private set; }
+        public string CdnBase { get { return ServerBase; } }
 
         public void Init()
         {
-            ServerBase = (Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8099").TrimEnd('/');
-            CdnBase = (Environment.GetEnvironmentVariable("GAME_CDN_URL") ?? ServerBase).TrimEnd('/');
+            ServerBase = CommonConstants.GameServerUrl.TrimEnd('/');
         }
 
         public int Send(string url, string method, Dictionary<string, string> param, Action<JsonData> succ, Action<int> fail = null, Action<int> sysFail = null)

@@ -25,7 +25,7 @@ namespace GameServerStandIn
 
         public static string BaseUrl
         {
-            get { return "http://127.0.0.1:" + new Uri((Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8099").TrimEnd('/') + "/").Port + "/"; }
+            get { return "http://127.0.0.1:" + new Uri(Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8099").Port + "/"; }
         }
 
         // Starts listening, or, when running, only takes the new folder.
