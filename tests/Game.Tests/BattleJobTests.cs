@@ -18,7 +18,8 @@ public class BattleJobTests
     static T_PlayerStageLevel Stage(int id) => DAO<T_PlayerStageLevel>.GetInfoWithCondition("player_stage_level", new object[] { "player_id", 39, "stage_level_id", id });
 
     // Story stage 10102 (the stage after the won 10101; won by its time task): the attack button spends an EP, Loading leads to its scene, the
-    // win is written by StageEndService and shown on the win page, whose OK returns to the hub page.
+    // first skill slot's medkit (3001, 5 brought) is used, the win is written by StageEndService (the used medkit taken from the stock) and
+    // shown on the win page, whose OK returns to the hub page.
     [Fact]
     public void StoryStageWinIsRecordedAndReturnsToTheHub()
     {
@@ -29,11 +30,14 @@ public class BattleJobTests
         Assert.Equal("Stage_1_2", Engine.ActiveScene);
         Assert.NotNull(ActorManager.Instance.LocalPlayer);
         Assert.Contains(TaskManager.CurrentStageTaskList, t => t is TaskTimeReached);
+        TestGame.Run(1.5f);   // the medkit's first cooldown
+        PVEUIManager.Instance.control.P1.GetComponentInChildren<SkillUIItem>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
         Assert.True(TestGame.RunUntil(() => !PVELevelManager.Instance.IsBattleProcessing, 10));
         TestGame.Run(0.5f);
         Assert.True(PVEUIManager.Instance.winPage.gameObject.activeInHierarchy);
         Assert.Equal(1, Stage(10102).Status);
+        Assert.Equal(4, DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", new object[] { "player_id", 39, "prop_id", 3001 }).Count);
         Assert.Equal(5200, Money.Gold);
         Assert.Equal(100, Player.Exp);
 
@@ -274,24 +278,5 @@ public class BattleCommandTests
         Assert.True(BtManager.Instance.isInBt);
         Assert.False(PVEUIManager.Instance.control.SniperSlider.gameObject.activeSelf);
         Assert.True(TestGame.RunUntil(() => PVEUIManager.Instance.control.SniperSlider.gameObject.activeSelf, 4));   // the scope back after its animation
-    }
-
-    // Stage 10102 (won after 5 s): the first skill slot's button uses a medkit (3001, 5 brought): the battle's count drops at
-    // once, and the won stage's end service takes the used one from player_consumable.
-    [Fact]
-    public void SkillUseIsCountedAndTakenFromTheStock()
-    {
-        AIPlayer player = EnterStage(2);
-        EquipSkill medkit = player.AcOwner.SkillMap[3001];
-        Assert.Equal(5, medkit.Count);
-        TestGame.Run(1f);   // its first cooldown
-        PVEUIManager.Instance.control.P1.GetComponentInChildren<SkillUIItem>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        Assert.True(TestGame.RunUntil(() => medkit.Count == 4, 3));
-        Assert.Equal(4, medkit.Count);
-        Assert.Equal(1, medkit.RealUsedCount);
-
-        Assert.True(TestGame.RunUntil(() => !PVELevelManager.Instance.IsBattleProcessing, 10));
-        TestGame.Run(0.5f);
-        Assert.Equal(4, DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", new object[] { "player_id", 39, "prop_id", 3001 }).Count);
     }
 }

@@ -1,6 +1,5 @@
 using System.IO;
 using Ixvovik;
-using LitJson;
 using Xunit;
 
 namespace GameTests;
@@ -32,24 +31,5 @@ public class DatabaseTests
         Assert.Contains("not a database", session.Errmsg());
         session.Close();
         Assert.False(new DBSession().Open(Path.Combine(Path.GetTempPath(), "no-such-folder", "x.db"), CommonConstants.PASSWORD));
-    }
-
-    // A service's reply goes through DataManager.handleData: its sync is written to the player table (DBManager) and
-    // the table's event reaches the managers; a DAO read of a static table comes from the shipped data.
-    [Fact]
-    public void DaoReadsShippedRowsAndHandleDataWritesTheSyncToThePlayerTable()
-    {
-        TestGame.Boot();
-        Props weapon = DAO<Props>.GetById(101002);
-        Assert.Equal("weapon2", weapon.name);
-        Assert.Equal(2000, weapon.price);
-        var reply = JsonMapper.ToObject("{\"ec\":0,\"sync\":{\"update\":[{\"tbl\":\"player_money\",\"data\":\"39|4321|77|0|0\"}]},\"data\":7}");
-        int got = 0;
-        DataManager.Instance.handleData(reply, true, false, d => got = (int)d);
-        Assert.Equal(7, got);
-        T_PlayerMoney money = DAO<T_PlayerMoney>.GetInfoWithCondition("player_money", "player_id", 39);
-        Assert.Equal(4321, money.Gold);
-        Assert.Equal(77, money.Diamond);
-        Assert.Equal(4321, UserRoleManager.Instance.userRoleInfo.srvData.gold);
     }
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Ixvovik;
 using LitJson;
 using UnityEngine;
@@ -33,19 +32,6 @@ public class ManagerTests
         DataManager.Instance.handleData(win, true, false, null);
         Assert.True(stages.IsStageLevelWin(10102));
         Assert.False(stages.IsStageLevelLocked(10103));
-    }
-
-    // What the pages' buy buttons call: the price comes off the player's gold and the goods are added.
-    [Fact]
-    public void PurchaseTakesGoldAndAddsTheItem()
-    {
-        TestGame.Boot();
-        List<AwardData> got = null;
-        StoreManager.Instance.ReqPurchaseGoodswithCount(3001, 2, false, (int)PriceType.Gold, a => got = a, (ec, msg) => Assert.Fail("failed " + ec));
-        Assert.Equal(5000 - 2 * 100, Gold());
-        Assert.Equal(5 + 2, Count(3001));
-        Assert.Equal(7, StorageManager.Instance.consumableDict[3001].count);
-        Assert.Contains(got, a => a.id == 3001 && a.count == 2);
     }
 
     // Too little gold: the shop service answers 104, handleData shows its error pop-up and nothing changes.

@@ -135,12 +135,14 @@ public class MenuJobTests
         Assert.Equal("You have already signed in today. Come back tomorrow!", Object.FindObjectOfType<SimplePopPage>().contentLabel.Text);
     }
 
-    // Three single-mode wins complete daily task 1; its cell on the mission page claims the gold and leaves the list.
+    // Three single-mode wins complete daily task 1 (two leave it running); its cell on the mission page claims the gold and leaves the list.
     [Fact]
     public void DailyTaskCellClaimsItsAward()
     {
         TestGame.Boot();
-        DailyTaskService.Instance.UpdateDailyTaskService(DailyTaskType.CompleteSingleMode, 3, null);
+        DailyTaskService.Instance.UpdateDailyTaskService(DailyTaskType.CompleteSingleMode, 2, null);
+        Assert.False(SystemTaskManager.Instance.CheckHasCompleteTask(TaskMode.Daily));
+        DailyTaskService.Instance.UpdateDailyTaskService(DailyTaskType.CompleteSingleMode, 1, null);
         var page = Pop<MissionPage>("MissionPage");
         var cell = page.dailyRect.GetComponentsInChildren<TaskCell>().Single(c => c.name == "1");
         Assert.True(cell.IsCompleted);
@@ -284,27 +286,15 @@ public class MenuJobTests
         Assert.False(page._TimeLevelUp.gameObject.activeSelf);
     }
 
-    // The consumables page's default item 200001 is bought for 10 diamonds and replaces the first skill slot's item.
-    [Fact]
-    public void ConsumableIsBoughtAndEquippedToASkillSlot()
-    {
-        TestGame.Boot();
-        var page = Go<PropPage>("PropPage");
-        page.OnBuyBtnClick();
-        Assert.Equal(90, Money.Diamond);
-        page.ChangeBtnclick(0);
-        Object.FindObjectOfType<SimplePopPage>().BtnClicked(1);
-        Assert.Equal(200001, Force.Primaryskill);
-        Assert.Equal(1, DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", "player_id", 39, "prop_id", 200001).Equiped);
-    }
-
-    // Bought item 200001 is equipped through the equip popup's second slot, which then shows it; item 3002 leaves that slot.
+    // The consumables page's default item 200001 is bought for 10 diamonds and equipped through the equip popup's second
+    // slot, which then shows it; item 3002 leaves that slot.
     [Fact]
     public void EquipPopupPutsABoughtConsumableInTheSecondSlot()
     {
         TestGame.Boot();
         var page = Go<PropPage>("PropPage");
         page.OnBuyBtnClick();
+        Assert.Equal(90, Money.Diamond);
         page.PopEquipPage();
         TestGame.Run(0.2f);
         var pop = Object.FindObjectOfType<EquipPopPage>();

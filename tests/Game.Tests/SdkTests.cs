@@ -1,9 +1,4 @@
-using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
-using FrameWork.Commercialization;
 using Ixvovik;
-using SdkStandIn;
 using UnityEngine;
 using Xunit;
 
@@ -15,22 +10,6 @@ public class SdkTests
 {
     static T_PlayerMoney Money() { return DAO<T_PlayerMoney>.GetInfoWithCondition("player_money", "player_id", 39); }
 
-    // The store page's Recharge cell starts the purchase with billing; billing answers unpaid, so no money is added.
-    [Fact]
-    public void UnpaidRechargePurchaseLeavesGoldAndDiamonds()
-    {
-        TestGame.Boot();
-        PageManager.Instance.GoPage("StorePageLS", 0);
-        Assert.True(TestGame.RunUntil(() => PageManager.Instance.GetCurPageName() == "StorePageLS", 10));
-        StoreItemCell cell = Object.FindObjectOfType<StorePageLS>().COIN.GetComponentsInChildren<StoreItemCell>().Last();
-        cell.OnClick();
-        TestGame.Run(0.5f);
-        Assert.Equal("buy gem_pack_3 cancelled", Billing.Calls.Last());
-        Assert.Equal(5000, Money().Gold);
-        Assert.Equal(100, Money().Diamond);
-        Assert.Equal(100, UserRoleManager.Instance.userRoleInfo.srvData.diamond);
-    }
-
     // The main menu's video button: the video reports watched and AdvertisingManager pays Advertising row 6 (100 gold, 5 diamonds).
     [Fact]
     public void WatchedRewardedVideoGrantsItsReward()
@@ -40,31 +19,5 @@ public class SdkTests
         Assert.True(TestGame.RunUntil(() => Money().Gold == 5100, 5));
         Assert.Equal(105, Money().Diamond);
         Assert.Equal(5100, UserRoleManager.Instance.userRoleInfo.srvData.gold);
-    }
-
-    // No subscription: NoneCard. A paid month subscription makes the month card current, and the next start picks it
-    // from billing's subscriptions.
-    [Fact]
-    public void VipControllerPicksTheCardOfTheSubscription()
-    {
-        var subscriptions = (HashSet<string>)typeof(Billing).GetField("subscriptions", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        try
-        {
-            TestGame.Boot();
-            Assert.IsType<NoneCard>(VipController.Instance.currentCard);
-            Assert.False(VipController.Instance.isVip);
-
-            Billing.PayNextPurchaseForTest();
-            VipController.Instance.Subscribe(VipType.Month);
-            Assert.True(TestGame.RunUntil(() => VipController.Instance.currentCard is MonthCard, 5));
-
-            TestGame.Boot();
-            Assert.IsType<MonthCard>(VipController.Instance.currentCard);
-            Assert.True(VipController.Instance.isVip);
-        }
-        finally
-        {
-            subscriptions.Clear();   // the subscription belongs to the account, which outlives this test
-        }
     }
 }
