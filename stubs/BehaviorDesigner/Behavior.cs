@@ -16,12 +16,10 @@ namespace BehaviorDesigner.Runtime
     }
 
     public class SharedFloat : SharedVariable<float> { public static implicit operator SharedFloat(float value) => new SharedFloat { Value = value }; }
-    public class SharedInt : SharedVariable<int> { public static implicit operator SharedInt(int value) => new SharedInt { Value = value }; }
-    public class SharedBool : SharedVariable<bool> { public static implicit operator SharedBool(bool value) => new SharedBool { Value = value }; }
-    public class SharedString : SharedVariable<string> { public static implicit operator SharedString(string value) => new SharedString { Value = value }; }
-    public class SharedVector3 : SharedVariable<Vector3> { public static implicit operator SharedVector3(Vector3 value) => new SharedVector3 { Value = value }; }
-    public class SharedGameObject : SharedVariable<GameObject> { public static implicit operator SharedGameObject(GameObject value) => new SharedGameObject { Value = value }; }
-    public class SharedTransform : SharedVariable<Transform> { public static implicit operator SharedTransform(Transform value) => new SharedTransform { Value = value }; }
+    public class SharedInt : SharedVariable<int> { }
+    public class SharedVector3 : SharedVariable<Vector3> { }
+    public class SharedGameObject : SharedVariable<GameObject> { }
+    public class SharedTransform : SharedVariable<Transform> { }
 
     public abstract class Behavior : MonoBehaviour
     {

@@ -32,17 +32,16 @@ namespace BehaviorDesigner.Runtime.Tasks
 
         protected T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
         protected Coroutine StartCoroutine(IEnumerator routine) => Owner.StartCoroutine(routine);
-        protected void StopCoroutine(IEnumerator routine) => Owner.StopCoroutine(routine);
     }
 
     public abstract class Action : Task { }
 
     public abstract class Conditional : Task { }
 
-    public class TaskCategoryAttribute : Attribute { public readonly string Category; public TaskCategoryAttribute(string category) { Category = category; } }
-    public class TaskDescriptionAttribute : Attribute { public readonly string Description; public TaskDescriptionAttribute(string description) { Description = description; } }
-    public class TaskIconAttribute : Attribute { public readonly string IconPath; public TaskIconAttribute(string iconPath) { IconPath = iconPath; } }
-    public class TooltipAttribute : Attribute { public readonly string Tooltip; public TooltipAttribute(string tooltip) { Tooltip = tooltip; } }
+    public class TaskCategoryAttribute : Attribute { public TaskCategoryAttribute(string category) { } }
+    public class TaskDescriptionAttribute : Attribute { public TaskDescriptionAttribute(string description) { } }
+    public class TaskIconAttribute : Attribute { public TaskIconAttribute(string iconPath) { } }
+    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 }
 
 namespace BehaviorDesigner.Runtime.Tasks.Movement

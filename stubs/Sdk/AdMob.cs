@@ -1,12 +1,10 @@
 // Stand-in for Google AdMob (not available here): ads load at once; a rewarded video is blank and reported watched.
 using System;
-using System.Collections.Generic;
 
 namespace SdkStandIn
 {
     public static class AdMob
     {
-        public static readonly List<string> Shown = new List<string>();
         public static bool RewardedReady { get; private set; }
         public static bool InterstitialReady { get; private set; }
 
@@ -28,7 +26,6 @@ namespace SdkStandIn
                 return false;
             }
             RewardedReady = false;
-            Shown.Add("rewarded " + placement);
             watched();
             return true;
         }
@@ -40,7 +37,6 @@ namespace SdkStandIn
                 return false;
             }
             InterstitialReady = false;
-            Shown.Add("interstitial");
             return true;
         }
     }

@@ -1,15 +1,8 @@
-// Stand-in for the Facebook SDK's share dialog (not available here): records each share and posts nothing.
-using System.Collections.Generic;
-
+// Stand-in for the Facebook SDK's share dialog (not available here): posts nothing.
 namespace SdkStandIn
 {
     public static class Facebook
     {
-        public static readonly List<string> Shares = new List<string>();
-
-        public static void Share(string url)
-        {
-            Shares.Add(url);
-        }
+        public static void Share(string url) { }
     }
 }

@@ -1,20 +1,10 @@
-// Stand-in for the GameAnalytics SDK (not available here): records each design event and sends nothing.
-using System.Collections.Generic;
-
+// Stand-in for the GameAnalytics SDK (not available here): sends nothing.
 namespace SdkStandIn
 {
     public static class GameAnalytics
     {
-        public static readonly List<string> Events = new List<string>();
+        public static void NewDesignEvent(string eventId) { }
 
-        public static void NewDesignEvent(string eventId)
-        {
-            Events.Add(eventId);
-        }
-
-        public static void NewDesignEvent(string eventId, float value)
-        {
-            Events.Add(eventId + "=" + value);
-        }
+        public static void NewDesignEvent(string eventId, float value) { }
     }
 }

@@ -43,7 +43,6 @@ namespace SdkStandIn
     public static class PlayGames
     {
         public const string LocalPlayerId = "local-player";
-        public const string LocalPlayerName = "Local Player";
         const string SnapshotFile = "cloud_snapshot.json";
 
         public static string PlayerId { get; private set; }

@@ -1,15 +1,8 @@
-// Stand-in for OneSignal push notifications (not available here): records each notification and sends nothing.
-using System.Collections.Generic;
-
+// Stand-in for OneSignal push notifications (not available here): sends nothing.
 namespace SdkStandIn
 {
     public static class OneSignal
     {
-        public static readonly List<string> Notifications = new List<string>();
-
-        public static void PostNotification(string language, string text, long delaySeconds)
-        {
-            Notifications.Add(language + " +" + delaySeconds + "s: " + text);
-        }
+        public static void PostNotification(string language, string text, long delaySeconds) { }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Animator, Animation and their assets (Unity engine, not available here): states and parameters are held, nothing moves.
+// Stand-in for UnityEngine's Animator, Animation and their assets (Unity engine, not available here): the played state is held (its time and animation events), nothing moves.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -35,21 +35,12 @@ namespace UnityEngine
         public int shortNameHash { get; internal set; }
         public float length { get; internal set; }
         public float normalizedTime { get; internal set; }
-        public bool IsName(string stateName)
-        {
-            int h = Animator.StringToHash(stateName);
-            return h == fullPathHash || h == shortNameHash;
-        }
     }
 
     // A state is known by name when played by name, else by hash only. Its clip is the controller's clip of the
     // state's short name, else the controller's first clip; a placeholder's controller has one blank 1-second clip.
     public class Animator : Behaviour
     {
-        readonly Dictionary<int, float> floats = new Dictionary<int, float>();
-        readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
-        readonly HashSet<int> triggers = new HashSet<int>();
-        string stateName;
         int stateHash, shortHash;
         float stateStart, eventsUpTo;
 
@@ -73,7 +64,6 @@ namespace UnityEngine
 
         void Enter(string name, int hash)
         {
-            stateName = name;
             stateHash = hash;
             shortHash = name == null ? hash : StringToHash(name.Substring(name.LastIndexOf('.') + 1));
             stateStart = Now;
@@ -94,16 +84,13 @@ namespace UnityEngine
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { Enter(stateName, StringToHash(stateName)); }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { Enter(null, stateNameHash); }
         public void CrossFade(string stateName, float transitionDuration, int layer = -1) { Play(stateName); }
-        public void CrossFade(int stateNameHash, float transitionDuration, int layer = -1) { Play(stateNameHash); }
         public void CrossFadeInFixedTime(string stateName, float transitionDuration, int layer = -1) { Play(stateName); }
         public void CrossFadeInFixedTime(int stateNameHash, float transitionDuration, int layer = -1) { Play(stateNameHash); }
 
-        public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(StringToHash(name), out bool v) && v; }
-        public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(StringToHash(name), out float v) ? v : 0f; }
-        public void SetTrigger(string name) { triggers.Add(StringToHash(name)); }
-        public void ResetTrigger(string name) { triggers.Remove(StringToHash(name)); }
+        // Parameters drive transitions the controller asset holds (absent here): nothing reads them back.
+        public void SetBool(string name, bool value) { }
+        public void SetFloat(string name, float value) { }
+        public void SetTrigger(string name) { }
 
         AnimationClip[] Clips { get { return runtimeAnimatorController != null ? runtimeAnimatorController.animationClips : null; } }
 
@@ -142,12 +129,9 @@ namespace UnityEngine
         }
     }
 
-    // The legacy Animation component: a clip plays from Play until Stop.
+    // The legacy Animation component: no code starts a clip, so none plays.
     public class Animation : Behaviour
     {
-        string playing;
-        public bool Play(string animation) { playing = animation; return true; }
-        public void Stop() { playing = null; }
-        public bool IsPlaying(string name) { return playing == name; }
+        public bool IsPlaying(string name) { return false; }
     }
 }

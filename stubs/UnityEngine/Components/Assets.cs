@@ -25,7 +25,6 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        readonly HashSet<string> keywords = new HashSet<string>();
 
         public Material() : this(Shader.Find("Standard")) { }
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
@@ -34,11 +33,9 @@ namespace UnityEngine
             shader = source.shader;
             name = source.name;
             values = new Dictionary<string, object>(source.values);
-            keywords = new HashSet<string>(source.keywords);
         }
 
         public Shader shader { get; set; }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
         T Get<T>(string name) { return values.TryGetValue(name, out object v) && v is T t ? t : default(T); }
         public void SetColor(string name, Color value) { values[name] = value; }
@@ -46,14 +43,11 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { values[name] = value; }
         public float GetFloat(string name) { return Get<float>(name); }
         public void SetTexture(string name, Texture value) { values[name] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>(name); }
         public void SetVector(string name, Vector4 value) { values[name] = value; }
         public void SetMatrix(string name, Matrix4x4 value) { values[name] = value; }
         public void SetTextureOffset(string name, Vector2 value) { values[name + "_ST.offset"] = value; }
         public Vector2 GetTextureOffset(string name) { return Get<Vector2>(name + "_ST.offset"); }
-        public void EnableKeyword(string keyword) { keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
+        public void EnableKeyword(string keyword) { }
     }
 
     public class Texture : Object
@@ -106,10 +100,8 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture() { }
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
         public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
         public static void ReleaseTemporary(RenderTexture temp) { }
     }
 

@@ -19,20 +19,8 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool playOnAwake { get; set; } = true;
         public float spatialBlend { get; set; }
-        public AudioClip lastOneShot { get; private set; }
 
         static float Now { get { return Time.unscaledTime; } }
-
-        public float time
-        {
-            get
-            {
-                if (!playing || clip == null) return 0f;
-                float t = Mathf.Max(0f, (paused ? pausedAt : Now) - startAt);
-                return loop && clip.length > 0f ? t % clip.length : Mathf.Min(t, clip.length);
-            }
-            set { startAt = (paused ? pausedAt : Now) - value; }
-        }
 
         public bool isPlaying
         {
@@ -49,7 +37,7 @@ namespace UnityEngine
         public void Stop() { playing = false; paused = false; }
         public void Pause() { if (playing && !paused) { paused = true; pausedAt = Now; } }
         public void UnPause() { if (paused) { paused = false; startAt += Now - pausedAt; } }
-        public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 }

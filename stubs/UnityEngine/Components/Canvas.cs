@@ -19,8 +19,6 @@ namespace UnityEngine
 
     public class CanvasRenderer : Component
     {
-        float a = 1f;
-        public void SetAlpha(float alpha) { a = alpha; }
-        public float GetAlpha() { return a; }
+        public void SetAlpha(float alpha) { }
     }
 }

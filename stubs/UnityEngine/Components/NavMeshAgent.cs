@@ -28,7 +28,6 @@ namespace UnityEngine.AI
 
         public void Stop() { isStopped = true; }
         public void Stop(bool stopUpdates) { isStopped = true; }
-        public void Resume() { isStopped = false; }
         public void ResetPath() { hasPath = false; }
 
         void OnEnable() { isStopped = false; hasPath = false; }

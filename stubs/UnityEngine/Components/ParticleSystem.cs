@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
-        bool playing;
         public bool loop { get; set; } = true;
         public float duration { get; set; } = 5f;
         public float startDelay { get; set; }
@@ -11,25 +10,23 @@ namespace UnityEngine
         public float startSize { get; set; } = 1f;
         public float emissionRate { get; set; } = 10f;
         public float time { get; set; }
-        public bool isPlaying { get { return playing; } }
         bool emissionEnabled = true;
         float rateOverDistance;
 
         public MainModule main { get { return new MainModule(this); } }
         public EmissionModule emission { get { return new EmissionModule(this); } }
 
-        public void Play() { Play(true); }
-        public void Play(bool withChildren) { playing = true; if (withChildren) Each(p => p.playing = true); }
+        public void Play() { }
+        public void Play(bool withChildren) { }
         public void Stop() { Stop(true); }
-        public void Stop(bool withChildren) { playing = false; time = 0f; if (withChildren) Each(p => { p.playing = false; p.time = 0f; }); }
+        public void Stop(bool withChildren) { time = 0f; if (withChildren) Each(p => p.time = 0f); }
 
         // Leaves the system paused at the simulated time, as Unity does.
         public void Simulate(float t) { Simulate(t, true, true); }
         public void Simulate(float t, bool withChildren, bool restart)
         {
-            playing = false;
             time = (restart ? 0f : time) + t;
-            if (withChildren) Each(p => { p.playing = false; p.time = (restart ? 0f : p.time) + t; });
+            if (withChildren) Each(p => p.time = (restart ? 0f : p.time) + t);
         }
 
         void Each(System.Action<ParticleSystem> act)
@@ -53,7 +50,6 @@ namespace UnityEngine
             readonly ParticleSystem ps;
             internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
             public bool enabled { get { return ps.emissionEnabled; } set { ps.emissionEnabled = value; } }
-            public float rateOverTimeMultiplier { get { return ps.emissionRate; } set { ps.emissionRate = value; } }
             public float rateOverDistanceMultiplier { get { return ps.rateOverDistance; } set { ps.rateOverDistance = value; } }
         }
     }

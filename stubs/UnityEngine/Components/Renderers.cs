@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine's renderers, MeshFilter, LineRenderer and Projector (Unity engine, not available here): they hold materials and settings; nothing is drawn.
-using System;
-
 namespace UnityEngine
 {
     // A renderer starts with one blank material. Reading material or materials gives the renderer its own copies
@@ -17,11 +15,6 @@ namespace UnityEngine
             get { return mats.Length > 0 ? mats[0] : null; }
             set { Set(value, false); }
         }
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])mats.Clone(); }
-            set { mats = value == null ? new Material[0] : (Material[])value.Clone(); own = false; }
-        }
         public Material material
         {
             get { MakeOwn(); return sharedMaterial; }
@@ -30,7 +23,7 @@ namespace UnityEngine
         public Material[] materials
         {
             get { MakeOwn(); return (Material[])mats.Clone(); }
-            set { sharedMaterials = value; own = true; }
+            set { mats = value == null ? new Material[0] : (Material[])value.Clone(); own = true; }
         }
 
         void Set(Material m, bool owned)
@@ -52,31 +45,17 @@ namespace UnityEngine
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
 
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-    }
+    public class SpriteRenderer : Renderer { }
 
     public class MeshFilter : Component { }
 
     public class LineRenderer : Renderer
     {
-        Vector3[] points = { Vector3.zero, new Vector3(0f, 0f, 1f) };   // a new line renderer's two points
-
         public bool useWorldSpace { get; set; } = true;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public int positionCount
-        {
-            get { return points.Length; }
-            set { Array.Resize(ref points, Mathf.Max(0, value)); }
-        }
 
-        public void SetVertexCount(int count) { positionCount = count; }
-        public void SetPosition(int index, Vector3 position) { points[index] = position; }
-        public Vector3 GetPosition(int index) { return points[index]; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+        public void SetVertexCount(int count) { }
+        public void SetPosition(int index, Vector3 position) { }
+        public void SetColors(Color start, Color end) { }
     }
 
     public class Projector : Behaviour

@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { AndroidDevice.Answer(this, methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return AndroidDevice.As<T>(AndroidDevice.Answer(this, methodName, args)); }
-        public void CallStatic(string methodName, params object[] args) { AndroidDevice.Answer(this, methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return AndroidDevice.As<T>(AndroidDevice.Answer(this, methodName, args)); }
         public T Get<T>(string fieldName) { return AndroidDevice.As<T>(AndroidDevice.Answer(this, fieldName, null)); }
         public T GetStatic<T>(string fieldName) { return AndroidDevice.As<T>(AndroidDevice.Answer(this, fieldName, null)); }

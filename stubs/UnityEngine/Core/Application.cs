@@ -40,10 +40,9 @@ namespace UnityEngine
         }
         internal static void SetPaths(string p, string s, string c) { persistent = p?.TrimEnd('/'); streaming = s?.TrimEnd('/'); cache = c?.TrimEnd('/'); }
 
-        public static void LoadLevel(string name) { Engine.QueueLoad(name, true); }
-        public static AsyncOperation LoadLevelAsync(string name) { return Engine.QueueLoad(name, false); }
+        public static AsyncOperation LoadLevelAsync(string name) { return Engine.QueueLoad(name); }
         public static void OpenURL(string url) { Engine.OpenedUrls.Add(url); Debug.Log("[Application] OpenURL " + url); }
-        public static void Quit() { Engine.QuitRequested = true; Debug.Log("[Application] Quit"); }
+        public static void Quit() { Debug.Log("[Application] Quit"); }
 
         [ThreadStatic] static bool inHandler;
         internal static void Raise(string condition, string stack, LogType type)
@@ -66,14 +65,9 @@ namespace UnityEngine
             Application.Raise(text, stack, type);
         }
         public static void Log(object message) { Write(LogType.Log, message, ""); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message, ""); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write(LogType.Error, message, new StackTrace(1, true).ToString()); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message, exception.InnerException != null ? exception.ToString() : exception.StackTrace ?? ""); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { }
     }
 
@@ -106,7 +100,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
         public static bool HasKey(string key) { return Store.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Store.Remove(key)) Save(); }
-        public static void DeleteAll() { Store.Clear(); Save(); }
         public static void Save() { File.WriteAllText(file ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(Store)); }
     }
 
@@ -123,7 +116,6 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) { return Engine.keysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return Engine.keysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return Engine.keysUp.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
@@ -181,8 +173,7 @@ namespace UnityEngine
         public static SocialPlatforms.ILocalUser localUser { get; } = new LocalUser();
         sealed class LocalUser : SocialPlatforms.ILocalUser
         {
-            public bool authenticated { get; private set; }
-            public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
+            public void Authenticate(Action<bool> callback) { callback?.Invoke(true); }
         }
     }
 
@@ -191,19 +182,17 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = true)]
     public abstract class PropertyAttribute : Attribute { }
-    public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    public class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    public class MultilineAttribute : PropertyAttribute { public readonly int lines; public MultilineAttribute(int lines = 3) { this.lines = lines; } }
+    public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+    public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
+    public class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
+    public class MultilineAttribute : PropertyAttribute { public MultilineAttribute(int lines = 3) { } }
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName, int order = 0) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type type) { m_Type0 = type; }
-        public RequireComponent(Type type, Type type2) { m_Type0 = type; m_Type1 = type2; }
-        public RequireComponent(Type type, Type type2, Type type3) { m_Type0 = type; m_Type1 = type2; m_Type2 = type3; }
     }
 }
 
@@ -211,13 +200,7 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
-    public interface IAchievement
-    {
-        string id { get; set; }
-        double percentCompleted { get; set; }
-        bool completed { get; }
-    }
+    public interface IAchievement { }
 }

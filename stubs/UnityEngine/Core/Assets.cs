@@ -327,12 +327,7 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
-        internal TextAsset(byte[] bytes) { data = bytes; }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
-        public byte[] bytes { get { return data; } }
+        public string text { get { return ""; } }   // a blank asset holds no text
         public override string ToString() { return text; }
     }
 
@@ -352,7 +347,6 @@ namespace UnityEngine
         }
         public string[] GetAllAssetNames() { return (string[])names.Clone(); }
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-        public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
         public Object LoadAsset(string name, Type type) { return Placeholders.Load(this.name + "/" + Path.GetFileNameWithoutExtension(name), type); }
         public Object[] LoadAllAssets() { return names.Select(n => LoadAsset(n)).ToArray(); }
         public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }

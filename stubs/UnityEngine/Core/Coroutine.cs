@@ -126,7 +126,6 @@ namespace UnityEngine
             all.Add(new InvokeTimer { owner = owner, method = method, due = Time.time + time, repeat = repeat });
         }
         internal static void Cancel(MonoBehaviour owner, string method) { all.RemoveAll(t => t.owner == (object)owner && (method == null || t.method == method)); }
-        internal static bool Has(MonoBehaviour owner, string method) { return all.Exists(t => t.owner == (object)owner && (method == null || t.method == method)); }
         internal static void Clear() { all.Clear(); }
 
         internal static void Tick()

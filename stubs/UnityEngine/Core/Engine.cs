@@ -14,9 +14,7 @@ namespace UnityStandIn
         public static Dictionary<string, AssetPart[]> Assets;   // what absent prefabs hold (the host's asset table)
         public static float FrameTime = 1f / 30f;
         public static string ActiveScene { get; private set; } = "";
-        public static event Action<float> BeforeUpdate;
         public static readonly List<string> OpenedUrls = new List<string>();   // Application.OpenURL, in order
-        public static bool QuitRequested { get; internal set; }                 // Application.Quit was called
 
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
@@ -78,7 +76,6 @@ namespace UnityStandIn
                     if (Lifecycle.Call(b, "Start") is IEnumerator e && b is MonoBehaviour m) m.StartCoroutine(e);
                 }
             }
-            if (BeforeUpdate != null) Guard(() => BeforeUpdate(Time.deltaTime));
             Each("Update");
             Coroutine.Tick(false);
             InvokeTimer.Tick();
@@ -129,9 +126,9 @@ namespace UnityStandIn
                 if (!go.world) { go.world = true; roots.Add(go); if (go.Live) Lifecycle.Propagate(go, true); }
             }
         }
-        internal static AsyncOperation QueueLoad(string name, bool sync)
+        internal static AsyncOperation QueueLoad(string name)
         {
-            var op = new AsyncOperation { progress = sync ? 0.9f : 0f };
+            var op = new AsyncOperation();
             sceneLoads.Add(new KeyValuePair<string, AsyncOperation>(name, op));
             return op;
         }
@@ -199,7 +196,7 @@ namespace UnityStandIn
         {
             foreach (var go in roots.ToArray()) DestroyNow(go);
             roots.Clear(); behaviours.Clear(); nextFrame.Clear(); destroyQueue.Clear(); timedDestroys.Clear(); sceneLoads.Clear();
-            keysDown.Clear(); keysUp.Clear(); keysPending.Clear(); OpenedUrls.Clear(); QuitRequested = false;
+            keysDown.Clear(); keysUp.Clear(); keysPending.Clear(); OpenedUrls.Clear();
             Coroutine.Clear(); InvokeTimer.Clear(); Placeholders.Clear();
             ActiveScene = "";
             fixedClock = 0f;
@@ -249,7 +246,6 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        public static void LoadScene(string sceneName) { UnityStandIn.Engine.QueueLoad(sceneName, true); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return UnityStandIn.Engine.QueueLoad(sceneName, false); }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return UnityStandIn.Engine.QueueLoad(sceneName); }
     }
 }

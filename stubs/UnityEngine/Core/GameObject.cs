@@ -14,9 +14,7 @@ namespace UnityEngine
         internal int phDepth = -1;   // >= 0: a placeholder (asset stand-in) at that fill depth
         bool active = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true, false) { }
-        public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
         internal GameObject(string name, bool inWorld, bool rect)
         {
             this.name = name;
@@ -63,8 +61,7 @@ namespace UnityEngine
             }
             if (lifecycle)
                 foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-                    foreach (var req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                        if (req != null && Get(req) == null) Attach(req, true);
+                    if (r.m_Type0 != null && Get(r.m_Type0) == null) Attach(r.m_Type0, true);
             var c = (Component)Activator.CreateInstance(t, true);
             c.gameObject = this;
             components.Add(c);
@@ -98,11 +95,6 @@ namespace UnityEngine
             return c;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in components) if (c.GetType().Name == type) return c;
-            return null;
-        }
         public T[] GetComponents<T>() { var l = new List<T>(); Collect(l, false, true); return l.ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)

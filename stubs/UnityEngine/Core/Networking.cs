@@ -97,7 +97,6 @@ namespace UnityEngine.Networking
         internal Fetch fetch;
         public byte[] data { get { return fetch != null && fetch.done ? fetch.data : null; } }
         public string text { get { return fetch?.Text; } }
-        public bool isDone { get { return fetch != null && fetch.done; } }
         public void Dispose() { }
     }
     public class UnityWebRequestAsyncOperation : AsyncOperation
@@ -108,10 +107,9 @@ namespace UnityEngine.Networking
     public class UnityWebRequest : IDisposable
     {
         Fetch fetch;
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; downloadHandler = new DownloadHandler(); }
+        public UnityWebRequest(string url, string method) { this.url = url; downloadHandler = new DownloadHandler(); }
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET"); }
         public string url { get; set; }
-        public string method { get; set; }
         public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public bool isDone { get { return fetch != null && fetch.done; } }

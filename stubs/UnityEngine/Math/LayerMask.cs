@@ -29,17 +29,5 @@ namespace UnityEngine
                 return Names.Count - 1;
             }
         }
-
-        public static string LayerToName(int layer)
-        {
-            lock (Names) return layer >= 0 && layer < Names.Count ? Names[layer] ?? "" : "";
-        }
-
-        public static int GetMask(params string[] names)
-        {
-            int m = 0;
-            foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 }

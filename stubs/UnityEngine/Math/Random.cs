@@ -23,7 +23,6 @@ namespace UnityEngine
             return min < max ? (int)(min + (long)(_rng.NextDouble() * ((long)max - min))) : (int)(min - (long)(_rng.NextDouble() * ((long)min - max)));
         }
         public static float RandomRange(float min, float max) => Range(min, max);
-        public static int RandomRange(int min, int max) => Range(min, max);
 
         public static Vector3 onUnitSphere
         {
@@ -34,10 +33,5 @@ namespace UnityEngine
             }
         }
         public static Vector3 insideUnitSphere => onUnitSphere * Mathf.Pow(value, 1f / 3f);
-        public static Vector2 insideUnitCircle
-        {
-            get { float t = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(r * Mathf.Cos(t), r * Mathf.Sin(t)); }
-        }
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
 }

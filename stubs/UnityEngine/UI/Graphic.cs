@@ -30,8 +30,6 @@ namespace UnityEngine.UI
 
         // Nothing fades here: the target alpha is reached at once.
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
-
-        public virtual void SetNativeSize() { }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -51,7 +49,7 @@ namespace UnityEngine.UI
 
         public virtual bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera) { return true; }
 
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             Sprite s = overrideSprite;
             RectTransform rt = rectTransform;
@@ -62,12 +60,6 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         public Texture texture { get; set; }
-
-        public override void SetNativeSize()
-        {
-            RectTransform rt = rectTransform;
-            if (texture != null && rt != null) rt.sizeDelta = new Vector2(texture.width, texture.height);
-        }
     }
 
     // preferredWidth and preferredHeight are estimated from the text: half the font size per visible character

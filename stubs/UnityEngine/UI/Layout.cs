@@ -6,8 +6,8 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    // The normalized position is held (0..1 per axis); onValueChanged fires when it changes.
-    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    // The horizontal normalized position is held (0..1); onValueChanged fires when it changes.
+    public class ScrollRect : UIBehaviour, IDragHandler
     {
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2> { }
@@ -17,29 +17,18 @@ namespace UnityEngine.UI
         public float elasticity { get; set; } = 0.1f;
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 
-        public Vector2 normalizedPosition
-        {
-            get { return position; }
-            set
-            {
-                Vector2 v = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y));
-                if (v == position) return;
-                position = v;
-                onValueChanged.Invoke(v);
-            }
-        }
         public float horizontalNormalizedPosition
         {
             get { return position.x; }
-            set { normalizedPosition = new Vector2(value, position.y); }
-        }
-        public float verticalNormalizedPosition
-        {
-            get { return position.y; }
-            set { normalizedPosition = new Vector2(position.x, value); }
+            set
+            {
+                float x = Mathf.Clamp01(value);
+                if (x == position.x) return;
+                position.x = x;
+                onValueChanged.Invoke(position);
+            }
         }
 
-        public virtual void OnBeginDrag(PointerEventData eventData) { }
         public virtual void OnDrag(PointerEventData eventData) { }
         public virtual void OnEndDrag(PointerEventData eventData) { }
     }
@@ -47,7 +36,7 @@ namespace UnityEngine.UI
     [Serializable]
     public class RectOffset
     {
-        public int left, right, top, bottom;
+        public int left, top;
     }
 
     public abstract class LayoutGroup : UIBehaviour
@@ -72,7 +61,6 @@ namespace UnityEngine.UI
     {
         public Vector3 position;
         public Color32 color;
-        public Vector2 uv0;
     }
 
     public class VertexHelper
@@ -80,7 +68,6 @@ namespace UnityEngine.UI
         readonly List<UIVertex> vertices = new List<UIVertex>();
 
         public int currentVertCount { get { return vertices.Count; } }
-        public void AddVert(UIVertex v) { vertices.Add(v); }
         public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = vertices[i]; }
         public void SetUIVertex(UIVertex vertex, int i) { vertices[i] = vertex; }
     }

@@ -77,9 +77,8 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        float sizeValue = 0.2f, current;
+        float sizeValue = 0.2f;
         public float size { get { return sizeValue; } set { sizeValue = Mathf.Clamp01(value); } }
-        public float value { get { return current; } set { current = Mathf.Clamp01(value); } }
     }
 
     public class InputField : Selectable
