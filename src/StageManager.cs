@@ -1,5 +1,5 @@
 // The player's stage progress: which stages are won and unlocked, the story/blacklist/target-range stage lists, the selected stage.
-// Stage ids: story below 100000, 2xxxxx blacklist, 3xxxxx target range (chapter_id, stage_no, level = ChapterType, is_elite = LevelType).
+// Stage ids: 1xxxxx story, 2xxxxx blacklist, 3xxxxx target range (chapter_id, stage_no, level = ChapterType, is_elite = LevelType).
 using System.Collections.Generic;
 using UnityEngine;
 using Ixvovik;
@@ -160,10 +160,10 @@ public class StageManager : MonoBehaviour
 
     // ---- stage tables ----
 
-    // Story ids are chapter*10000 + chapter type*1000 + index*10 + level type (SectionManager, Booter's gates);
+    // Story ids are 100000 + chapter*100 + n (100101 the first stage, HWeapon; 100103, 100104, 100106 the main path's);
     // blacklist ids 200000 + chapter*100 + n (BlacklistModel); target-range ids 300000 + chapter*100 + n;
-    // the tutorial stage 100001 (1xxxxx) is in no list.
-    static int Mode(StageLevel s) { return s.id >= 300000 ? 3 : s.id >= 200000 ? 2 : s.id >= 100000 ? 0 : 1; }
+    // the tutorial stage 100001 (chapter 0) is in no list.
+    static int Mode(StageLevel s) { return s.id >= 300000 ? 3 : s.id >= 200000 ? 2 : 1; }
 
     static List<StageLevel> Stages(int mode, int chapter)
     {

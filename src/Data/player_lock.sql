@@ -32,7 +32,12 @@ CREATE TABLE player_puchase_limit_record ("player_id" INTEGER, "prop_id" INTEGER
 CREATE TABLE player_skill ("id" INTEGER, "player_id" INTEGER, "skill_id" INTEGER, "star" INTEGER, "star_exp" INTEGER, "appraise" INTEGER, "locked" INTEGER, "equiped" INTEGER, PRIMARY KEY (id));
 CREATE TABLE player_stage_level ("player_id" INTEGER, "stage_level_id" INTEGER, "status" INTEGER, "stars" TEXT, "times" INTEGER, "score" INTEGER, "day" INTEGER, "reset" INTEGER, "sc" INTEGER, PRIMARY KEY (player_id,stage_level_id));
 INSERT INTO player_stage_level VALUES (39, 100001, 1, '{"1":1,"2":1,"3":1}', 1, 100, 0, 1, 0);
-INSERT INTO player_stage_level VALUES (39, 10101, 1, '{"1":1,"2":1,"3":1}', 1, 200, 0, 1, 0);
+INSERT INTO player_stage_level VALUES (39, 100101, 1, '{"1":1,"2":1,"3":1}', 1, 200, 0, 1, 0);
+-- The unlock gates LosePage and PageManager read in SectionManager's id form (11020 the store page, 11050 the storage button,
+-- 11080 the shop button): no shipped stage carries these ids, the returning player has passed them.
+INSERT INTO player_stage_level VALUES (39, 11020, 1, '', 1, 0, 0, 1, 0);
+INSERT INTO player_stage_level VALUES (39, 11050, 1, '', 1, 0, 0, 1, 0);
+INSERT INTO player_stage_level VALUES (39, 11080, 1, '', 1, 0, 0, 1, 0);
 CREATE TABLE player_weapon ("id" INTEGER, "player_id" INTEGER, "weapon_id" INTEGER, "star" INTEGER, "level" INTEGER, "exp" INTEGER, "star_exp" INTEGER, "appraise" INTEGER, "lv_crit" INTEGER, "lv_rof" INTEGER, "lv_ammo" INTEGER, "lv_precise" INTEGER, "lv_penetrate" INTEGER, "lv_recoil" INTEGER, "rev_id" INTEGER, "create_time" INTEGER, "locked" INTEGER, "equiped" INTEGER, "expire" INTEGER, "crit_time" INTEGER, "rof_time" INTEGER, "ammo_time" INTEGER, "precise_time" INTEGER, "penetrate_time" INTEGER, "recoil_time" INTEGER, PRIMARY KEY (id));
 INSERT INTO player_weapon VALUES (1, 39, 101001, 1, 1, 0, 0, 1, 1, 1, 1, 1, 1, 1, 1011, 1700000000, 0, 1, 0, 0, 0, 0, 0, 0, 0);
 CREATE TABLE player_avatar ("player_id" INTEGER, "prop_id" INTEGER, PRIMARY KEY (player_id,prop_id));

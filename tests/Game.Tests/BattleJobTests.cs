@@ -17,7 +17,7 @@ public class BattleJobTests
     static T_PlayerGveStage Gve(int id) => DAO<T_PlayerGveStage>.GetInfoWithCondition("player_gve_stage", new object[] { "player_id", 39, "stage_id", id });
     static T_PlayerStageLevel Stage(int id) => DAO<T_PlayerStageLevel>.GetInfoWithCondition("player_stage_level", new object[] { "player_id", 39, "stage_level_id", id });
 
-    // Story stage 10102 (the stage after the won 10101; won by its time task): the attack button spends an EP, Loading leads to its scene, the
+    // Story stage 100102 (the stage after the won 100101; won by its time task): the attack button spends an EP, Loading leads to its scene, the
     // win is written by StageEndService and shown on the win page, whose OK returns to the hub page.
     [Fact]
     public void StoryStageWinIsRecordedAndReturnsToTheHub()
@@ -33,7 +33,7 @@ public class BattleJobTests
         Assert.True(TestGame.RunUntil(() => !PVELevelManager.Instance.IsBattleProcessing, 10));
         TestGame.Run(0.5f);
         Assert.True(PVEUIManager.Instance.winPage.gameObject.activeInHierarchy);
-        Assert.Equal(1, Stage(10102).Status);
+        Assert.Equal(1, Stage(100102).Status);
         Assert.Equal(5200, Money.Gold);
         Assert.Equal(100, Player.Exp);
 
@@ -54,13 +54,38 @@ public class BattleJobTests
         TestGame.Run(0.5f);
         Assert.True(PVEUIManager.Instance.losePage.gameObject.activeInHierarchy);
         Assert.Equal("task003", PVEUIManager.Instance.losePage.WhyLose.text);
-        Assert.Equal(0, Stage(10102).Status);
+        Assert.Equal(0, Stage(100102).Status);
         Assert.Equal(29, Player.ep);
         Assert.Equal(50, Player.Exp);
         Assert.Equal(5000, Money.Gold);
 
         PVEUIManager.Instance.losePage.OnClickHome();
         Assert.True(TestGame.RunUntil(() => Engine.ActiveScene == "UIScene" && PageManager.Instance.GetCurPageName() == "WeaponDisplayPage", 15));
+    }
+
+    // Story stage 100107 is lost by playing: nothing spawns, so its win task (three kills) can't complete and its 10 s time limit
+    // (LevelResult 18, TimLimit, loses the level) ends it on LosePage, telling the failed task. Again starts the stage anew for an EP;
+    // Shop (open once 11080 and 11020 are won, as the shipped player has) leads to the UI scene's store page.
+    [Fact]
+    public void TimeLimitedStageIsLostAndLosePageButtonsLeadOn()
+    {
+        BattleCommandTests.EnterStage(7);
+        Assert.Equal(29, Player.ep);
+        Assert.True(TestGame.RunUntil(() => !PVELevelManager.Instance.IsBattleProcessing, 15));
+        TestGame.Run(0.5f);
+        LosePage lose = PVEUIManager.Instance.losePage;
+        Assert.True(lose.gameObject.activeInHierarchy);
+        Assert.Equal("task006", lose.WhyLose.text);
+        Assert.Equal(0, Stage(100107).Status);
+
+        lose.OnClickAgain();
+        Assert.True(TestGame.RunUntil(() => lose == null && PVELevelManager.Instance != null && PVELevelManager.Instance.IsBattleProcessing, 15));
+        Assert.Equal("Stage_1_7", Engine.ActiveScene);
+        Assert.Equal(28, Player.ep);
+        Assert.True(TestGame.RunUntil(() => !PVELevelManager.Instance.IsBattleProcessing, 15));
+        TestGame.Run(0.5f);
+        PVEUIManager.Instance.losePage.OnShop();
+        Assert.True(TestGame.RunUntil(() => Engine.ActiveScene == "UIScene" && PageManager.Instance.GetCurPageName() == "StorePage", 15));
     }
 
     // A new player (no tutorial row, module status 300): the start sends him by StageStartService to the tutorial battle, whose manager
@@ -105,24 +130,26 @@ public class BattleJobTests
         Assert.True(PVEUIManager.Instance.winPage.gameObject.activeInHierarchy);
     }
 
-    // Bounty (open once stage 10101, StaticValue 23, is won): the reward tab draws an open story stage (10101, won by its 30 s task); its
-    // start button spends an EP and counts the play (module status 2) by RewardStartService; RewardEndService pays the newest open
-    // stage's gold_base (10102: 100) times the play's RewardLevel clearing (1.5), plus the stage award (100).
+    // Bounty (open once stage 100101, StaticValue 23, is won), the day's fourth of StaticValue 8's five (three played, module status
+    // 2): the reward tab draws an open story stage (100101, won by its 30 s task); its start button spends an EP and counts the play by
+    // RewardStartService; RewardEndService pays the newest open stage's gold_base (100102: 100) times the play's RewardLevel 4
+    // clearing (3.0), plus the stage award (100).
     [Fact]
     public void BountyWinIsPaidByThePlaysRewardLevel()
     {
         SurvivalModePage page = MissionSelect();
+        TestGame.Sync("player_module_status", "39|2|3|0|0|0|0|0");
         page.ClickRewardModel();
         page.Rm.EnterGameIng();
         TestGame.Run(0.3f);
         Assert.Equal(29, Player.ep);
-        Assert.Equal(1, Module(2).Int1);
+        Assert.Equal(4, Module(2).Int1);
         WinBattle("Stage_1_1", 40);
-        Assert.Equal(10101, SectionManager.Instance.CurLevelId);
-        Assert.Equal(5250, Money.Gold);
+        Assert.Equal(100101, SectionManager.Instance.CurLevelId);
+        Assert.Equal(5400, Money.Gold);
     }
 
-    // Blacklist (open once stage 10101, StaticValue 24, is won): the tab's enter button opens the EnterBlackList page on the chapter's
+    // Blacklist (open once stage 100101, StaticValue 24, is won): the tab's enter button opens the EnterBlackList page on the chapter's
     // first blacklist stage, whose start spends two EP and opens its player_gve_stage row (SpecialActionStartService); the win counts it
     // there, pays the stage's gold_base (200) plus its award (100), and unlocks nothing else (SpecialActionEndService).
     [Fact]
@@ -143,7 +170,7 @@ public class BattleJobTests
         Assert.Equal(5300, Money.Gold);
     }
 
-    // Daily target range (open once stage 10101, StaticValue 28, is won): the tab draws the chapter's range stage; its enter button spends
+    // Daily target range (open once stage 100101, StaticValue 28, is won): the tab draws the chapter's range stage; its enter button spends
     // an EP by TargetRangeStartService and starts the day's wait (time 601); the player shoots his primary lent at its top level; the
     // win pays the newest open stage's gold_base (100) plus its award (100) by TargetRangeEndService.
     [Fact]
@@ -167,7 +194,7 @@ public class BattleJobTests
 public class BattleCommandTests
 {
     // The mission select's attack on a story stage (the level tile's selection), into the running battle.
-    static AIPlayer EnterStage(int stageNo)
+    internal static AIPlayer EnterStage(int stageNo)
     {
         SurvivalModePage page = BattleJobTests.MissionSelect();
         EventDispatcher.SendEvent("SurvivalModePage_StageSelectChange", new StageSelect(1, ChapterType.Normal, stageNo, LevelType.Normal));
@@ -177,12 +204,12 @@ public class BattleCommandTests
         return (AIPlayer)ActorManager.Instance.LocalPlayer._aiAgent;
     }
 
-    // Stage 10103 (a 120 s time task): the scope opens with the zoom slider; the first shot stands the player up, a held
+    // Stage 100101 (a 30 s time task): the scope opens with the zoom slider; the first shot stands the player up, a held
     // press holds the breath (slow time) until released, which shoots: one round less; reload refills the magazine.
     [Fact]
     public void FireHoldBreathAndReload()
     {
-        AIPlayer player = EnterStage(3);
+        AIPlayer player = EnterStage(1);
         BattleControl control = PVEUIManager.Instance.control;
         HWeapon gun = player._weaponManager.MasterWeapon;
         Assert.Equal(5, gun.CurrAmmo);
@@ -216,7 +243,7 @@ public class BattleCommandTests
     [Fact]
     public void PauseContinueRestartAndAbort()
     {
-        EnterStage(3);
+        EnterStage(1);
         int ep = BattleJobTests.Player.ep;
         PVEUIManager.Instance.control.OnPauseBtnClick();
         PausePage pause = PVEUIManager.Instance.pausePage;
@@ -229,7 +256,7 @@ public class BattleCommandTests
         PVEUIManager.Instance.control.OnPauseBtnClick();
         pause.PauseBtn();
         Assert.True(TestGame.RunUntil(() => PVELevelManager.Instance != null && PVELevelManager.Instance.IsBattleProcessing && PVEUIManager.Instance.pausePage != pause, 15));
-        Assert.Equal("Stage_1_3", Engine.ActiveScene);
+        Assert.Equal("Stage_1_1", Engine.ActiveScene);
         Assert.Equal(ep - 1, BattleJobTests.Player.ep);
 
         PVEUIManager.Instance.control.OnPauseBtnClick();
@@ -238,7 +265,7 @@ public class BattleCommandTests
         Assert.Equal(1f, Time.timeScale);
     }
 
-    // Stage 10102 (won after 5 s): the first skill slot's button uses a medkit (3001, 5 brought): the battle's count drops at
+    // Stage 100102 (won after 5 s): the first skill slot's button uses a medkit (3001, 5 brought): the battle's count drops at
     // once, and the won stage's end service takes the used one from player_consumable.
     [Fact]
     public void SkillUseIsCountedAndTakenFromTheStock()

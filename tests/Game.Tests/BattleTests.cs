@@ -12,12 +12,12 @@ public class BattleTests
 {
     static GameObject Prefab(string path) { return (GameObject)ResManager.GetInstance().Load(path); }
 
-    // Stage 10101 entered as the mission page enters it, its scene as the host gives it (GameRoutine makes the player).
+    // Stage 100101 entered as the mission page enters it, its scene as the host gives it (GameRoutine makes the player).
     // The prefabs (assets, blank here) get what they hold: the bot and the soldier their agents, the soldier a hit box.
     static ActionController EnterBattle()
     {
         TestGame.Boot();
-        SectionManager.Instance.SetSubLevelId(10101);
+        SectionManager.Instance.SetSubLevelId(100101);
         GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.SinglePVE;
         foreach (var p in new[] { Prefab(Constant.Bot + "Bot_Rifle"), Prefab("Characters/Prefabs/Soldier_PVE") })
         {

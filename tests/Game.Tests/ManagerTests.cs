@@ -18,21 +18,21 @@ public class ManagerTests
         return row == null ? 0 : row.Count;
     }
 
-    // The shipped player has won 10101: 10102 is open, 10103 waits for 10102. A win written as the end service writes
+    // The shipped player has won 100101: 100102 is open, 100103 waits for 100102. A win written as the end service writes
     // it (a player_stage_level row with status 1) opens the next stage through the table's event.
     [Fact]
     public void AWonStageUnlocksTheNextAndAnUnwonOneKeepsItLocked()
     {
         TestGame.Boot();
         StageManager stages = StageManager.Instance;
-        Assert.True(stages.IsStageLevelWin(10101));
-        Assert.False(stages.IsStageLevelLocked(10102));
-        Assert.True(stages.IsStageLevelLocked(10103));
+        Assert.True(stages.IsStageLevelWin(100101));
+        Assert.False(stages.IsStageLevelLocked(100102));
+        Assert.True(stages.IsStageLevelLocked(100103));
 
-        var win = JsonMapper.ToObject("{\"ec\":0,\"sync\":{\"update\":[{\"tbl\":\"player_stage_level\",\"data\":\"39|10102|1|{\\\"1\\\":1}|1|150|0|1|0\"}]}}");
+        var win = JsonMapper.ToObject("{\"ec\":0,\"sync\":{\"update\":[{\"tbl\":\"player_stage_level\",\"data\":\"39|100102|1|{\\\"1\\\":1}|1|150|0|1|0\"}]}}");
         DataManager.Instance.handleData(win, true, false, null);
-        Assert.True(stages.IsStageLevelWin(10102));
-        Assert.False(stages.IsStageLevelLocked(10103));
+        Assert.True(stages.IsStageLevelWin(100102));
+        Assert.False(stages.IsStageLevelLocked(100103));
     }
 
     // What the pages' buy buttons call: the price comes off the player's gold and the goods are added.

@@ -68,17 +68,41 @@ public class MenuJobTests
         Assert.False(cells[0].gameObject.activeSelf);
     }
 
-    // The VIP offer's buy button asks billing for the week subscription; billing answers unpaid, so no card.
+    // The gift tab lists the Recharge gift packs (type 3: promotions 7 and 8); a pack's buy is billed: unpaid, nothing changes; paid,
+    // it gives promotion 7's 3000 gold, 100 diamonds and its weapon (101003, the chapter's diamond weapon).
+    [Fact]
+    public void StoreGiftPackGivesItsGoodsOnlyWhenPaid()
+    {
+        TestGame.Boot();
+        var store = Go<StorePageLS>("StorePageLS", 2);
+        Assert.True(store.Libao.activeSelf);
+        var cells = store.Libao.GetComponentsInChildren<StoreItemCell>();
+        Assert.Equal(new[] { "promotion7", "promotion8" }, cells.Select(c => c._Name.text));
+        cells[0].BuyLibao();
+        TestGame.Run(0.3f);
+        Assert.Equal("buy promotion_7 cancelled", SdkStandIn.Billing.Calls.Last());
+        Assert.Equal(5000, Money.Gold);
+        SdkStandIn.Billing.PayNextPurchaseForTest();
+        cells[0].BuyLibao();
+        TestGame.Run(0.3f);
+        Assert.Equal(8000, Money.Gold);
+        Assert.Equal(200, Money.Diamond);
+        Assert.NotNull(Weapon(101003));
+    }
+
+    // The VIP offer's month plan shows the price of the plan its buy button asks billing for (Recharge 402, the month subscription);
+    // billing answers unpaid, so no card.
     [Fact]
     public void VipOfferIsAnsweredUnpaid()
     {
         TestGame.Boot();
         var page = Pop<FreeVipPopPage_Two>("FreeVipPopPage_Two");
-        page.SelectVip(0);
+        page.SelectVip(1);
+        Assert.Equal("9.99$", page.Info.text);
         page.BuyVip();
         TestGame.Run(0.5f);
         Assert.False(FrameWork.Commercialization.VipController.Instance.isVip);
-        Assert.Contains("cancelled", SdkStandIn.Billing.Calls.Last());
+        Assert.Equal("subscribe vip_month cancelled", SdkStandIn.Billing.Calls.Last());
     }
 
     // The settings' music switch turns the music off in the local settings.
@@ -117,21 +141,24 @@ public class MenuJobTests
     static T_PlayerMouduleStatus Status(int type) => DAO<T_PlayerMouduleStatus>.GetInfoWithCondition("player_module_status", "player_id", 39, "type", type);
     static T_PlayerWeapon Weapon(int id) => DAO<T_PlayerWeapon>.GetInfoWithCondition("player_weapon", "player_id", 39, "weapon_id", id);
 
-    // The seven-day sign-in's claim pays day 1 (100 gold) and records today; a second claim the same day only says so.
+    // The seven-day sign-in's eighth claim (seven recorded in module status 100, the last yesterday) pays the second week's first
+    // day (NewbieSignAward 8: 200 gold) and records today; a second claim the same day only says so.
     [Fact]
     public void DailySignInPaysTheDayOnce()
     {
         TestGame.Boot();
         Assert.True(TestGame.RunUntil(() => PushgitManager.Instance._dateTime.Year > 1970, 5));   // the server's day, as the sign-in button waits for
+        System.DateTime y = PushgitManager.Instance._dateTime.AddDays(-1);
+        TestGame.Sync("player_module_status", "39|100|" + y.Year + "|" + y.Month + "|" + y.Day + "|7|0|0");
         var page = Pop<Sign7PopPage>("Sign7PopPage");
         page.OnClickOk();
         TestGame.Run(0.3f);
-        Assert.Equal(5100, Money.Gold);
-        Assert.Equal(1, Status(100).Int4);
+        Assert.Equal(5200, Money.Gold);
+        Assert.Equal(8, Status(100).Int4);
         Assert.True(page.TimeText.enabled);
         page.OnClickOk();
         TestGame.Run(0.2f);
-        Assert.Equal(5100, Money.Gold);
+        Assert.Equal(5200, Money.Gold);
         Assert.Equal("You have already signed in today. Come back tomorrow!", Object.FindObjectOfType<SimplePopPage>().contentLabel.Text);
     }
 

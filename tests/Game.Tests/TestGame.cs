@@ -104,6 +104,14 @@ static class TestGame
         return true;
     }
 
+    // A player row written as the game's services write them: a reply whose sync DataManager.handleData applies.
+    public static void Sync(string table, string row)
+    {
+        var update = new LitJson.JsonData();
+        update.Add(new LitJson.JsonData { ["tbl"] = table, ["data"] = row });
+        DataManager.Instance.handleData(new LitJson.JsonData { ["ec"] = 0, ["sync"] = new LitJson.JsonData { ["update"] = update } }, true, false, null);
+    }
+
     public static void Run(float seconds)
     {
         bool real = Engine.RealTime;
