@@ -10,12 +10,12 @@ using Assert = Xunit.Assert;
 
 public class BattleTests
 {
-    // Stage 10101 entered as the mission page enters it, its scene as the host gives it (GameRoutine makes the player),
+    // Stage 100101 entered as the mission page enters it, its scene as the host gives it (GameRoutine makes the player),
     // the prefabs holding what the host's asset table says.
     static ActionController EnterBattle()
     {
         TestGame.Boot();
-        SectionManager.Instance.SetSubLevelId(10101);
+        SectionManager.Instance.SetSubLevelId(100101);
         GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.SinglePVE;
         Engine.LoadScene(SectionManager.Instance.stageLevel.scene_name);
         Assert.True(TestGame.RunUntil(() => ActorManager.Instance.LocalPlayer != null && PVELevelManager.Instance.IsBattleProcessing, 5));
