@@ -54,6 +54,7 @@ public static class Program
         { "PropPage", new[] { Size("CoinOrJewel", 2), Size("images", 2), Size("PropNum", 2) } },
         { "SettingPage", new[] { Size("_yuyan", 9) } },
         { "OptionWidget", new[] { Carries(typeof(Label), "On"), Carries(typeof(Label), "Off") } },
+        { "StorePage", new[] { Size("subPages", 7), Size("btnImgs", 7), Size("btnText", 7), Size("frame", 7) } },   // its seven tabs
         { "LoadingPage", new[] { Size("item", "3001", "3002", "3003") } },   // the promoted items, named by their PurchaseItem ids
         { "StorePageLS", new[] { Carries(typeof(StoreItemCell), "_dimondcell"), Wired("_dimondcell", "_thistype", StoreItemTypeNew.Dimond),
             Carries(typeof(StoreItemCell), "_libaocell"), Wired("_libaocell", "_thistype", StoreItemTypeNew.Gift) } },

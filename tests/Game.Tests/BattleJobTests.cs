@@ -90,6 +90,7 @@ public class BattleJobTests
         TestGame.Run(0.5f);
         PVEUIManager.Instance.losePage.OnShop();
         Assert.True(TestGame.RunUntil(() => Engine.ActiveScene == "UIScene" && PageManager.Instance.GetCurPageName() == "StorePage", 15));
+        Assert.Equal("shop001", Object.FindObjectOfType<StorePage>().menuName.Key);   // its first tab shown
     }
 
     // A new player (no tutorial row, module status 300): the start sends him by StageStartService to the tutorial battle, whose manager
