@@ -59,6 +59,14 @@ public static class Program
         { "StorePageLS", new[] { Carries(typeof(StoreItemCell), "_dimondcell"), Wired("_dimondcell", "_thistype", StoreItemTypeNew.Dimond),
             Carries(typeof(StoreItemCell), "_libaocell"), Wired("_libaocell", "_thistype", StoreItemTypeNew.Gift) } },
         { "AchievementPopPage", new[] { Wired("_tableView", "cellPrefab", Constant.UIWidgetsPath + "AchievementsItem") } },
+        // Pop-ups whose prefab carries a script of another name (src/Pages.cs names the prefabs as the code opens them).
+        { "NewAchievementsPopPage", new[] { Carries(typeof(AchievementsPopPage)) } },
+        { "ActivityAwardShowPage", new[] { Carries(typeof(AwardGetInfo)) } },
+        { "VIPGameClubPage", new[] { Carries(typeof(BuyFreeVip)) } },
+        // The reward pop-up: the item row it clones (an item widget) and the coin and jewel animations start hidden.
+        { "AchievementsPopPage", new[] { Carries(typeof(VipRewardsItemWidget), "_objItem"), Hidden("_objItem"), Hidden("CoinAni"), Hidden("JewelAni"), Hidden("Deletevideo") } },
+        { "AwardGetInfo", new[] { Size("alaiw", 1), Hidden("Coin"), Hidden("Jewel") } },   // the day's award
+        { "VideoRandomPopPage", new[] { At("CoinNum", "Coin/CoinNum"), At("DimNum", "Diamond/DimNum") } },   // each amount in a row of its own
         // The battle screen, with its pages hidden until shown, and its reticles, one of each type.
         { "BattleUI_PVE", new[] { Carries(typeof(PVEUIManager)), Carries(typeof(HeartChanged)), Carries(typeof(HeartCD), "PlayerControl/Bottom"),
             Hidden("winPage"), Hidden("pausePage"), Hidden("losePage") } },
@@ -190,15 +198,18 @@ public static class Program
             foreach (Transform c in Walk(t.GetChild(i))) yield return c;
     }
 
-    // An active object whose hierarchy path is PATH or ends with "/PATH".
+    // An active object whose hierarchy path is PATH or ends with "/PATH"; "PATH#N", the N-th of them (objects of one name,
+    // such as a list's cells).
     static GameObject FindActive(string path)
     {
+        int hash = path.LastIndexOf('#'), n = 1;
+        if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash); else n = 1;
         foreach (GameObject root in Engine.Roots.ToList())
             foreach (Transform t in Walk(root.transform))
             {
                 if (!t.gameObject.activeInHierarchy) continue;
                 string p = PathOf(t);
-                if (p == path || p.EndsWith("/" + path)) return t.gameObject;
+                if ((p == path || p.EndsWith("/" + path)) && --n == 0) return t.gameObject;
             }
         return null;
     }

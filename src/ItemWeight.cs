@@ -1,4 +1,5 @@
-// One consumable cell of the prop page (PropPage): its count, whether it is selected and its on/off state; a click reports its index.
+// One consumable cell of the prop page (PropPage): its count, whether it is selected and its on/off state; a click reports its index
+// and raises UI_Item_Click with its goods id and index, by which PropPage selects it.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -49,5 +50,6 @@ public class ItemWeight : MonoBehaviour
     public void OnClick()
     {
         if (_click != null) _click(_index);
+        EventDispatcher.SendEvent(UIEventKeyDef.UI_Item_Click, _propId, _index);
     }
 }

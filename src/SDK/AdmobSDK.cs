@@ -38,7 +38,7 @@ namespace SDK
 
         public void ShowInterstitial()
         {
-            AdMob.ShowInterstitial();
+            Debug.Log(AdMob.ShowInterstitial() ? "SDK: interstitial shown" : "SDK: no interstitial loaded");
         }
     }
 }

@@ -105,6 +105,22 @@ public class MenuJobTests
         Assert.Equal("subscribe vip_month cancelled", SdkStandIn.Billing.Calls.Last());
     }
 
+    // The weapon shop's VIP button opens the VIP club (the prefab VIPGameClubPage); its buy asks billing for the trial plan, answered
+    // unpaid, and closes it.
+    [Fact]
+    public void VipClubOpensFromTheWeaponShopAndIsAnsweredUnpaid()
+    {
+        TestGame.Boot();
+        Go<WeaponSystemPage>("WeaponSystemPage").GoVip();
+        var club = Object.FindObjectOfType<BuyFreeVip>();
+        Assert.Equal("VIPGameClubPage", club.name);
+        club.Buy();
+        TestGame.Run(0.5f);
+        Assert.Equal("subscribe vip_trial cancelled", SdkStandIn.Billing.Calls.Last());
+        Assert.False(FrameWork.Commercialization.VipController.Instance.isVip);
+        Assert.Null(Object.FindObjectOfType<BuyFreeVip>());
+    }
+
     // The settings' music switch turns the music off in the local settings.
     [Fact]
     public void SettingsMusicSwitchTurnsMusicOff()
@@ -156,10 +172,16 @@ public class MenuJobTests
         Assert.Equal(5200, Money.Gold);
         Assert.Equal(8, Status(100).Int4);
         Assert.True(page.TimeText.enabled);
+        var award = Object.FindObjectOfType<AwardGetInfo>();   // the award pop-up (the prefab ActivityAwardShowPage) shows the day's award
+        Assert.Equal("200", award.alaiw.Single().Num.Text);
         page.OnClickOk();
         TestGame.Run(0.2f);
         Assert.Equal(5200, Money.Gold);
         Assert.Equal("You have already signed in today. Come back tomorrow!", Object.FindObjectOfType<SimplePopPage>().contentLabel.Text);
+        award.OnClickCancel();   // closes the pop-up and the sign-in page
+        TestGame.Run(0.5f);
+        Assert.Null(Object.FindObjectOfType<AwardGetInfo>());
+        Assert.Null(Object.FindObjectOfType<Sign7PopPage>());
     }
 
     // Three single-mode wins complete daily task 1 (two leave it running); its cell on the mission page claims the gold and leaves the list.
@@ -330,6 +352,19 @@ public class MenuJobTests
         Assert.Equal(200001, Force.Secondaryskill);
         Assert.Equal(0, DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", "player_id", 39, "prop_id", 3002).Equiped);
         Assert.Equal(Localization.Instance.GetText(DAO<PurchaseItem>.GetById(200001).name), pop.item2Name.text);
+    }
+
+    // Tapping the consumables strip's second cell (item 3001, by the items' order) selects it: the page shows its name and price.
+    [Fact]
+    public void ConsumablesStripCellSelectsItsItem()
+    {
+        TestGame.Boot();
+        var page = Go<PropPage>("PropPage");
+        page._sbox.slidBoxContent.transform.GetChild(1).GetComponent<ItemWeight>().OnClick();
+        PurchaseItem item = DAO<PurchaseItem>.GetById(3001);
+        Assert.Contains(Localization.Instance.GetText(item.name), page.Itemname.text);
+        Assert.Equal(item.price.ToString(), page.price2.text);
+        Assert.True(page._sbox.slidBoxContent.transform.GetChild(1).GetComponent<ItemWeight>().isSelect);
     }
 
     // The piggy bank's 20 saved diamonds are paid out only when billing pays, and the bank is emptied; a cancelled
