@@ -202,7 +202,7 @@ public static class Program
     // such as a list's cells).
     static GameObject FindActive(string path)
     {
-        int hash = path.LastIndexOf('#'), n = 1;
+        int hash = path.LastIndexOf('#'), n;
         if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash); else n = 1;
         foreach (GameObject root in Engine.Roots.ToList())
             foreach (Transform t in Walk(root.transform))
