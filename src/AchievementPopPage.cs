@@ -95,7 +95,7 @@ class AchievementPopPage : PopPageBase
 				cell1 = cell2;
 				cell2 = temp;
 			} 
-			else if (((float)((int)cell1["param2"] / (int)cell1["param1"])) <= ((float)((int)cell2["param2"] / (int)cell2["param1"]))) {
+			else if (((float)(int)cell1["param2"] / (int)cell1["param1"]) <= ((float)(int)cell2["param2"] / (int)cell2["param1"])) {
 				temp = cell1;
 				cell1 = cell2;
 				cell2 = temp;
