@@ -45,6 +45,11 @@ public class AchievementsPopPage : PopPageBase {
 	public override void  Init(params object[] options)
 	{
 		base.Init(options);
+		_data = null;
+		_DailyData = null;
+		_MainTask = null;
+		_Recharge = null;
+		IsDouble = false;
 		if(options[0] is Achivement){
 			_data = (Achivement)options [0];
 		}else if(options[0] is DailyTask){
