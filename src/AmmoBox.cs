@@ -33,6 +33,8 @@ public class AmmoBox : HSkillRoutine
         ac.AIAgent._weaponManager.MasterWeapon._NotReduceAmmo = true;
         MCurAmmo = ac.AIAgent._weaponManager.MasterWeapon.CurrAmmo;
         MTotalAmmo = ac.AIAgent._weaponManager.MasterWeapon.CurrAmmoTotal;
+        SCurAmmo = ac.AIAgent._weaponManager.SecondWeapon.CurrAmmo;
+        STotalAmmo = ac.AIAgent._weaponManager.SecondWeapon.CurrAmmoTotal;
         PVEUIManager.Instance.OnFireAmmo(999, 999);
         ac.AIAgent._weaponManager.MasterWeapon.CurrAmmo = 999;
         ac.AIAgent._weaponManager.MasterWeapon.CurrAmmoTotal = 999;
