@@ -160,14 +160,18 @@ public class TaskLevel : MonoBehaviour
                 PowrToRandom.Add(_botweapon[i].power);
             }
         }
-        for (int i = 0; i < PowrToRandom.Count; i++)
+        for (int i = PowrToRandom.Count - 1; i >= 0; i--)
         {
             if (PowrToRandom[i] == 0)
             {
-                WaitToRandom.Remove(WaitToRandom[i]);
+                WaitToRandom.RemoveAt(i);
             }
         }
-        int Result = UnityEngine.Random.Range(0, WaitToRandom.Count - 1);
+        if (WaitToRandom.Count == 0)
+        {
+            return 0;
+        }
+        int Result = UnityEngine.Random.Range(0, WaitToRandom.Count);
         return WaitToRandom[Result];
     }
     #endregion
@@ -210,7 +214,10 @@ public class TaskLevel : MonoBehaviour
     }
     void OnDestroy()
     {
-        _instance = null;
+        if (_instance == this)
+        {
+            _instance = null;
+        }
         // Listeners are dropped and the list is nulled, so no event may fire after destruction.
         _eventListeners.Clear();
         _eventListeners = null;
