@@ -76,11 +76,12 @@ namespace Assets.Scripts.Network
         /// </summary>
         private IEnumerator DownLoadDB()
         {
-            WWW dw = WWW.LoadFromCacheOrDownload(DB_PATH, serverVersion);
+            WWW dw = new WWW(DB_PATH);
             yield return dw;
             if (dw.error == null)
             {
                 Debug.Log("Download the server side database version complete.");
+                CreatFile(dw.bytes);
                 PlayerPrefs.SetInt("gameVersion", serverVersion);
             }
             else
