@@ -228,7 +228,9 @@ public class AtmPage : PopPageBase
 
 			floatParent.enabled = true;
 			floatParent.Play(0);
-			float pageEffecttime =floatParent.GetCurrentAnimatorClipInfo(0)[0].clip.length;
+			floatParent.Update(0f);
+			AnimatorClipInfo[] clipInfos = floatParent.GetCurrentAnimatorClipInfo(0);
+			float pageEffecttime = clipInfos.Length > 0 ? clipInfos[0].clip.length : 0f;
 			Invoke("PageEffect",pageEffecttime+WaitTime);
 		}
 		else

@@ -81,6 +81,9 @@ namespace UnityEngine
             eventsUpTo = t;
         }
 
+        // Advances the playing state by deltaTime at once (Play already makes the state current here).
+        public void Update(float deltaTime) { stateStart -= deltaTime; Update(); }
+
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { Enter(stateName, StringToHash(stateName)); }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { Enter(null, stateNameHash); }
         public void CrossFade(string stateName, float transitionDuration, int layer = -1) { Play(stateName); }
