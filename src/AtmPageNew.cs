@@ -346,7 +346,8 @@ public class AtmPageNew : PopPageBase
         }
         else
         {
-            Close();
+            FrameWork.Singleton<HudManager>.Instance.HideWaitViewFull();
+            PageClose();
         }
 
         // GameObject.Find only returns active objects. Here it hides the first active "btn_back"
