@@ -40,14 +40,15 @@ public class AutoPhusicalCharacter : AutoPhysical
     //效果控制
     public override void FixedUpdate()
     {
+        var wasBign = isBign;
         base.FixedUpdate();
-        if (isBign)//如果在飞过程，检测是否到终点
+        if (wasBign)//如果在飞过程，检测是否到终点
         {
            // Measures StartPos to EndPos, not this object's own position.
            float dis = Vector3.Distance(StartPos.transform.position, EndPos.transform.position);
             if (dis <= StopDistance && _Pawn == ActorManager.Instance.LocalPlayer)
             {          
-               // Runs after base.FixedUpdate, which has already cleared isBign if within
+               // wasBign is read before base.FixedUpdate, which clears isBign once within
                // StopDistance.
                ActorManager.Instance.LocalPlayer.AIAgent.StateMech.SetNextState(AI_STATE.Std);
                
