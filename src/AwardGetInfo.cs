@@ -64,7 +64,7 @@ public class AwardGetInfo : PopPageBase {
     }
     private void RefreshUI()
     {
-        if (alaiw.Length > 1)
+        if (alaiw.Length < 1)
         {
             return;
         }
