@@ -38,6 +38,8 @@ public class BaluAttack : HCanInterruptAction
     public override void OnStart()
     {
         _startTime = Time.time;
+        _hurted = false;
+        deadLans = false;
             
         switch (attackDirect)
         {
@@ -62,8 +64,8 @@ public class BaluAttack : HCanInterruptAction
     {
         if (Time.time - _startTime >= _letLansDeadDelay)
         {
-            // deadLans and _hurted are set but never cleared here, so each one-shot block runs
-            // once per task instance.
+            // deadLans and _hurted are set but never cleared here; OnStart clears them, so each
+            // one-shot block runs once per run of the task.
             if (!deadLans)
             {
                 deadLans = true;
