@@ -32,7 +32,7 @@ public class BattleBotManager : MonoBehaviour {
     /// </summary>
     public GameObject EnterBattle(int id,Vector3 position,Quaternion rotation)
     {
-        GameObject go = GameObject.Instantiate(BotGameObjectDic[id]);
+        GameObject go = GameObject.Instantiate(BotGameObjectDic[id], position, rotation);
         return go;
     }
     /// <summary>
@@ -53,6 +53,7 @@ public class BattleBotManager : MonoBehaviour {
         if(BattleUI!=null)
         {
             BattleUI.transform.parent = null;
+            BattleUI.SetActive(true);
             return BattleUI;
         }
         Object obj = ResManager.GetInstance().Load("Prefabs/Pve/BattleUI_PVE");
