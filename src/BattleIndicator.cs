@@ -248,6 +248,9 @@ public class BattleIndicator : MonoBehaviour
     IEnumerator ShootHeadTextShow()
     {
         ShootImage.sprite = sp;
+        IsStartShowTime = false;
+        IsStartDelete = false;
+        IconDeleteTime = iconDeleteTimeBase;
         float alpha_target = 0f;
         while (true)
         {
@@ -364,6 +367,7 @@ public class BattleIndicator : MonoBehaviour
         headScore = Localization.Instance.GetText("pub003") + " +{0}";
         fullenergy = GetComponent<AudioSource>();
         fullenergy.enabled = false;
+        iconDeleteTimeBase = IconDeleteTime;
         // The local player must already exist when this HUD wakes, because the cooldown and
         // task-screen code use this cached agent.
         player = ActorManager.Instance.LocalPlayer._aiAgent as AIPlayerBase;
@@ -441,6 +445,7 @@ public class BattleIndicator : MonoBehaviour
     private float a = 0f;
     private float b = 0f;
     private bool IsStartDelete;
+    private float iconDeleteTimeBase;
     void ShowPlug()
     {
     }
