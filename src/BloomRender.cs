@@ -31,7 +31,7 @@ public class BloomRender : MonoBehaviour
             _beEnable = value;
             for (int i = 0; i < _bloomList.Count; i++)
             {
-                _bloomList[i].enabled = _beEnable;
+                _bloomList[i].enabled = _beEnable && _bloomList[i].findIt;
             }
         }
     }
@@ -65,7 +65,7 @@ public class BloomRender : MonoBehaviour
             }
         }
         // The effect stays on only when the current scene has an entry.
-        enabled = (findIt == enableValue);
+        enabled = (findIt == enableValue) && _beEnable;
 
     }
     void OnRenderImage(RenderTexture source, RenderTexture destination)
