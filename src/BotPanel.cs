@@ -184,6 +184,7 @@ public class BotPanel : MonoBehaviour {
 			icon.rectTransform.anchorMin = new Vector2(0, 0.5f);
 			icon.rectTransform.anchorMax = new Vector2(0, 0.5f);
 			icon.rectTransform.anchoredPosition = new Vector2(-10, 0);
+			icon.gameObject.SetActive(true);
 		}
 
 		// Every call queues its own HideAll one second later.
