@@ -62,8 +62,7 @@ public class Box3Dshow:MonoBehaviour {
 				go.name="box";
 				go.transform.SetParent(_playerModel.transform,false);
 				go.transform.localScale=Vector3.one;
-				// Later refreshes now clear and parent under this box instead of under Box3D.
-				_playerModel=go;
+				// Later refreshes clear and parent under Box3D again.
 			}
 		}
 	}
@@ -71,6 +70,7 @@ public class Box3Dshow:MonoBehaviour {
 	public void PlayDown() {
         _animator.enabled = true;
         _animator.Play("show_down");
+        _animator.Update(0f);
         Invoke("showOpenBtn", _animator.GetCurrentAnimatorStateInfo(0).length);
 	}
 	
@@ -81,6 +81,7 @@ public class Box3Dshow:MonoBehaviour {
         _boxLighting = _animator.transform.FindChild("boxLight").GetComponent<Animator>();
         stateinfo = _animator.GetCurrentAnimatorStateInfo(0);
         _animator.Play("show_open");
+        _animator.Update(0f);
         _boxLighting.gameObject.SetActive(true);
         Invoke("showAward", _animator.GetCurrentAnimatorStateInfo(0).length);
 	}
