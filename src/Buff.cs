@@ -21,7 +21,7 @@ public class Buff
     public virtual void Init(BuffType t, BuffValueType bvt, BuffTargetType btt, float d, float v)
     { 
         this.IsFinish = false;
-        this.IsInfinite = d > 0;
+        this.IsInfinite = d <= 0;
         this.type = t;
         this.targetType = btt;
         this.valueType = bvt;
