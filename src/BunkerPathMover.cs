@@ -100,7 +100,7 @@ public class BunkerPathMover : Mover
 
 	void UpdateMoving()
 	{
-        if (!_navMesh.isActiveAndEnabled) return;
+        if (!_navMesh.isActiveAndEnabled || _navMesh.pathPending) return;
         CameraRotate();
         // Intermediate points count as reached within 1 unit and the last only within 0.01. The
         // route therefore cuts corners but ends precisely.
