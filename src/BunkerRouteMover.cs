@@ -93,13 +93,13 @@ public class BunkerRouteMover : Mover
             {
                 nowIndex = wayPoints.Count - 1;
 
-                nextIndex = nowIndex - 1;
+                nextIndex = Mathf.Max(nowIndex - 1, 0);
             }
             else
             {
                 nowIndex = 0;
 
-                nextIndex = nowIndex + 1;
+                nextIndex = Mathf.Min(nowIndex + 1, wayPoints.Count - 1);
             }
         }
         else
