@@ -43,8 +43,8 @@ public class BuyPropValue : MonoBehaviour {
 		p = item;
 		string[] stryan = str.Split (new char[]{ ':' });
 		int BCount = System.Convert.ToInt32(stryan[0]);
-		// Convert.ToSingle parses with the current culture's decimal separator.
-		float zhekou = System.Convert.ToSingle(stryan[1]);
+		// Convert.ToSingle parses with the invariant culture's decimal separator.
+		float zhekou = System.Convert.ToSingle(stryan[1], System.Globalization.CultureInfo.InvariantCulture);
 		dazhe = zhekou;
 		float Count = BCount;
 		float needMoney = item.price * BCount * zhekou;
