@@ -13,6 +13,8 @@ public class CamerBtEffectShader : MonoBehaviour {
 	void OnRenderImage(RenderTexture sourceTexture,RenderTexture desTexture){
 		if (show) {
 			Graphics.Blit (sourceTexture, desTexture, graphicmat);
+		} else {
+			Graphics.Blit (sourceTexture, desTexture);
 		}
 
 	}
