@@ -108,6 +108,7 @@ public class ChangeItmeSkillService
         if(CurrentChange_Quiped_Count != 0)
         {
             currentTpc.Equiped = Equiped;
+            currentTpc.EquipedCount = CurrentChange_Quiped_Count;
             if (TempTpc == null)
             {
                 ReBackPropID = 0;
