@@ -58,8 +58,8 @@ public class ChangeWeaponService
         int currentID = int.Parse(id);     //武器ID
         int WEAPON_TYPE = int.Parse(type); //武器类型
 
-        // Only type 1 or type 7 gets past this check.
-        if(WEAPON_TYPE != 1 && WEAPON_TYPE != 7)
+        // Only type 1 or type 2 gets past this check.
+        if(WEAPON_TYPE != 1 && WEAPON_TYPE != 2)
         {
             result["ec"] = 10000;
             DataManager.Instance.handleData(result, true, false, succ, null);
@@ -126,13 +126,11 @@ public class ChangeWeaponService
         }
 
 
-        // With who 0 and type 7, neither slot branch runs, so only the unchanged force row is
-        // reported, with ec 0.
         result["ec"] = 0;
 
         JsonData sync = new JsonData();
 
-        // For type 1, sync.update gets the force row, then the new weapon, then the previous
+        // For type 1 or 2, sync.update gets the force row, then the new weapon, then the previous
         // weapon with equiped 0. If no previous record is found, the placeholder is not reported.
         if(WEAPON_TYPE == 1)
         {
@@ -159,7 +157,7 @@ public class ChangeWeaponService
         {
             JsonData u1 = new JsonData();
             u1["tbl"] = Constant.tbl_player_weapon;
-            u1["data"] = model1.ToString();
+            u1["data"] = model2.ToString();
             uArray.Add(u1);
 
             model1 = DAO<T_PlayerWeapon>.GetInfoWithCondition("player_weapon", new object[] { "id", bakWepIDOther });
@@ -167,11 +165,14 @@ public class ChangeWeaponService
             {
                 model1 = new T_PlayerWeapon(); 
             }
-            model1.equiped = 0;
-            JsonData u2 = new JsonData();
-            u2["tbl"] = Constant.tbl_player_weapon;
-            u2["data"] = model1.ToString();
-            uArray.Add(u2);
+            else
+            {
+                model1.equiped = 0;
+                JsonData u2 = new JsonData();
+                u2["tbl"] = Constant.tbl_player_weapon;
+                u2["data"] = model1.ToString();
+                uArray.Add(u2);
+            }
         }
 
 
