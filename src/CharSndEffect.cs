@@ -349,6 +349,7 @@ public class CharSndEffect : MonoBehaviour {
     public void StopRain()
     {
         _Rain.gameObject.SetActive(false);
+        _audioSource[5].Stop();
     }
 
 
