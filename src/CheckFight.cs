@@ -9,6 +9,7 @@ public class CheckFight :HConditional
     bool _startFight = false;
     bool _selfFire;
     public override void OnStart() {
+        _startFight = false;
         // Registers the handler on every start. It is unregistered only after an attack has been
         // seen in OnUpdate.
         EventDispatcher.RegEvent(EventKeys.OnAttackStart.ToString(), OnAttackStartEvent);
