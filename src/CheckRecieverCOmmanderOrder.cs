@@ -7,6 +7,7 @@ public class CheckRecieverCommanderOrder : HConditional {
     bool _start = false;
     Pawn self;
     public override void OnStart() {
+        _start = false;
         EventDispatcher.RegEvent(EventKeys.StartExecut.ToString(), StartExecut);
         self = _aiAgent.AcOwner;
     }
