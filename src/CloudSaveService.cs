@@ -244,6 +244,7 @@ public class CloudSaveService
 
     private void DeletePlayerData(string SaveData)
     {
+        JsonMapper.ToObject(SaveData);
         DBManager.Instance.execute("delete from " + Constant.tbl_player);
         DBManager.Instance.execute("delete from " + Constant.tbl_player_weapon);
         DBManager.Instance.execute("delete from " + Constant.tbl_player_skill);
@@ -268,6 +269,7 @@ public class CloudSaveService
 
     private void AutoDeletePlayerData(string SaveData)
     {
+        JsonMapper.ToObject(SaveData);
         DBManager.Instance.execute("delete from " + Constant.tbl_player);
         DBManager.Instance.execute("delete from " + Constant.tbl_player_weapon);
         DBManager.Instance.execute("delete from " + Constant.tbl_player_skill);
