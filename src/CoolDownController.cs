@@ -53,6 +53,7 @@ public class CoolDownController : MonoBehaviour
     public void StopCoolDown()
     {
         _timer = 0f;
+        isExcute = true;
         if (_image == null)
             Debug.Log("StopCoolDown null");
         // A missing Image is logged, and this line then throws.
