@@ -47,6 +47,9 @@ public class Crosshair_Default : Crosshair
     public override void StopCoolDown()
     {
         timer = 0;
-        coolDown.fillAmount = 0.0f;
+        if (coolDown != null)
+        {
+            coolDown.fillAmount = 0.0f;
+        }
     }
 }
