@@ -43,8 +43,7 @@ public class Currency
             throw new Exception("PriceType Is Not Same");
         }
         // Unchecked int addition, so sums past int.MaxValue wrap to negative.
-        a.Price = a.Price + b.Price;
-        return a;
+        return new Currency(a.PriceType, a.Price + b.Price);
     }
 
     /// <summary>
@@ -65,8 +64,7 @@ public class Currency
             throw new Exception("PriceType Is Not Same");
         }
         // The result can go negative; nothing here clamps it at zero.
-        a.Price = a.Price - b.Price;
-        return a;
+        return new Currency(a.PriceType, a.Price - b.Price);
     }
 
     /// <summary>
@@ -82,8 +80,7 @@ public class Currency
             throw new Exception("Currency is NULL");
         }
 
-        a.Price = a.Price * f;
-        return a;
+        return new Currency(a.PriceType, a.Price * f);
     }
 
     /// <summary>
@@ -100,8 +97,7 @@ public class Currency
         }                
 
         // Integer division truncates, so 7 / 2 gives 3. An f of 0 throws DivideByZeroException.
-        a.Price = a.Price / f;
-        return a;
+        return new Currency(a.PriceType, a.Price / f);
     }
 
     /// <summary>
