@@ -232,6 +232,7 @@ public class DBManager : MonoBehaviour
 
         if (result != (int)ESQLiteResult.SQLITE_ROW && result != (int)ESQLiteResult.SQLITE_DONE)
         {
+            _session.Finalize(stmt);
             return null;
         }
 
@@ -293,6 +294,7 @@ public class DBManager : MonoBehaviour
     {
         System.IntPtr stmt = _session.PrepareWithParam(sql, options);
         _session.Step(stmt);
+        _session.Finalize(stmt);
     }
 
     /// <summary>
