@@ -85,7 +85,7 @@ public class DailyLoginGetPop : PopPageBase
     /// </summary>
     public void doubleGiftClickTime()
     {     
-        FrameWork.Singleton<AdvertisingManager>.Instance.AutoVideoAdvertisiment(doubleGold, 0, adtype, delegate(AddMoney money) {
+        FrameWork.Singleton<AdvertisingManager>.Instance.AutoVideoAdvertisiment(doubleGold, doubleGem, adtype, delegate(AddMoney money) {
             FrameWork.Singleton<PageManager>.Instance.PopPage("NewAchievementsPopPage", doubleGold, doubleGem);
             Close();
         });
