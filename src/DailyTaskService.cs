@@ -474,7 +474,7 @@ public class DailyTaskService {
                     {
                         KillTargetPlayer_DailyTask[i].Param2 ++ ; //击杀进度增加
                     }
-                    if (KillTargetPlayer_DailyTask[i].Param2 >= dailyTasks[j].param2)
+                    if (KillTargetPlayer_DailyTask[i].Param2 >= dailyTasks[j].param2 && KillTargetPlayer_DailyTask[i].Status != 3)
                     {
                         KillTargetPlayer_DailyTask[i].Status = 2;
                     }
