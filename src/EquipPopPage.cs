@@ -48,7 +48,10 @@ public class EquipPopPage : PopPageBase
             item1icon.sprite = ResUtil.GetItemBigIconById(DAO<PurchaseItem>.GetById(UserRoleManager.Instance.userRoleInfo.srvData.primarySkill).icon);
             item1icon.enabled = true;
             PropInfo tmpPi = new PropInfo();
-            StorageManager.Instance.consumableDict.TryGetValue(UserRoleManager.Instance.userRoleInfo.srvData.primarySkill, out tmpPi);
+            if (!StorageManager.Instance.consumableDict.TryGetValue(UserRoleManager.Instance.userRoleInfo.srvData.primarySkill, out tmpPi))
+            {
+                tmpPi = new PropInfo();
+            }
 
             item1num.text = (tmpPi.count > 999 ? 999 : tmpPi.count).ToString();
             item1Name.text = Localization.Instance.GetText(DAO<PurchaseItem>.GetById(UserRoleManager.Instance.userRoleInfo.srvData.primarySkill).name);
@@ -65,7 +68,10 @@ public class EquipPopPage : PopPageBase
             item2icon.sprite = ResUtil.GetItemBigIconById(DAO<PurchaseItem>.GetById(UserRoleManager.Instance.userRoleInfo.srvData.secondarySkill).icon);
             item2icon.enabled = true;
             PropInfo tmpPi = new PropInfo();
-            StorageManager.Instance.consumableDict.TryGetValue(UserRoleManager.Instance.userRoleInfo.srvData.secondarySkill, out tmpPi);
+            if (!StorageManager.Instance.consumableDict.TryGetValue(UserRoleManager.Instance.userRoleInfo.srvData.secondarySkill, out tmpPi))
+            {
+                tmpPi = new PropInfo();
+            }
 
             item2num.text = (tmpPi.count > 999 ? 999 : tmpPi.count).ToString();
             item2Name.text = Localization.Instance.GetText(DAO<PurchaseItem>.GetById(UserRoleManager.Instance.userRoleInfo.srvData.secondarySkill).name);
