@@ -297,7 +297,7 @@ public class EquipPropPopPage : PopPageBase
                 StorageManager.Instance.ReqItemSkillChange(item.id, UserRoleManager.Instance.userRoleInfo.srvData.id, 2, 0, () => { }, (ec, em) =>
                 {
                 });
-                StorageManager.Instance.ReqItemSkillChange(item.id, UserRoleManager.Instance.userRoleInfo.srvData.id, 1, ifScount, () => { RefashUI(); ChangeBtn.gameObject.SetActive(false); EquipBtn.gameObject.SetActive(false); HightLight.gameObject.SetActive(false); Equiped.gameObject.SetActive(false); JiaoHuanbtn.gameObject.SetActive(false); EventDispatcher.SendEvent("BuyItemChangeInfo"); }, (ec, em) =>
+                StorageManager.Instance.ReqItemSkillChange(item.id, UserRoleManager.Instance.userRoleInfo.srvData.id, 1, thecount, () => { RefashUI(); ChangeBtn.gameObject.SetActive(false); EquipBtn.gameObject.SetActive(false); HightLight.gameObject.SetActive(false); Equiped.gameObject.SetActive(false); JiaoHuanbtn.gameObject.SetActive(false); EventDispatcher.SendEvent("BuyItemChangeInfo"); }, (ec, em) =>
                 {
                 });
             }
@@ -340,7 +340,7 @@ public class EquipPropPopPage : PopPageBase
                 {
                 });
 
-                StorageManager.Instance.ReqItemSkillChange(item.id, UserRoleManager.Instance.userRoleInfo.srvData.id, 2, ifcount, () => { RefashUI(); ChangeBtn2.gameObject.SetActive(false); EquipBtn2.gameObject.SetActive(false); HightLight2.gameObject.SetActive(false); Equiped2.gameObject.SetActive(false); JiaoHuanbtn2.gameObject.SetActive(false); EventDispatcher.SendEvent("BuyItemChangeInfo"); }, (ec, em) =>
+                StorageManager.Instance.ReqItemSkillChange(item.id, UserRoleManager.Instance.userRoleInfo.srvData.id, 2, thecount, () => { RefashUI(); ChangeBtn2.gameObject.SetActive(false); EquipBtn2.gameObject.SetActive(false); HightLight2.gameObject.SetActive(false); Equiped2.gameObject.SetActive(false); JiaoHuanbtn2.gameObject.SetActive(false); EventDispatcher.SendEvent("BuyItemChangeInfo"); }, (ec, em) =>
                 {
                 });
             }
