@@ -150,6 +150,7 @@ namespace FrameWork.HotUpdate
             if (request.isError)
             {
                 Debug.Log(request.error);
+                process.SetComplete();
                 yield break;
             }
             if (!Directory.Exists(dataPath))
