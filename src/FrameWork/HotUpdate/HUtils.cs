@@ -73,10 +73,17 @@ namespace FrameWork.HotUpdate
                 {
                     case RuntimePlatform.Android:
                         path = "jar:file://" + Application.streamingAssetsPath + "!/assets/";
-                        var arr = Directory.GetFiles(path, ".*", SearchOption.AllDirectories);
-                        for (var i = 0; i < arr.Length; i++)
+                        try
                         {
-                            Debug.Log("----------"+arr[i]);
+                            var arr = Directory.GetFiles(path, ".*", SearchOption.AllDirectories);
+                            for (var i = 0; i < arr.Length; i++)
+                            {
+                                Debug.Log("----------"+arr[i]);
+                            }
+                        }
+                        catch (System.Exception e)
+                        {
+                            Debug.Log(e.Message);
                         }
                         break;
                     case RuntimePlatform.IPhonePlayer:
@@ -414,10 +421,11 @@ namespace FrameWork.HotUpdate
                 case RuntimePlatform.WindowsEditor:
                 case RuntimePlatform.Android:
                 case RuntimePlatform.WindowsPlayer:
-                    result = str.Replace("\r\n", "@").Split('@');
+                    result = str.Replace("\r\n", "\n").Split('\n');
                     break;
                 case RuntimePlatform.IPhonePlayer:
-                    result = str.Replace("\n", "@").Split('@');
+                default:
+                    result = str.Replace("\r\n", "\n").Split('\n');
                     break;
             }
             return result;
