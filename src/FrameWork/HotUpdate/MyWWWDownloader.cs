@@ -29,6 +29,7 @@ namespace FrameWork.HotUpdate
             else
             {
                 Debug.Log("下载异常："+ www.error);
+                process.SetComplete();
             }
         }
     }
