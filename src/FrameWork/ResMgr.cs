@@ -40,7 +40,7 @@ namespace FrameWork
 
         public void ModifyCache(string name, CacheType type, UnityEngine.Object obj)
         {
-            if (!GameCaches.ContainsKey(name))
+            if (GameCaches.ContainsKey(name))
             {
                 CacheBase cache = new CacheBase(name, type, obj);
                 GameCaches[name] = cache;
