@@ -22,6 +22,7 @@ public class GVEPausePage : MonoBehaviour
   {
     gameObject.SetActive(true);
     sensitivity = GlobalMiscData.Instance.Sensitivity;
+    slider.value = sensitivity;
     RefreshSliderText();
   }
 
