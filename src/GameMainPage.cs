@@ -319,6 +319,13 @@ public class GameMainPage : PageBase
 
     protected override void OnExit()
     {
+        DOTween.Kill(this);
+        _CityBg.transform.DOKill();
+        if (LeftIcon != null && RightIcon != null)
+        {
+            LeftIcon.DOKill();
+            RightIcon.DOKill();
+        }
         if (Weaponobj != null)
         {
             Weaponobj.transform.localScale = Vector3.one;
@@ -649,10 +656,10 @@ public class GameMainPage : PageBase
     public float time = 0.5f;
     public float WaiteTime=0.5f;
     public void StartRotate() {
-        DOTween.To(() => _rotate[index].eulerAngles, temp => _rotate[index].eulerAngles = temp, new Vector3(0, angles, 0), time).OnComplete(() =>
+        DOTween.To(() => _rotate[index].eulerAngles, temp => _rotate[index].eulerAngles = temp, new Vector3(0, angles, 0), time).SetTarget(this).OnComplete(() =>
         {
             _rotate[index].eulerAngles = new Vector3(0, 0, 0);
-            DOTween.To(() => _rotate[index].eulerAngles, temp => _rotate[index].eulerAngles = temp, new Vector3(0, 0, 0), WaiteTime).OnComplete(() =>
+            DOTween.To(() => _rotate[index].eulerAngles, temp => _rotate[index].eulerAngles = temp, new Vector3(0, 0, 0), WaiteTime).SetTarget(this).OnComplete(() =>
             {
                 index++;
                 if (index == _rotate.Length)
