@@ -244,7 +244,7 @@ public class GameRoot : MonoBehaviour{
 
 		// 通知系统管理器
 		notificationManager = this.gameObject.AddComponent<NotificationManager>();
-		notifyMsgManager.Init();
+		notificationManager.Init();
 		
 		// 系统时间管理器
 		timeManager =  this.gameObject.AddComponent<TimeManager>();

@@ -10,7 +10,7 @@ public class NotificationManager : MonoBehaviour
 {
     bool bSendRefresh = false;
 
-    void Init()
+    public void Init()
     {
     }
 
