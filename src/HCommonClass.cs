@@ -64,9 +64,9 @@ public class HAttribute
 		_minValue = minValue;
 		_maxValue = maxValue;
 
-		// Reset later restores currValue. _scale keeps whatever it held before.
+		// Reset later restores defaultValue. _scale keeps whatever it held before.
 		_value = currValue;
-		_defaultValue = _value;
+		_defaultValue = defaultValue;
 		RealValue = _value;
 	}
 
