@@ -242,10 +242,8 @@ public class Attack : HCanInterruptAction
         if (_aiAgent._botAIConfig != null)
         {
             this._fireInterval = _aiAgent._botAIConfig.fFireInterval;
-            // Integer Range with an exclusive max always yields 0, so the StopFire pause ends on
-            // the first later frame whose time has advanced. Example: fFireInterval 1 gives bursts
-            // of just over 1s split by a single frame.
-            this._stopFireInterval = UnityEngine.Random.Range(0, 1);
+            // The StopFire pause is the config's fStopFireInterval, as the node's description says.
+            this._stopFireInterval = _aiAgent._botAIConfig.fStopFireInterval;
         }
 
         // Bursts last at least 1s even if the config gives a shorter interval.
@@ -583,12 +581,16 @@ public class AttackUntilReload : HCanInterruptAction
                     {
                         return TaskStatus.Failure;
                     }
+                    if (mWeapon.IsReloading)
+                    {
+                        return TaskStatus.Success;
+                    }
                 }
                 break;
         }
 
 
-        return TaskStatus.Success;
+        return TaskStatus.Running;
     }
 
     public override void OnEnd()
@@ -678,8 +680,8 @@ public class Attack_Assault : HCanInterruptAction
         if (_aiAgent._botAIConfig != null)
         {
             this._fireInterval = _aiAgent._botAIConfig.fFireInterval;
-            // Always 0 here as well, so pauses between bursts last one frame.
-            this._stopFireInterval = UnityEngine.Random.Range(0, 1);
+            // The config's StopFire pause here as well.
+            this._stopFireInterval = _aiAgent._botAIConfig.fStopFireInterval;
         }
 
         // Bursts last at least 1s.
