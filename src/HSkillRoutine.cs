@@ -93,7 +93,7 @@ public abstract class HSkillRoutine : MonoBehaviour
 
     /// <summary>
     /// Casts a ray from the screen centre, starting 0.1 units out and reaching up to 200 units,
-    /// against all layers. On a miss it returns direction * 50 without adding the ray origin.
+    /// against all layers. On a miss it returns the point 50 units along the ray from its origin.
     /// </summary>
     public static Vector3 GetPlayerAimPostion()
     {
@@ -104,7 +104,7 @@ public abstract class HSkillRoutine : MonoBehaviour
         RaycastHit hitpoint;
         if (!Physics.Raycast(origin + direction * 0.1f, direction, out hitpoint, 200, -1))
         {
-            return direction * 50;
+            return origin + direction * 50;
         }
 
         return hitpoint.point;
