@@ -642,7 +642,7 @@ public class HWeapon : MonoBehaviour {
         {
             if (!_isAiming)
             {
-                if (!skm[0].enabled || !mr[0].enabled)
+                if (!skm[0].enabled || (mr.Length > 0 && !mr[0].enabled))
                 {
                     for (int i = 0; i < skm.Length; i++)
                     {
