@@ -21,6 +21,7 @@ public class HasLowHealthBot : HConditional {
     /// </summary>
     public override void OnStart() {
         startTime = Time.time;
+        isFindTarget = false;
         for(int i = 0, size = Pawn.AlivedPawns.Count; i < size; i++) {
             Pawn pawn = Pawn.AlivedPawns[i];
             if(pawn.IsInLowHealth(lowHeathPercent)) {
