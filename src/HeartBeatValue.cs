@@ -41,9 +41,8 @@ public class HeartBeatValue : MonoBehaviour {
     {
         a = HeartBeatStart;
         b = (int)HeartBeatOver;
-        // num is fixed here while a moves. The rise ends when a reaches num + 1, which equals
-        // HeartBeatOver only for a start of 1. For example, start 1 with over 50 stops at 50, but
-        // start 60 with over 80 gives 21, which is never reached, so it climbs to 99.
+        // num is fixed here while a moves. The rise ends when a reaches b, so start 60 with over
+        // 80 stops at 80.
         num = b - a;
         Open = true;        
         sw = true;
@@ -125,7 +124,7 @@ public class HeartBeatValue : MonoBehaviour {
                         }
                     }
                     // Reaching the end turns on the fall, and any other step keeps it off.
-                    if (a-1 == num)
+                    if (a == b)
                     {
                         Open = false;
                         on = true;
