@@ -81,6 +81,7 @@ namespace HotUpdate
         void ReStart()
         {
             popPage.SetActive(false);
+            sw.Reset();
             this.StopAllCoroutines();
             StartCoroutine(Start());
         }
@@ -363,6 +364,12 @@ namespace HotUpdate
                         File.WriteAllBytes(dataPath + "files.txt", wr.downloadHandler.data);
                         tempText = wr.downloadHandler.text;
                         
+                    }
+                    else
+                    {
+                        UnityEngine.Debug.Log("网络错误信息--->>>：" + wr.responseCode);
+                        ResourceInited();
+                        yield break;
                     }
                 }
             }
