@@ -226,6 +226,8 @@ public class HudManager : MonoBehaviour
         option.actionMBtn = delegate
         {
         };
+
+        HudManager.Instance.PopSimplePopView(option);
     }
 
     // 用于广告位退出的提示弹窗  左边叉叉关闭  右边回调关闭
