@@ -37,6 +37,10 @@ public class IconMove : MonoBehaviour {
 
 	void OnDisable()
 	{
+		transform.DOKill ();
+		DOTween.Kill (this);
+		Image image = GetComponent<Image> ();
+		if (image != null) image.DOKill ();
 		transform.localPosition = pos;
 	}
 
@@ -133,7 +137,7 @@ public class IconMove : MonoBehaviour {
 
 
 
-		}, new Vector3(0,angles,0), time).OnComplete (() => {
+		}, new Vector3(0,angles,0), time).SetTarget (this).OnComplete (() => {
 			_rotate [rotateIndex].eulerAngles = new Vector3(0,0,0);
 			DOTween.To (() => {
 				return	_rotate [rotateIndex].eulerAngles;
@@ -145,7 +149,7 @@ public class IconMove : MonoBehaviour {
 
 
 
-			}, new Vector3(0,0,0), WaiteTime).OnComplete (() => {
+			}, new Vector3(0,0,0), WaiteTime).SetTarget (this).OnComplete (() => {
 					rotateIndex++;
 					// Wraps to the first transform after the last one.
 					if (rotateIndex == _rotate.Length)
