@@ -82,7 +82,7 @@ namespace Ixvovik
                 lists.Add(item);
             }
             DAO<T>.TableListDic.Add(tableName, lists);
-            return lists;
+            return new List<T>(lists);
         }
         /// <summary>
         /// 获取符合条件的第一条数据.
