@@ -87,8 +87,10 @@ namespace Ixvovik
 		// 删除文件
 		public static bool DelFile (string file)
 		{
-			if (IsExist (file))
+			if (IsExist (file)) {
 				File.Delete (file);
+				return true;
+			}
 			return false;
 		}
 
