@@ -17,7 +17,7 @@ namespace Ixvovik {
             _checkResult = false;
             HEventTimer evt = _aiAgent._evtTimers[(int)_flag];
 
-            // A triggered timer is consumed here even though it makes the check fail.
+            // A triggered timer is consumed here and makes the check succeed.
             if (evt != null && evt.IsTrigger) {
                 _checkResult = true;
                 evt.Reset();
@@ -27,10 +27,10 @@ namespace Ixvovik {
         public override TaskStatus OnUpdate() {
             float num = UnityEngine.Random.Range(0f, 1f);
 
-            // A triggered event always fails the check. Otherwise each update succeeds at random
+            // A triggered event always passes the check. Otherwise each update succeeds at random
             // with a 20 percent chance.
             if (_checkResult) {
-                return TaskStatus.Failure;
+                return TaskStatus.Success;
             } else if (num < 0.2) {
                 return TaskStatus.Success;
             }
