@@ -164,6 +164,7 @@ namespace Ixvovik
                 _receiveCoroutine = StartCoroutine(TcpReceiveUpdate());
                 _receiveNotifyCoroutine = StartCoroutine(TcpReceiveNotifyUpdata());
                 _receiveGveCoroutine = StartCoroutine(TcpReceiveGVEUpdata());
+                if (_connectCoroutine == null) _connectCoroutine = StartCoroutine(TcpConnectUpdate());
             }
         }
 
