@@ -11,10 +11,10 @@ public class UiUtil{
         float spaceH = gridLayoutGroup.spacing.y;
         float width = g.rect.width;
 
-        // Column count is width / (cell + spacing), not rounded. Rows = ceil(children / columns).
+        // Column count is width / (cell + spacing), rounded down. Rows = ceil(children / columns).
         // For example, width 300 with 90+10 cells gives 3 columns, so 7 children make 3 rows of
         // (cellH + spaceH). childCount includes inactive children.
-        float height = Mathf.CeilToInt( g.childCount / (width / (cellW + spaceW)) ) * (cellH + spaceH);
+        float height = Mathf.CeilToInt( g.childCount / (float)Mathf.Max( 1, Mathf.FloorToInt( width / (cellW + spaceW) ) ) ) * (cellH + spaceH);
         return height;
     }
 
@@ -28,7 +28,7 @@ public class UiUtil{
     
         // The same rule with axes swapped: rows per column come from height, and columns are
         // rounded up.
-        float width = Mathf.CeilToInt( g.childCount / (height / (cellH + spaceH)) ) * (cellW + spaceW);
+        float width = Mathf.CeilToInt( g.childCount / (float)Mathf.Max( 1, Mathf.FloorToInt( height / (cellH + spaceH) ) ) ) * (cellW + spaceW);
         return width;
     }
 }
