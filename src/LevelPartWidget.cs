@@ -155,7 +155,7 @@ public class LevelPartWidget : WidgetBase
 
 		// Number, name and icon are set only on the first call. Later calls change only stars,
 		// surface and material.
-		if (_isFirstInitUI) {
+		if (_isFirstInitUI && _stage != null) {
 			_isFirstInitUI = false;
 			levelNum.text = _stage.no.ToString();
 			levelName.text = Localization.Instance.GetText (_stage.name);
