@@ -233,11 +233,13 @@ public class LevelSrollRect : WidgetBase
       
         int num = stages.Count;
         // num is the stage count of the chapter being left. With num 10, stage 5 gives 4. Stage 1
-        // gives 0, which becomes stage 10 of the previous chapter.
+        // gives 0, which becomes the last stage of the previous chapter.
         int nextLevel = _stageSelected.lIndex - 1 - ((_stageSelected.lIndex - 1) / num) * num;
         if (nextLevel == 0)
         {
-            nextLevel = num;
+            // Chapter 0 holds only the tutorial stage, which no list shows.
+            List<StageLevel> previous = _stageSelected.cIndex > 0 ? DAO<StageLevel>.GetInfosWithSql(string.Format("select * from StageLevel where chapter_id={0} and level=1", _stageSelected.cIndex)) : null;
+            nextLevel = previous != null ? previous.Count : 0;
         }
 
         StageLevel info = DAO<StageLevel>.GetInfoWithSql(string.Format("select * from StageLevel where chapter_id = {0} and stage_no = {1} and level = 1 order by id", _stageSelected.cIndex, nextLevel));
