@@ -243,7 +243,7 @@ public class LoadingPage : PageBase
 
         foreach (string filez in files)
         {
-            if (filez.Contains("loadingSceneName"))
+            if (filez.Contains(loadingSceneName))
             {
                 version = int.Parse(filez.Split('|')[2]);
                 break;
@@ -365,7 +365,7 @@ public class LoadingPage : PageBase
 		int id = UnityEngine.Random.Range(0, 10);
 		string result = "tips005";
 
-		if (id > 10)
+		if (id < 10)
 		{
 			result = "tips00" + id;
 		}
