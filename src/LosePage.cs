@@ -391,7 +391,7 @@ public class LosePage : MonoBehaviour
             {
                 goldCount += _awards[i].count;
                 GoldText.text = "+" + (goldCount).ToString();
-                EXPText.text = "+" + 0.ToString();
+                EXPText.text = "+" + expCount.ToString();
                 if (killAwards != null)
                 {
                     for (int h = 0; h < killAwards.Length; h++)
@@ -405,7 +405,7 @@ public class LosePage : MonoBehaviour
             else if (_awards[i].id == 1003)
             {
                 expCount += _awards[i].count;
-                EXPText.text = "+" + 0.ToString();
+                EXPText.text = "+" + expCount.ToString();
             }
         }
     }
