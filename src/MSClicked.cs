@@ -149,8 +149,8 @@ public class MSClicked : MonoBehaviour,IPointerDownHandler
             return null;
         }
 
-        // With no argument, IsClicked keeps its previous value, but the game mode is still set
-        // from num below.
+        // With no argument, IsClicked keeps its previous value, and the game mode below is set only
+        // if that value is true.
         if (options.Length >= 1)
         {
             int chaper = (int)options[0];
@@ -164,22 +164,22 @@ public class MSClicked : MonoBehaviour,IPointerDownHandler
             }
         }
 
-        // Every tile that is enabled handles this event and writes the game mode, so the last
-        // handler to run decides the final mode. Each writes its own num, not the chosen one.
+        // Every tile that is enabled handles this event, but only the selected tile writes the
+        // game mode from its own num.
         if (num == 0)
         {
             IsMaster = true;
-            GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.SinglePVE;
+            if (IsClicked) GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.SinglePVE;
         }
         else if (num == 1)
         {
             IsMaster = false;
-            GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.RewardMode;
+            if (IsClicked) GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.RewardMode;
         }
         else
         {
             IsMaster = false;
-            GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.BlackList;
+            if (IsClicked) GlobalMiscData.Instance._gameMode = GlobalMiscData.GameMode.BlackList;
         }
         Clicked();
 
@@ -275,8 +275,8 @@ public class MSClicked : MonoBehaviour,IPointerDownHandler
 
     IEnumerator TimeCtrl()
     {
-        // Rm.Timer is read only once per enable. Later restarts continue from the field time, so
-        // reselecting the tile does not reset the countdown.
+        // Rm.Timer is read once per enable and again after each expiry. Other restarts continue
+        // from the field time, so reselecting the tile does not reset the countdown.
         if (IsReafashTime)
         {
             time = Rm.Timer;
@@ -316,6 +316,7 @@ public class MSClicked : MonoBehaviour,IPointerDownHandler
             if (time <= 0)
             {
                 time = 0;
+                IsReafashTime = true;
                 Timetext.text = string.Empty;
                 Rm.RefreshRewardLevel(false, null);
                 Rm.Init();
