@@ -12,6 +12,7 @@ using BehaviorDesigner.Runtime;
         private bool _startFight = false;
         public override void OnStart()
         {
+            _startFight = false;
             gameObject.GetComponent<ActionController>()._aiAgent.StateMech.SetNextState(AI_STATE.Walk, false);
 
             EventDispatcher.RegEvent(EventKeys.OnAttackStart.ToString(), OnAttackStartEvent);
