@@ -114,6 +114,7 @@ public class MissionPage : PopPageBase
     if (dailyRect.gameObject.activeSelf) {
       this.ClearDailyData ();
       this.UpdateDailyData ();
+      this.CreateDailyTaskList ();
     }
     return null;
   }
