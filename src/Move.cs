@@ -34,9 +34,8 @@ public class Move : HAction
 
     public override void OnStart()
     {
-        // OnMoveStart is called only when no bunker is set; with a bunker set, the move starts
-        // without it.
-        if (_aiAgent._curMovBunker == null && !_aiAgent.OnMoveStart(_aiAgent._curMovBunker))
+        // The move starts only when a bunker is set and OnMoveStart accepts it.
+        if (_aiAgent._curMovBunker == null || !_aiAgent.OnMoveStart(_aiAgent._curMovBunker))
         {
             return;
         }
