@@ -14,10 +14,11 @@ using Ixvovik;
 public class MoveToLastAP : HAction
 {
     /// <summary>
-    /// Goes up by one per blink and is never reset. Once it reaches aps.Length, a blink leaves the
-    /// agent parked at the hiding position with its tree disabled.
+    /// Goes up by one per blink and is never reset. Once it reaches aps.Length, a blink brings the
+    /// agent back where it vanished.
     /// </summary>
     private int curIndex = 0;
+    private Vector3 vanishPos;
     private Vector3[] aps;
     public override void OnStart()
     {
@@ -66,6 +67,7 @@ public class MoveToLastAP : HAction
     {
         // The agent vanishes 0.2 s after the hit and reappears 1 s later, 1.2 s in all.
         yield return CoroutineUtil.WaitTime(0.2f);
+        this.vanishPos = this._aiAgent.transform.position;
         ShowEffect(false);
         StartCoroutine(this.BlinkToPoint());
     }
@@ -81,6 +83,10 @@ public class MoveToLastAP : HAction
             this._aiAgent.transform.position = targetPoint;
             ShowEffect(true);
             this.curIndex += 1;
+        }else{
+            _aiAgent.BeHit = false;
+            this._aiAgent.transform.position = this.vanishPos;
+            ShowEffect(true);
         }
     }
     void ShowEffect(bool show){
