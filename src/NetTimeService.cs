@@ -58,8 +58,19 @@ public partial class NetTimeService
                 HudManager.Instance.HideWaitViewFull();
                 if (!string.IsNullOrEmpty(data))
                 {
-                    JsonData mapData = LitJson.JsonMapper.ToObject(data);
-                    SucceTime(mapData["data"]["currentTime"].ToString());
+                    string currentTime = null;
+                    try
+                    {
+                        JsonData mapData = LitJson.JsonMapper.ToObject(data);
+                        currentTime = mapData["data"]["currentTime"].ToString();
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    if (currentTime != null)
+                        SucceTime(currentTime);
+                    else
+                        FailTime(data);
                 }
                 else
                 {
