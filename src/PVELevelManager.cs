@@ -218,7 +218,10 @@ public class PVELevelManager : MonoBehaviour {
             _taskTempDic.Clear();
             _taskTempDic = null;
         }
-        _instance = null;
+        if (_instance == this)
+        {
+            _instance = null;
+        }
     }
     //游戏开始
     public void GameStart()
@@ -449,7 +452,7 @@ public class PVELevelManager : MonoBehaviour {
         // EndGame runs in a fixed order: it marks the battle over, makes the local player
         // invulnerable, stops spawning, stops every alive behaviour tree, then clears the alive
         // list. The clear must come after the loop, because the loop reads that list.
-        _gameEndTime = Time.realtimeSinceStartup;
+        _gameEndTime = Time.time;
 
         // 关卡结束，则停止所有 Pawn的思考
 
