@@ -79,6 +79,7 @@ public class PVEUIManager : MonoBehaviour
         else
         {
             Destroy(this);
+            return;
         }
         //创建Canvas下各个组件
         #region CavanContent
@@ -809,9 +810,12 @@ public class PVEUIManager : MonoBehaviour
     /// </summary>
     public void OnDestroy()
     {
-        // _instance is cleared even if this object was not the registered instance.
+        // _instance is cleared only if this object is the registered instance.
         CancelInvoke("HeartBeatingTextChaning");
-        _instance = null;
+        if (_instance == this)
+        {
+            _instance = null;
+        }
     }
 
     public void EnableAwardMode(bool isAward)
