@@ -324,6 +324,10 @@ public class PVEWeaponManager : MonoBehaviour
 		{
 			prefabpath
 		});
+		HWeapon weapon = weaponTemplate.GetComponent<HWeapon>();
+		weapon.Init(this._owner, this);
+		weapon.InitWeaponData(weaponInfo, 0, null);
+		this.AddWeapon(weapon, vehicle);
 	}
 
 	/// <summary>
@@ -634,7 +638,14 @@ public class PVEWeaponManager : MonoBehaviour
 
 	public bool HasSkill(int skillId)
 	{
-		return this._skills[skillId] != null;
+		for (int i = 0; i < this._skills.Count; i++)
+		{
+			if (null != this._skills[i] && this._skills[i]._id == skillId)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	public bool IsInSkillState()
