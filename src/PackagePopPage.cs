@@ -203,7 +203,7 @@ public class PackagePopPage : PopPageBase
 			}
 
 			// A nonzero countdown marks this pack as the active one. Close clears it again.
-			if (pt.countdown != 0) {
+			if (pt.countdown != 0 && gameObject.activeSelf) {
 				PushgitManager.Instance.IsHaveLibao = true;
 				PushgitManager.Instance.LibaoId = packID;
 			}
