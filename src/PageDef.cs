@@ -11,7 +11,7 @@ public static class PageDef
         Dictionary<string, E_Page> pageInfo = new Dictionary<string, E_Page>();
         pageInfo.Add(Name_MainPage, E_Page.Main);
         pageInfo.Add("WeaponDisplay", E_Page.WeaponDisplay);
-        pageInfo.Add("WeaponSelect", E_Page.WeaponDisplay);
+        pageInfo.Add("WeaponSelect", E_Page.WeaponSelect);
         PageInfo = pageInfo;
     }
 
