@@ -300,7 +300,7 @@ public class PageManager : MonoBehaviour
         {
             Instance.BackToPage("GameMainPage");
         }
-        else
+        else if (_pageStack.Count > 1)
         {
             DestroyCurPage(() =>
             {
