@@ -8,11 +8,11 @@ public class PanelExtention : Image
     Rect _clickRect = new Rect();
     public void InitClickRect(Vector2 center,float width,float height)
     {
-        // Order matters: the width setter keeps xMin fixed. From an empty rect, centre (100,50),
-        // width 40 and height 20 give x 80..120, y 50..70.
-        _clickRect.center = new Vector2(center.x- width / 2,center.y);
+        // Order matters: the size setters keep xMin/yMin fixed, so size is set before the centre.
+        // Centre (100,50), width 40 and height 20 give x 80..120, y 40..60.
         _clickRect.width = width;
         _clickRect.height = height;
+        _clickRect.center = center;
     }
     public override bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera)
     {
