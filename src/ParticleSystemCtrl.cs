@@ -81,7 +81,8 @@ public class ParticleSystemCtrl : MonoBehaviour
                         float time = 0;
                         if (ani.gameObject.activeSelf)
                         {
-                            time = ani.GetCurrentAnimatorClipInfo(0)[0].clip.length;
+                            AnimatorClipInfo[] clipInfos = ani.GetCurrentAnimatorClipInfo(0);
+                            time = clipInfos.Length > 0 ? clipInfos[0].clip.length : 0;
                         }
                         else
                         {
@@ -130,7 +131,7 @@ public class ParticleSystemCtrl : MonoBehaviour
                     return -1;
                 }
                 float totalTime = 0;
-                if (particleSystem.emission.rateOverDistanceMultiplier <= 0)
+                if (particleSystem.emission.rateOverTimeMultiplier <= 0)
                 {
                     totalTime = particleSystem.main.startDelayMultiplier + particleSystem.main.startLifetimeMultiplier;
                 }

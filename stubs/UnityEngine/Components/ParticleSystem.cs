@@ -50,6 +50,7 @@ namespace UnityEngine
             readonly ParticleSystem ps;
             internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
             public bool enabled { get { return ps.emissionEnabled; } set { ps.emissionEnabled = value; } }
+            public float rateOverTimeMultiplier { get { return ps.emissionRate; } set { ps.emissionRate = value; } }
             public float rateOverDistanceMultiplier { get { return ps.rateOverDistance; } set { ps.rateOverDistance = value; } }
         }
     }
