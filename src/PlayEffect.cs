@@ -50,6 +50,7 @@ public class PlayEffect : MonoBehaviour {
             _au.loop = false;
             _au.volume = Volume;
             _au.Play();
+            Destroy(_au, clip.length);
         }
     }
 
