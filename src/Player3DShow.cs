@@ -229,7 +229,7 @@ public class Player3DShow : MonoBehaviour,IDragHandler, IPointerUpHandler,IDropH
 
 					if (uw != null)
 					{
-						strFile = string.Format(Constant.UIGunPreViewPartPath + "weapon_{0}", uw.weaponInfo.prefab_name);
+						strFile = string.Format("weapon_{0}", uw.weaponInfo.prefab_name);
 					}
 				}
 				isTrue=false;
@@ -295,17 +295,15 @@ public class Player3DShow : MonoBehaviour,IDragHandler, IPointerUpHandler,IDropH
 	public void WeaponShowPart(WeaponPart _wps)
 	{
 		_weaponpart = null;
-		while (_weaponpart == null)
+		if (_weaponpart == null)
 		{
 			_weaponpart = UnityEngine.GameObject.Find("Player3D").transform.Find("WeaponModel/RotateRoot").GetComponentInChildren<Animator>();
-			if (_weaponpart != null)
-				break;
 		}
 
 		WeponPartSelect wp=UnityEngine. GameObject.Find("Player3D").transform.Find("WeaponModel/RotateRoot").GetComponentInChildren<WeponPartSelect>();
 		// The cross-fade plays only when the part changes, so choosing the same part again does
 		// not restart its 1-second transition. The Show call below runs every time.
-		if(wpnow!=_wps)
+		if(wpnow!=_wps && _weaponpart != null)
 		{
 		switch (_wps)
 		{
