@@ -45,7 +45,7 @@ public class PvpGameRoutine : MonoBehaviour
     {
         // The int overload of Random.Range excludes the upper bound, so this gives 0 to 3.
         int random = UnityEngine.Random.Range(0, 4);
-        string path = "Scene_1/Bunkers" + side + sidePos;
+        string path = "Scene_1/Bunkers" + side + sidePos + "/Bunker";
         Bunker bunker = transform.Find(path + random).GetComponent<Bunker>();
         return bunker;
     }
