@@ -834,8 +834,8 @@ public class RewardEndService
 			jd["rev"] = 0;
 			
 			T_PlayerMaterial ptm = null;
-			if (materialDic.ContainsKey(awardstring[0])) { 
-				materialDic.TryGetValue(awardstring[0], out ptm);
+			if (materialDic.ContainsKey(propsIdTem.ToString())) { 
+				materialDic.TryGetValue(propsIdTem.ToString(), out ptm);
 			} else {
 				ptm = Ixvovik.DAO<T_PlayerMaterial>.GetInfoWithCondition(Constant.tbl_player_material,new object[]{"player_id",playerId,"prop_id",propsIdTem});
 			}
@@ -848,8 +848,8 @@ public class RewardEndService
 				ptm.Prop_id = propsIdTem;
 				ptm.Count = num;
 			}
-			if (!materialDic.ContainsKey(awardstring[0])) { 
-				materialDic.Add(awardstring[0], ptm);
+			if (!materialDic.ContainsKey(propsIdTem.ToString())) { 
+				materialDic.Add(propsIdTem.ToString(), ptm);
 			}
 		} else if (type == Constant.random_weapon_from_lootItem) {
 			
