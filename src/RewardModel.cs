@@ -253,6 +253,7 @@ public class RewardModel : WidgetBase
             GreenCube.transform.SetParent(go.transform.GetChild(1).GetChild(0));
         }
 
+        EventDispatcher.UnRegEvent("RewardModel_RefreshRewardLevel", RefreshRewardLevel);
         EventDispatcher.UnRegEvent("RewardModel_ClickReward", ClickReward);
     }
 #region 显示设置
