@@ -19,6 +19,7 @@ public class SeekRoutePointOneByOne : HAction
         root = _aiAgent.GetRoutePoints();
 
         targetPoint = root.transform.GetChild(currentIndex);
+        currentIndex = (currentIndex + 1) % root.transform.childCount;
 
         _aiAgent._botMoveAgent.MoveTo(targetPoint.position);
     }
