@@ -411,6 +411,7 @@ public class SelectLevelPage : PageBase
         {
             _stageSelected.lIndex = 1;
             _stageSelected.lType = LevelType.Normal;
+            _stageLevel = StageManager.Instance.GetStageLevelWithStageSelect(_stageSelected);
         }
 
         RefreshRaid();
