@@ -51,6 +51,12 @@ public class SellItemService
         int propId = int.Parse(id);
 
         int num = int.Parse(cnt);
+        if (num <= 0)
+        {
+            ret["ec"] = 10000;
+            DataManager.Instance.handleData(ret, true, false, succ, null);
+            return;
+        }
 
 
         //检查角色是否存在
