@@ -16,6 +16,7 @@ public class SetAttackTarget : HAction
 	{
         delay = _aiAgent._botAIConfig.fSeekEnemyTime;
         _startTime = Time.time;
+        isFindTarget = false;
         // Each decimal digit is a target type tried left to right. The default 21 tries the
         // nearest friendly forces first, then the local player.
         attackPriority = _aiAgent._botAIConfig.fAttackPriority;
