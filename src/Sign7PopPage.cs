@@ -149,7 +149,11 @@ public class Sign7PopPage : PopPageBase
 		if (playerModuleStatus == null)
 		{
 			Sign7PopPage.Write(new DateTime(1970, 1, 1), 0);
-			Sign7PopPage.Read();
+			playerModuleStatus = UserRoleManager.Instance.GetPlayerModuleStatus(100);
+			if (playerModuleStatus == null)
+			{
+				return null;
+			}
 		}
 		return playerModuleStatus.int1.ToString() + "/" + playerModuleStatus.int2.ToString() + "/" + playerModuleStatus.int3.ToString() + "/" + playerModuleStatus.int4.ToString();
 	}
