@@ -114,8 +114,9 @@ public class SkillFlyPoisonAtk : HSkillRoutine
         GameObject skillItem = PoolUtils.Spawn(skillPrefab, _startPoint, Quaternion.identity, EPoolType.Effect);
 
         LineMoveToAtkController controller = skillItem.GetComponent<LineMoveToAtkController>();
-        // A prefab without LineMoveToAtkController goes straight back to the pool.
-        if (controller == null)
+        // A prefab without LineMoveToAtkController, or a target gone during the delay, goes straight
+        // back to the pool.
+        if (controller == null || _skillTarget == null)
         {
             PoolUtils.Despawn(skillItem, EPoolType.Effect);
             return;
