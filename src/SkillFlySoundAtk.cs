@@ -65,7 +65,10 @@ public class SkillFlySoundAtk : HSkillRoutine
         if (skillPrepareEffect != null)
         {
             // Captured at prepare; the blast lands here even if the target moves.
-            _targetPosition = _skillTarget.transform.position;
+            if (_skillTarget != null)
+                _targetPosition = _skillTarget.transform.position;
+            else
+                _targetPosition = ActorManager.Instance.LocalPlayer.transform.position;
 
             GameObject effectObj = PoolUtils.Spawn(skillPrepareEffect, GetSkillStartPoint().position, Quaternion.identity, EPoolType.Effect);
 
