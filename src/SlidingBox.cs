@@ -19,9 +19,9 @@ public class SlidingBox : MonoBehaviour {
 	public float f;
 
 	public void Start () {
-		// Cells is how many cells the strip can scroll past beyond the visible CellCount. It must
-		// be positive, or Celln below becomes infinite or negative.
-		Cells = sbox.slidBoxContent.transform.childCount - CellCount;
+		// Cells is how many cells the strip can scroll past beyond the visible CellCount, at least
+		// 1, so Celln below stays finite and positive when every cell fits in view.
+		Cells = Mathf.Max(1, sbox.slidBoxContent.transform.childCount - CellCount);
 		// Normalized scroll distance per cell, with padding and spacing scaled by 0.001. For
 		// example, 8 children, CellCount 4, padding 10 and spacing 20 give (1 + 0.01 + 0.02) / 4 =
 		// 0.2575.
