@@ -20,6 +20,8 @@ public class SpecialActionEndService
 
 	private static SpecialActionEndService _instance = null;
 
+	private static System.Random dropRandom = new System.Random ();
+
 	public void stageEnd (Dictionary<string, string> requestParam, Action<JsonData> succ, Action<int> fail = null, Action<int> sysFail = null)
 	{
 		JsonData returnData = new JsonData ();
@@ -522,7 +524,7 @@ public class SpecialActionEndService
 		int type = props.type;
 		if (random) {
 			float propChange = System.Convert.ToSingle (reward [1]);
-			System.Random rd2 = new System.Random ();
+			System.Random rd2 = dropRandom;
 			double randomValue = rd2.NextDouble ();
 			if (randomValue >= propChange) {
 				return null;
@@ -594,8 +596,8 @@ public class SpecialActionEndService
 			returnValue ["id"] = realId;
 			returnValue ["rev"] = 0;
 			T_PlayerMaterial junkTemp = null;
-			if (materialDic.ContainsKey (reward [0])) {
-				materialDic.TryGetValue (reward [0], out junkTemp);
+			if (materialDic.ContainsKey (realId.ToString ())) {
+				materialDic.TryGetValue (realId.ToString (), out junkTemp);
 			} else {
 				junkTemp = DAO<T_PlayerMaterial>.GetInfoWithCondition (Constant.tbl_player_material, new object[]{ "player_id",playerId,"prop_id",realId });
 			}
@@ -607,8 +609,8 @@ public class SpecialActionEndService
 				junkTemp.Prop_id = realId;
 				junkTemp.Count = count;
 			}
-			if (!materialDic.ContainsKey (reward [0]))
-				materialDic.Add (reward [0], junkTemp);
+			if (!materialDic.ContainsKey (realId.ToString ()))
+				materialDic.Add (realId.ToString (), junkTemp);
 		} else if (type == Constant.random_weapon_from_lootItem) {
 			// Only the first loot item is used. Prop type 1 yields count new weapons and type 12
 			// yields count new skills, each stored under its generated id.
