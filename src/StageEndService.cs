@@ -671,8 +671,8 @@ public class StageEndService
 						awardsData ["rev"] = 0;
 						T_PlayerMaterial pmm = null;
 			
-						if (materialDic.ContainsKey (wards1 [0])) {
-								materialDic.TryGetValue (wards1 [0], out pmm);
+						if (materialDic.ContainsKey (random_id.ToString ())) {
+								materialDic.TryGetValue (random_id.ToString (), out pmm);
 						} else {
 								pmm = DAO<T_PlayerMaterial>.GetInfoWithCondition (Constant.tbl_player_material, new object[]{"player_id",playerId,"prop_id",random_id});
 						}
@@ -684,8 +684,8 @@ public class StageEndService
 								pmm.Prop_id = random_id;
 								pmm.Count = value;
 						}
-						if (!materialDic.ContainsKey (wards1 [0])) {
-								materialDic.Add (wards1 [0], pmm);
+						if (!materialDic.ContainsKey (random_id.ToString ())) {
+								materialDic.Add (random_id.ToString (), pmm);
 						}
 				} else if (type_ == Constant.random_weapon_from_lootItem) {
 						// Only the first loot entry returned is used.
@@ -713,7 +713,7 @@ public class StageEndService
 												T_PlayerWeapon playerWeaponS1 = ServiceUtil.Instance.generateWeaponByWeaponIdAndPropsrev (playerId, currentId, rev);
 												weaponDic.Add (Convert.ToString (playerWeaponS1.id), playerWeaponS1);
 										}
-								} else if (type_ == 12) {
+								} else if (type2 == 12) {
 										//技能
 										PropsRev rev = DAO<PropsRev>.GetInfoWithCondition ("PropsRev", new object[]{"id",currentRev});
 										if (rev == null) {
