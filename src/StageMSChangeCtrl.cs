@@ -328,7 +328,7 @@ public class StageMSChangeCtrl : MonoBehaviour {
 				if (HotUpdate.DownLoadManager.Instance.downLoadingProgress == null) {
 					HotUpdate.DownLoadManager.Instance.downLoadingProgress = OnProgress;
 				}
-				if (HotUpdate.DownLoadManager.Instance.downLoadComplete == null) {
+				if (HotUpdate.DownLoadManager.Instance.oneFileDownloadComplete == null) {
 					HotUpdate.DownLoadManager.Instance.oneFileDownloadComplete = OnComplete;
 				}
 
