@@ -800,9 +800,8 @@ public class StagePropertyPage : MonoBehaviour
                 StorageManager.Instance.ReqItemSkillChange(propinfo.id, UserRoleManager.Instance.userRoleInfo.srvData.id, SurvivalModePage.pos + 1, defaultnum, () =>
                 {
                     IsFirst = true;
-                    // Passes item.item1_id as the third slot whatever pos is, and item may still
-                    // be null here.
-                    Calcbearload(UserRoleManager.Instance.userRoleInfo.srvData.primarySkill, UserRoleManager.Instance.userRoleInfo.srvData.secondarySkill, item.item1_id);
+                    // Recomputes from the three slot ids now held on the server.
+                    Calcbearload(UserRoleManager.Instance.userRoleInfo.srvData.primarySkill, UserRoleManager.Instance.userRoleInfo.srvData.secondarySkill, UserRoleManager.Instance.userRoleInfo.srvData.tertiaryskill);
                     leftctrl.RefreshUI(false);
                     RefreshWeight();
                     flushtakenumber();
@@ -862,7 +861,7 @@ public class StagePropertyPage : MonoBehaviour
                 // Integer division rounds down, so leftover weight smaller than one unit is
                 // ignored. A negative bearload from an overloaded stage gives num 0 or less. A
                 // unit weight of 0 throws DivideByZeroException.
-                bearload = StageBearload - (props2.weight * info.equipedCount + props3.weight * PropInfo3.equipedCount);
+                bearload = StageBearload - (props2.weight * (info != null ? info.equipedCount : 0) + props3.weight * (PropInfo3 != null ? PropInfo3.equipedCount : 0));
                 num = bearload / props.weight;
                 if (PropInfo != null)
                 {
@@ -878,7 +877,7 @@ public class StagePropertyPage : MonoBehaviour
             }
             if (SurvivalModePage.pos == 1)
             {
-                bearload = StageBearload - (props.weight * PropInfo.equipedCount + props3.weight * PropInfo3.equipedCount);
+                bearload = StageBearload - (props.weight * (PropInfo != null ? PropInfo.equipedCount : 0) + props3.weight * (PropInfo3 != null ? PropInfo3.equipedCount : 0));
                 num = bearload / props2.weight;
                 if (info != null)
                 {
@@ -895,7 +894,7 @@ public class StagePropertyPage : MonoBehaviour
             }
             if (SurvivalModePage.pos == 2)
             {
-                bearload = StageBearload - (props.weight * PropInfo.equipedCount + props2.weight * info.equipedCount);
+                bearload = StageBearload - (props.weight * (PropInfo != null ? PropInfo.equipedCount : 0) + props2.weight * (info != null ? info.equipedCount : 0));
                 num = bearload / props3.weight;
                 if (PropInfo3 != null)
                 {
@@ -910,7 +909,7 @@ public class StagePropertyPage : MonoBehaviour
                 }
             }
 
-            weight = props2.weight * info.equipedCount + props.weight * PropInfo.equipedCount + props3.weight * PropInfo3.equipedCount;
+            weight = props2.weight * (info != null ? info.equipedCount : 0) + props.weight * (PropInfo != null ? PropInfo.equipedCount : 0) + props3.weight * (PropInfo3 != null ? PropInfo3.equipedCount : 0);
         }
         // When the current slot's own item is missing from Props, num is left at its old value for
         // that branch.
@@ -920,7 +919,7 @@ public class StagePropertyPage : MonoBehaviour
             StorageManager.Instance.consumableDict.TryGetValue(props3.id, out PropInfo3);
             if (SurvivalModePage.pos == 0)
             {
-                bearload = StageBearload - (props3.weight * PropInfo3.equipedCount);
+                bearload = StageBearload - (props3.weight * (PropInfo3 != null ? PropInfo3.equipedCount : 0));
                 num = bearload / props.weight;
                 if (PropInfo != null)
                 {
@@ -936,7 +935,7 @@ public class StagePropertyPage : MonoBehaviour
             }
             if (SurvivalModePage.pos == 2)
             {
-                bearload = StageBearload - (props.weight * PropInfo.equipedCount);
+                bearload = StageBearload - (props.weight * (PropInfo != null ? PropInfo.equipedCount : 0));
                 num = bearload / props3.weight;
                 if (PropInfo3 != null)
                 {
@@ -950,7 +949,7 @@ public class StagePropertyPage : MonoBehaviour
                     num = 0;
                 }
             }
-            weight = props.weight * PropInfo.equipedCount + props3.weight * PropInfo3.equipedCount;
+            weight = props.weight * (PropInfo != null ? PropInfo.equipedCount : 0) + props3.weight * (PropInfo3 != null ? PropInfo3.equipedCount : 0);
         }
         if (props == null && props2 != null && props3 != null)
         {
@@ -958,7 +957,7 @@ public class StagePropertyPage : MonoBehaviour
             StorageManager.Instance.consumableDict.TryGetValue(props3.id, out PropInfo3);
             if (SurvivalModePage.pos == 2)
             {
-                bearload = StageBearload - (info.equipedCount * props2.weight);
+                bearload = StageBearload - ((info != null ? info.equipedCount : 0) * props2.weight);
                 num = bearload / props3.weight;
                 if (PropInfo3 != null)
                 {
@@ -974,7 +973,7 @@ public class StagePropertyPage : MonoBehaviour
             }
             if (SurvivalModePage.pos == 1)
             {
-                bearload = StageBearload - (PropInfo3.equipedCount * props3.weight);
+                bearload = StageBearload - ((PropInfo3 != null ? PropInfo3.equipedCount : 0) * props3.weight);
                 num = bearload / props2.weight;
                 if (info != null)
                 {
@@ -988,7 +987,7 @@ public class StagePropertyPage : MonoBehaviour
                     num = 0;
                 }
             }
-            weight = props2.weight * info.equipedCount + props3.weight * PropInfo3.equipedCount;
+            weight = props2.weight * (info != null ? info.equipedCount : 0) + props3.weight * (PropInfo3 != null ? PropInfo3.equipedCount : 0);
         }
         if (props != null && props2 != null && props3 == null)
         {
@@ -996,7 +995,7 @@ public class StagePropertyPage : MonoBehaviour
             StorageManager.Instance.consumableDict.TryGetValue(props.id, out PropInfo);
             if (SurvivalModePage.pos == 1)
             {
-                bearload = StageBearload - (PropInfo.equipedCount * props.weight);
+                bearload = StageBearload - ((PropInfo != null ? PropInfo.equipedCount : 0) * props.weight);
                 num = bearload / props2.weight;
                 if (info != null)
                 {
@@ -1015,7 +1014,7 @@ public class StagePropertyPage : MonoBehaviour
             }
             if (SurvivalModePage.pos == 0)
             {
-                bearload = StageBearload - (info.equipedCount * props2.weight);
+                bearload = StageBearload - ((info != null ? info.equipedCount : 0) * props2.weight);
                 num = bearload / props.weight;
                 if (PropInfo != null)
                 {
@@ -1030,7 +1029,7 @@ public class StagePropertyPage : MonoBehaviour
                 }
             }
 
-            weight = props2.weight * info.equipedCount + props.weight * PropInfo.equipedCount;
+            weight = props2.weight * (info != null ? info.equipedCount : 0) + props.weight * (PropInfo != null ? PropInfo.equipedCount : 0);
         }
         if (props != null && props2 == null && props3 == null)
         {
@@ -1053,7 +1052,7 @@ public class StagePropertyPage : MonoBehaviour
 
             }
 
-            weight = props.weight * PropInfo.equipedCount;
+            weight = props.weight * (PropInfo != null ? PropInfo.equipedCount : 0);
         }
         if (props == null && props2 != null && props3 == null)
         {
@@ -1074,7 +1073,7 @@ public class StagePropertyPage : MonoBehaviour
                     num = 0;
                 }
             }
-            weight = props2.weight * info.equipedCount;
+            weight = props2.weight * (info != null ? info.equipedCount : 0);
         }
         if (props == null && props2 == null && props3 != null)
         {
@@ -1095,7 +1094,7 @@ public class StagePropertyPage : MonoBehaviour
                     num = 0;
                 }
             }
-            weight = props3.weight * PropInfo3.equipedCount;
+            weight = props3.weight * (PropInfo3 != null ? PropInfo3.equipedCount : 0);
         }
         if (props == null && props2 == null && props3 == null)
         {
