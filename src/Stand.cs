@@ -22,8 +22,8 @@ public class Stand : HCanInterruptAction
 
     public override TaskStatus OnUpdate()
     {
-        // An alert, firing, Aim or an event ends standing with Success. canRandomIdle is never set
-        // back to true, so random idles stay off afterwards.
+        // An alert, firing, Aim or an event ends standing early with Success; otherwise it succeeds
+        // after duration. canRandomIdle is never set back to true, so random idles stay off afterwards.
         if (CheckEventCondition() || _aiAgent.WarningTriger || _aiAgent.IsFiring || _aiAgent.StateMech.CurrentState == AI_STATE.Aim)
         {
             canRandomIdle = false;
@@ -34,6 +34,10 @@ public class Stand : HCanInterruptAction
         {
             _aiAgent.StateMech.SetNextState(AI_STATE.RandomIdle, true);
             time = Time.time + UnityEngine.Random.Range(1, 10) + 6;
+        }
+        if (Time.time - startTime >= duration)
+        {
+            return TaskStatus.Success;
         }
         return TaskStatus.Running;
     }
