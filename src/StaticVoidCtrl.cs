@@ -141,7 +141,7 @@ public static class StaticVoidCtrl
                 }
                 float sumTime = 0;
                 //更具生命周期来播放粒子特效
-                if (itemParticleSystem.emission.rateOverDistanceMultiplier <= 0)
+                if (itemParticleSystem.emission.rateOverTimeMultiplier <= 0 && itemParticleSystem.emission.rateOverDistanceMultiplier <= 0)
                 {
                     // Delay plus lifetime. For example, delay 0.2 and lifetime 1.5 give 1.7.
                     sumTime = itemParticleSystem.main.startDelayMultiplier + itemParticleSystem.main.startLifetimeMultiplier;
