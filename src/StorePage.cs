@@ -31,7 +31,7 @@ using UnityEngine.UI;
 			if (options.Length > 0)
 			{
 				_curBtnTag = (int)options[0];
-				_curSubPageParam = options[1];
+				_curSubPageParam = options.Length > 1 ? options[1] : null;
 			}
 			else
 			{
