@@ -71,6 +71,12 @@ public class SurvivalModePageWidget : WidgetBase
     private void OnDisable()
     {
         DetachEvent();
+        if (_isChanging)
+        {
+            // Unity stops the slide coroutine on disable; settle the panel and accept new requests.
+            _isChanging = false;
+            _rectTrans.anchoredPosition = midPosition;
+        }
     }
 
 
