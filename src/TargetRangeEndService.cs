@@ -10,6 +10,8 @@ public class TargetRangeEndService
     /// </summary>
     private static TargetRangeEndService _instance = null;
 
+    private static System.Random _random = new System.Random();
+
     public static TargetRangeEndService Instance
     {
         get
@@ -682,7 +684,7 @@ public class TargetRangeEndService
         {
             //需要随机概率
             float randomF = Convert.ToSingle(parr1[1]);
-            System.Random r = new System.Random();
+            System.Random r = _random;
             double rateD = r.NextDouble();
             if (rateD >= randomF)
             {
@@ -793,9 +795,9 @@ public class TargetRangeEndService
             ss["id"] = randomId;
             ss["rev"] = 0;
             T_PlayerMaterial ypm = null;
-            if (materialDic.ContainsKey(parr1[0]))
+            if (materialDic.ContainsKey(randomId.ToString()))
             {
-                materialDic.TryGetValue(parr1[0], out ypm);
+                materialDic.TryGetValue(randomId.ToString(), out ypm);
             }
             else
             {
@@ -812,9 +814,9 @@ public class TargetRangeEndService
                 ypm.Prop_id = randomId;
                 ypm.Count = num;
             }
-            if (!materialDic.ContainsKey(parr1[0]))
+            if (!materialDic.ContainsKey(randomId.ToString()))
             {
-                materialDic.Add(parr1[0], ypm);
+                materialDic.Add(randomId.ToString(), ypm);
             }
         }
         else if (Constant.random_weapon_from_lootItem == type)
