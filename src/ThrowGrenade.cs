@@ -63,7 +63,7 @@ public class ThrowGrenade : HCanInterruptAction
             return TaskStatus.Failure;
         }
 
-        return TaskStatus.Success;
+        return TaskStatus.Running;
     }
 
     public override void OnEnd()
