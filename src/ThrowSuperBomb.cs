@@ -208,6 +208,10 @@ public class ThrowSuperBomb : HSkillRoutine {
         {
            // A missing grenade is rebuilt, and the target re-aimed, before release.
            PrepareCast();
+           if (null == _ball)
+           {
+               return;
+           }
         }
         if((_owner as AIBehaviorAgent).BSndEffect != null)
         {
