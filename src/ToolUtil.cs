@@ -67,6 +67,8 @@ public class ToolUtil
         return (int)((DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds / 1000);
     }
 
+    private static readonly System.Random s_random = new System.Random();
+
     /// <summary>
     /// 随机掉落触发
     /// </summary>
@@ -76,14 +78,14 @@ public class ToolUtil
     {
         int som = 1000;
 
-        System.Random r = new System.Random();
+        System.Random r = s_random;
         int rateSom = 0;
 
         int[] hitRate = new int[rate.Length];
         for(int i = 0;i<rate.Length;i++)
         {
             // Rates are scaled to thousandths: "0.25" becomes 250.
-            int num = (int)(float.Parse(rate[i])*som);
+            int num = (int)(float.Parse(rate[i], System.Globalization.CultureInfo.InvariantCulture)*som);
             hitRate[i] = num;
             rateSom += num;
         }
@@ -120,7 +122,7 @@ public class ToolUtil
         {
             return min;
         }
-        System.Random r = new System.Random();
+        System.Random r = s_random;
         r.Next(min, max+1);
         // The upper bound is max+1, so both min and max can be returned.
         int hitRate = r.Next(min, max+1);
