@@ -20,12 +20,14 @@ public class TopupGiftWidget : MonoBehaviour
 
     public void FadeIn()
     {
+        StopAllCoroutines();
         group.alpha = 0;
         StartCoroutine(FadeInAni());
     }
 
     public void FadeOut()
     {
+        StopAllCoroutines();
         StartCoroutine(FadeOutAni());
     }
 
