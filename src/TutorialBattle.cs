@@ -90,6 +90,7 @@ public class TutorialBattle:TutorialPhaseBase
             tutorialExcute.transform.SetAsLastSibling();
             GlobalMiscData.TutorialPhase = TutorialPhase.TutorialSkillSecond;
             this.Close();
+            UnRegEvent();
         }
     }
 }
