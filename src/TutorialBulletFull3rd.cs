@@ -50,6 +50,7 @@ public class TutorialBulletFull3rd : TutorialPhaseBase
         }
         PVEUIManager.Instance.InitItems(player.AcOwner.ConfigData.skills);
         GameEventFuction = new PVEGameEvents.GameEventHandler(OnGameEnd);
+        PVEGameEvents.Instance.OnGameWin += GameEventFuction;
         // Emptied after InitItems, so the skill UI stays built while the config holds no skills.
         player.AcOwner.ConfigData.skills.Clear();
         PVEUIManager.Instance.control.P2.gameObject.SetActive(false);
