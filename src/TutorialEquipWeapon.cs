@@ -25,7 +25,7 @@ public class TutorialEquipWeapon : TutorialPhaseBase {
         UnityEngine.UI.Button[] componentsInChildren = this.pb.GetComponentsInChildren<UnityEngine.UI.Button>();
         for (int i = 0; i < componentsInChildren.Length; i++) {
             TutorialEvent tutorialEvent = componentsInChildren[i].gameObject.GetComponent<TutorialEvent>();
-            if (this.te == null) {
+            if (tutorialEvent == null) {
                 componentsInChildren[i].gameObject.AddComponent<TutorialEvent>();
             }
         }
@@ -61,7 +61,7 @@ public class TutorialEquipWeapon : TutorialPhaseBase {
         UnityEngine.UI.Button[] componentsInChildren = page.GetComponentsInChildren<UnityEngine.UI.Button>();
         for (int i = 0; i < componentsInChildren.Length; i++) {
             TutorialEvent tutorialEvent = componentsInChildren[i].gameObject.GetComponent<TutorialEvent>();
-            if (this.te == null) {
+            if (tutorialEvent == null) {
                 componentsInChildren[i].gameObject.AddComponent<TutorialEvent>();
             }
         }
@@ -119,7 +119,7 @@ public class TutorialEquipWeapon : TutorialPhaseBase {
         UnityEngine.UI.Button[] componentsInChildren = this.pb.GetComponentsInChildren<UnityEngine.UI.Button>();
         for (int i = 0; i < componentsInChildren.Length; i++) {
             TutorialEvent tutorialEvent = componentsInChildren[i].gameObject.GetComponent<TutorialEvent>();
-            if (this.te == null) {
+            if (tutorialEvent == null) {
                 componentsInChildren[i].gameObject.AddComponent<TutorialEvent>();
             }
         }
