@@ -115,6 +115,7 @@ public class TutorialSkillThird : TutorialPhaseBase
             case 3:
                 // Clearing FTime stops Update from re-freezing time.
                 FTime = false;
+                Time.timeScale = 1;
                 tutorialExcute.HideMask();
                 // Skills are cleared once the last step is done.
                 player.AcOwner.ConfigData.skills.Clear();
