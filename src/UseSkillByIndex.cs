@@ -77,10 +77,10 @@ public class UseSkillByIndex : HCanInterruptAction
                     return TaskStatus.Running;
                 }
 
-                // Out of range fails regardless of the flag.
+                // Out of range fails only with the flag on; otherwise the task waits for range.
                 if (!_aiAgent._weaponManager.SkillList[skillIndex.Value].IsInSkillRange())
                 {
-                    return TaskStatus.Failure;
+                    return OnlyReportFailureOnOutofRange ? TaskStatus.Failure : TaskStatus.Running;
                 }
 
                 // While CanUseSkillByIndex is false, the task retries every update.
