@@ -331,6 +331,9 @@ public class UserInforWidget : MonoBehaviour
 		StopCoroutine ("EPAni");
 		int CurEP = (int)options [0];
 		int LastEp = (int)options [1];
+		// Energy can pass the pip count (bought energy goes over the cap); the pips show up to it.
+		CurEP = Mathf.Min (CurEP, EpImage.Length);
+		LastEp = Mathf.Min (LastEp, EpImage.Length);
 		// The flag is true when stamina rose.
 		bool isDown = true;
 		if (CurEP - LastEp > 0) {
