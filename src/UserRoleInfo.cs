@@ -83,7 +83,7 @@ public class UserRoleInfo : RoleBase {
 		
 	/// <summary>
 	/// Each loop step reads the ActorUpgrade row for the level reached so far. It stops at the
-	/// first missing row or the first row whose exp is above the amount just added. The number of
+	/// first missing row or the first row whose exp is above the total exp. The number of
 	/// rows passed is added to lv, then the base hp and def are switched to the new level.
 	/// </summary>
 	public void AddExp(int exp)
@@ -97,7 +97,7 @@ public class UserRoleInfo : RoleBase {
 			if (null == info)
 				break;
 
-			if (exp < info.exp)
+			if (srvData.exp < info.exp)
 				break;
 
 			cnt++;
