@@ -155,10 +155,10 @@ public class WaitUseSkill : HAction {
                     SwitchNextState(UseSkillState.Finish, 0f);
                 }
 
-                // Availability is checked with the inspector skillType, while the skill used is
-                // _currentSkillType. While the skill is unavailable, the task stays here and
+                // Availability is checked with _currentSkillType, the same skill that is
+                // used. While the skill is unavailable, the task stays here and
                 // retries every frame until the time limit.
-                if (_aiAgent.CanUseSkillByType((SkillType)skillType)) {
+                if (_aiAgent.CanUseSkillByType((SkillType)_currentSkillType)) {
                     switch (_currentSkillType) {
                         case UseSkillType.Grenade:
                         case UseSkillType.Poison:
