@@ -88,6 +88,12 @@ public class WeaponComponentUpgradeService {
         }
 
         WeaponPartInfo wpi_entity = DAO<WeaponPartInfo>.GetInfoWithCondition("WeaponPartInfo", new object[] { "id", upgardeId });
+        if (wpi_entity == null)
+        {
+            data["ec"] = 401;
+            DataManager.Instance.handleData(data, true, false, succ);
+            return;
+        }
         if (wpi_entity.Level >= 6)
         {
             data["ec"] = 405;
