@@ -325,16 +325,17 @@ public class WeaponDisplayPage : PageBase
     /// </summary>
     public void StartRotate()
     {
+        DOTween.Kill(this, false);
         TweenSettingsExtensions.OnComplete<TweenerCore<Vector3, Vector3, VectorOptions>>(DOTween.To(() => _rotate[a].eulerAngles, delegate (Vector3 temp)
         {
             _rotate[a].eulerAngles = temp;
-        }, new Vector3(0f, angles, 0f), time), delegate
+        }, new Vector3(0f, angles, 0f), time).SetId(this), delegate
         {
             _rotate[a].eulerAngles = new Vector3(0f, 0f, 0f);
             TweenSettingsExtensions.OnComplete<TweenerCore<Vector3, Vector3, VectorOptions>>(DOTween.To(() => _rotate[a].eulerAngles, delegate (Vector3 temp)
             {
                 _rotate[a].eulerAngles = temp;
-            }, new Vector3(0f, 0f, 0f), WaiteTime), delegate
+            }, new Vector3(0f, 0f, 0f), WaiteTime).SetId(this), delegate
             {
                 a++;
                 if (a == this._rotate.Length)
