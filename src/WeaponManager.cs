@@ -46,7 +46,7 @@ public class WeaponManager : FrameWork.Singleton<WeaponManager>
     public void Init()
     {
         List<WeaponInfo> TempWeaponAll = DAO<WeaponInfo>.GetAllInfos("WeaponInfo");
-        for (int i = 0; i < TempWeaponAll.Count - 1; i++)
+        for (int i = 0; i < TempWeaponAll.Count; i++)
         {
             if (TempWeaponAll[i].u_type == 0)
             {
@@ -276,11 +276,12 @@ public class WeaponManager : FrameWork.Singleton<WeaponManager>
     /// </summary>
     public bool IsWeaponCanUseForChapter(int weaponId,int chapterId)
     {
-        if (weaponId <= 0 && chapterId < 0)
+        if (weaponId <= 0 || chapterId < 0)
         {
             return false;
         }
-        WeaponInfo info = WeaponAll[weaponId];
+        WeaponInfo info;
+        WeaponAll.TryGetValue(weaponId, out info);
         return IsWeaponCanUseForChapter(info, chapterId);
     }
 
@@ -581,6 +582,7 @@ public class WeaponManager : FrameWork.Singleton<WeaponManager>
                 WeaponOff[(WeaponType)wd.weaponInfo.type] = null;
             }
         }
+        WeaponLock.Remove(wd.weaponInfo.id);
         // The locked-type arrays are rebuilt before the UI event, so listeners see the new lists.
         UpdateLockWeaponInfo();
         EventDispatcher.SendEvent(UIEventKeyDef.Data_Weapon_Unlock_Change, wd);
