@@ -768,6 +768,10 @@ public class WeaponPartInfoPage : PageBase {
             }
                     //过滤出最大的威力数
             List<WeaponPartInfo> tempMinpower = allWdt.FindAll(p => p.fire_growth == maxpower);
+            if (tempMinpower.Count == 0)
+            {
+                return 1;//没有可升级的部件时显示第一个部件
+            }
             if (tempMinpower.Count > 1)
             {
                 //如果数量大于1，说明有威力数相等的存在，这时候需要跳到金币中进行比较
