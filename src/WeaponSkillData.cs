@@ -68,7 +68,7 @@ public class WeaponSkillData : WeaponData
     /// </summary>
     public static WeaponSkillData GetMaxLvWeaponDataWithId(int weaponId, int revId, int appraise)
     {
-        int star = DAO<WeaponInfo>.GetById(weaponId).star_max;
+        int star = DAO<WeaponInfo>.GetById(DAO<SkillBase>.GetById(weaponId).weaponId).star_max;
         int maxWeaponLv = DAO<WeaponStar>.GetById(star).weapon_lv_max;
         SkillSrvData srvData = new SkillSrvData();
         srvData.id = 0;
