@@ -31,8 +31,8 @@ public class ZombieSkill_bomb : HSkillRoutine {
     }
 
     public override void Cast(Vector3 destPos) {
-        if (!CanUse()) {
-            // When the skill can be used, this override does nothing.
+        if (CanUse()) {
+            // When the skill can be used, it is cast with no target.
             Cast((GameObject)null);
             return;
         }
