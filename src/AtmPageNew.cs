@@ -339,9 +339,11 @@ public class AtmPageNew : PopPageBase
             Debug.Log("购买111");
             animator.enabled = true;
             animator.Play(0);
-            // Reads the layer 0 clip straight after Play(0). Its length plus WaitTime sets the
-            // first delay.
-            float length = animator.GetCurrentAnimatorClipInfo(0)[0].clip.length;
+            // The animator takes the played state on its update, so it is updated at once before
+            // the layer 0 clip is read. Its length plus WaitTime sets the first delay.
+            animator.Update(0f);
+            AnimatorClipInfo[] clipInfos = animator.GetCurrentAnimatorClipInfo(0);
+            float length = clipInfos.Length > 0 ? clipInfos[0].clip.length : 0f;
             StartCoroutine(enumerator(length + WaitTime));
         }
         else
