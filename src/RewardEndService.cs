@@ -739,7 +739,7 @@ public class RewardEndService
 		
 		//防止客户端伪造概率
 		if (random) {
-			float rate = System.Convert.ToSingle(awardstring[1]);
+			float rate = System.Convert.ToSingle(awardstring[1], System.Globalization.CultureInfo.InvariantCulture);
 			System.Random ran = new System.Random();
 			double num1 = ran.NextDouble();
 			// NextDouble is in [0, 1), so a rate of 0.3 grants the item about 30% of the time, a

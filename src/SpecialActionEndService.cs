@@ -523,7 +523,7 @@ public class SpecialActionEndService
 		int count = System.Convert.ToInt32 (reward [2]);
 		int type = props.type;
 		if (random) {
-			float propChange = System.Convert.ToSingle (reward [1]);
+			float propChange = System.Convert.ToSingle (reward [1], System.Globalization.CultureInfo.InvariantCulture);
 			System.Random rd2 = dropRandom;
 			double randomValue = rd2.NextDouble ();
 			if (randomValue >= propChange) {

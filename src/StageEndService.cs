@@ -586,7 +586,7 @@ public class StageEndService
 				int value = Convert.ToInt32 (wards1 [2]);
 				int type_ = pp.type;
 				if (random) {
-						float rate = Convert.ToSingle (wards1 [1]);
+						float rate = Convert.ToSingle (wards1 [1], System.Globalization.CultureInfo.InvariantCulture);
 						System.Random rd = new System.Random ();
 						double i = rd.NextDouble ();
 						if (i >= rate) {

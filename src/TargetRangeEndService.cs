@@ -683,7 +683,7 @@ public class TargetRangeEndService
         if (random)
         {
             //需要随机概率
-            float randomF = Convert.ToSingle(parr1[1]);
+            float randomF = Convert.ToSingle(parr1[1], System.Globalization.CultureInfo.InvariantCulture);
             System.Random r = _random;
             double rateD = r.NextDouble();
             if (rateD >= randomF)

@@ -35,7 +35,7 @@ namespace Ixvovik
             off = new float[values.Length];
             for (int i = 0; i < off.Length; ++i)
             {
-                off[i] = Convert.ToSingle(values[i]);
+                off[i] = Convert.ToSingle(values[i], System.Globalization.CultureInfo.InvariantCulture);
             }
             return this;
         }
