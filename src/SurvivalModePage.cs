@@ -260,12 +260,12 @@ public class SurvivalModePage : PageBase
         // spins to 720 on y, which is two full turns, in `time` seconds. DOTween.To lerps the
         // Euler vector value itself, so the spin passes through every angle instead of taking the
         // shortest route to the same pose.
-        DOTween.To(() => _rotate[a].eulerAngles, (temp) => _rotate[a].eulerAngles = temp, new Vector3(0, angles, 0), time).OnComplete(() =>
+        DOTween.To(() => _rotate[a].eulerAngles, (temp) => _rotate[a].eulerAngles = temp, new Vector3(0, angles, 0), time).SetTarget(this).OnComplete(() =>
         {
             _rotate[a].eulerAngles = new Vector3(0, 0, 0);
             // This tween goes from 0 to 0, so it changes nothing and only acts as a pause of
             // WaiteTime seconds before moving on to the next transform.
-            DOTween.To(() => _rotate[a].eulerAngles, (temp) => _rotate[a].eulerAngles = temp, new Vector3(0, 0, 0), WaiteTime).OnComplete(() =>
+            DOTween.To(() => _rotate[a].eulerAngles, (temp) => _rotate[a].eulerAngles = temp, new Vector3(0, 0, 0), WaiteTime).SetTarget(this).OnComplete(() =>
             {
                 //图0>图1
                 a++;
@@ -489,6 +489,7 @@ public class SurvivalModePage : PageBase
 	{
 		base.OnExit ();
 		DetachEvent();
+		DOTween.Kill(this);
 	}
 
 	void OnDestroy()
