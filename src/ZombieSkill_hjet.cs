@@ -103,6 +103,10 @@ public class ZombieSkill_hjet : HSkillRoutine
         if (_jet == null)
         {
             PrepareCast();
+            if (_jet == null)
+            {
+                return;
+            }
         }
 
         GrenadeController controller = _jet.GetComponent<GrenadeController>();
