@@ -30,7 +30,7 @@ public class TutorialBlackListMode : TutorialPhaseBase {
             UnityEngine.UI.Button[] componentsInChildren = this.pb.GetComponentsInChildren<UnityEngine.UI.Button>();
             for (int i = 0; i < componentsInChildren.Length; i++) {
                 TutorialEvent tutorialEvent = componentsInChildren[i].gameObject.GetComponent<TutorialEvent>();
-                if (this.te == null) {
+                if (tutorialEvent == null) {
                     componentsInChildren[i].gameObject.AddComponent<TutorialEvent>();
                 }
             }
@@ -83,7 +83,7 @@ public class TutorialBlackListMode : TutorialPhaseBase {
         UnityEngine.UI.Button[] componentsInChildren = page.GetComponentsInChildren<UnityEngine.UI.Button>();
         for (int i = 0; i < componentsInChildren.Length; i++) {
             TutorialEvent tutorialEvent = componentsInChildren[i].gameObject.GetComponent<TutorialEvent>();
-            if (this.te == null) {
+            if (tutorialEvent == null) {
                 componentsInChildren[i].gameObject.AddComponent<TutorialEvent>();
             }
         }

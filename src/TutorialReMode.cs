@@ -35,7 +35,7 @@ public class TutorialReMode : TutorialPhaseBase {
             UnityEngine.UI.Button[] componentsInChildren = this.pb.GetComponentsInChildren<UnityEngine.UI.Button>();
             for (int i = 0; i < componentsInChildren.Length; i++) {
                 TutorialEvent tutorialEvent = componentsInChildren[i].gameObject.GetComponent<TutorialEvent>();
-                if (this.te == null) {
+                if (tutorialEvent == null) {
                     componentsInChildren[i].gameObject.AddComponent<TutorialEvent>();
                 }
             }
