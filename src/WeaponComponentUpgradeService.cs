@@ -407,7 +407,7 @@ public class WeaponStarUpgradeService
 			wid=pse_entity.skillId;
 			star=pse_entity.star;
 		}
-		WeaponInfo wi_entity = DAO<WeaponInfo>.GetById(wid);
+		WeaponInfo wi_entity = DAO<WeaponInfo>.GetById(weaponType == 1 ? DAO<SkillBase>.GetById(wid).weaponId : wid);
 		
 		if(wi_entity == null)
 		{
