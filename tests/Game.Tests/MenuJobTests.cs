@@ -131,7 +131,8 @@ public class MenuJobTests
         Assert.Equal(0, LocalDataManager.Instance.GetSettingMusicState());
     }
 
-    // Cloud save from the main menu writes the player's tables to the snapshot; loading it back restores them.
+    // Cloud save from the main menu writes the player's tables to the snapshot; loading it back restores them, and a
+    // snapshot that does not parse changes nothing.
     [Fact]
     public void CloudSaveAndLoad()
     {
@@ -140,6 +141,11 @@ public class MenuJobTests
         TestGame.Run(0.5f);
         Assert.Contains("player_money", SdkStandIn.PlayGames.LoadSnapshot(Application.persistentDataPath));
         SpendEp(10);
+        CloudSaveService.Instance.LoadDate();
+        TestGame.Run(1f);
+        Assert.Equal(30, Player.ep);
+        // A snapshot that does not parse leaves the player's tables as they are.
+        System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, "cloud_snapshot.json"), "not json");
         CloudSaveService.Instance.LoadDate();
         TestGame.Run(1f);
         Assert.Equal(30, Player.ep);
@@ -351,6 +357,8 @@ public class MenuJobTests
         TestGame.Run(0.3f);
         Assert.Equal(200001, Force.Secondaryskill);
         Assert.Equal(0, DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", "player_id", 39, "prop_id", 3002).Equiped);
+        var equipped = DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", "player_id", 39, "prop_id", 200001);
+        Assert.Equal(equipped.Count, equipped.EquipedCount);
         Assert.Equal(Localization.Instance.GetText(DAO<PurchaseItem>.GetById(200001).name), pop.item2Name.text);
     }
 
