@@ -88,6 +88,12 @@ public class WeaponComponentUpgradeService {
         }
 
         WeaponPartInfo wpi_entity = DAO<WeaponPartInfo>.GetInfoWithCondition("WeaponPartInfo", new object[] { "id", upgardeId });
+        if (wpi_entity == null)
+        {
+            data["ec"] = 401;
+            DataManager.Instance.handleData(data, true, false, succ);
+            return;
+        }
         if (wpi_entity.Level >= 6)
         {
             data["ec"] = 405;
@@ -401,7 +407,7 @@ public class WeaponStarUpgradeService
 			wid=pse_entity.skillId;
 			star=pse_entity.star;
 		}
-		WeaponInfo wi_entity = DAO<WeaponInfo>.GetById(wid);
+		WeaponInfo wi_entity = DAO<WeaponInfo>.GetById(weaponType == 1 ? DAO<SkillBase>.GetById(wid).weaponId : wid);
 		
 		if(wi_entity == null)
 		{
