@@ -130,12 +130,12 @@ public class AchievementsPopPage : PopPageBase {
 			JewelAni.gameObject.SetActive (true);
 		}else{
 			int gold = (int)options [0];
-			int Jlel = (int)options [1];
+			int jewel = (int)options [1];
 			if(gold != 0){
 				Add(900001 , 0 , gold);
 			}
-			if(Jlel != 0){
-				Add(900002 , 0 , Jlel);
+			if(jewel != 0){
+				Add(900002 , 0 , jewel);
 			}
 			for (int i = 0; i < CoinAni.transform.childCount; i++) {
 				if(i == 0){
@@ -153,7 +153,7 @@ public class AchievementsPopPage : PopPageBase {
 			if(gold != 0){
 				CoinAni.gameObject.SetActive (true);
 			}
-			if(Jlel != 0){
+			if(jewel != 0){
 				JewelAni.gameObject.SetActive (true);
 			}
 		}
@@ -228,7 +228,7 @@ public class AchievementsPopPage : PopPageBase {
 		}
 		if (_DailyData != null) {
 			bool gold = false;
-			bool Jlel = false;
+			bool jewel = false;
 			_imgIcon.overrideSprite = ResUtil.GetAchievementIcon (_DailyData.icon);
 			T_PlayerDailyTask pd = DAO<T_PlayerDailyTask>.GetInfoWithCondition ("player_daily_task", "task_id", _DailyData.id);
 			// The daily reward is doubled when Param3 is non-zero. For example, item1_num 50 shows
@@ -242,7 +242,7 @@ public class AchievementsPopPage : PopPageBase {
 					gold = true;
 				}
 				if (_DailyData.item1_id == 900002) {
-					Jlel = true;
+					jewel = true;
 				}
 
 				Add (_DailyData.item1_id, _DailyData.item1_rev_id, _DailyData.item1_num * Times);
@@ -252,7 +252,7 @@ public class AchievementsPopPage : PopPageBase {
 					gold = true;
 				}
 				if (_DailyData.item2_id == 900002) {
-					Jlel = true;
+					jewel = true;
 				}
 				Add (_DailyData.item2_id, _DailyData.item2_rev_id, _DailyData.item2_num * Times);
 			}
@@ -261,7 +261,7 @@ public class AchievementsPopPage : PopPageBase {
 					gold = true;
 				}
 				if (_DailyData.item3_id == 900002) {
-					Jlel = true;
+					jewel = true;
 				}
 				Add (_DailyData.item3_id, _DailyData.item3_rev_id, _DailyData.item3_num * Times);
 			}
@@ -277,7 +277,7 @@ public class AchievementsPopPage : PopPageBase {
 				}
 				JewelAni.transform.GetChild (i).gameObject.SetActive (false);
 			}
-			if (Jlel && gold) {
+			if (jewel && gold) {
 				CoinAni.gameObject.SetActive (true);
 				// A tween to the current position acts as a 0.1 s timer, so the jewel animation
 				// starts 0.1 s after the coin animation.
@@ -285,7 +285,7 @@ public class AchievementsPopPage : PopPageBase {
 					JewelAni.gameObject.SetActive (true);
 				});
 			} else {
-				if(Jlel){
+				if(jewel){
 					JewelAni.gameObject.SetActive (true);
 				}
 				if(gold){
