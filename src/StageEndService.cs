@@ -318,12 +318,12 @@ public class StageEndService
 						int killnum = Convert.ToInt32 (kills);
 						// mk1 is a comma-separated list of ints, and its largest entry is reported
 						// as the combo. A non-numeric entry makes Convert throw.
-						string[] hshsh = maxcb.Split (',');
-						int hshshhs = 0;
-						for (int tt = 0; tt < hshsh.Length; tt++) {
-								int ss = Convert.ToInt32 (hshsh [tt]);
-								if (hshshhs < ss) {
-										hshshhs = ss;
+						string[] combos = maxcb.Split (',');
+						int maxCombo = 0;
+						for (int tt = 0; tt < combos.Length; tt++) {
+								int ss = Convert.ToInt32 (combos [tt]);
+								if (maxCombo < ss) {
+										maxCombo = ss;
 								}
 						}
 						int chestkill = Convert.ToInt32 (Chestkill);
@@ -345,7 +345,7 @@ public class StageEndService
 								EventDispatcher.SendEvent (UIEventKeyDef.UI_DailyTask_Red);
 						});
 
-						DailyTaskService.Instance.UpdateDailyTaskService (DailyTaskType.Combo, hshshhs, delegate(JsonData jason) {
+						DailyTaskService.Instance.UpdateDailyTaskService (DailyTaskType.Combo, maxCombo, delegate(JsonData jason) {
 								EventDispatcher.SendEvent (UIEventKeyDef.UI_DailyTask_Red);
 						});
 						DailyTaskService.Instance.UpdateDailyTaskService (DailyTaskType.ChestKill, chestkill, delegate(JsonData jason) {
