@@ -127,7 +127,7 @@ public class RewardEndService
 		//客户端无关卡表 不校验玩家是否持有该关卡
 
 		//当前已解锁的最后一个普通关卡id
-		int dbmlsl = StageManager.Instance.GetMaxStageLevelIdWinned();
+		int maxWonStageLevelId = StageManager.Instance.GetMaxStageLevelIdWinned();
 		//1.1使用道具校验
 		Dictionary<string, string> propsDic = ToolUtil.SplitByEquals(resultStr);
 		Dictionary<string, string> killAwardDic = ToolUtil.SplitByEquals(killAward);
@@ -195,7 +195,7 @@ public class RewardEndService
 
 #region 评星计算
 			T_PlayerStageLevel psl = DAO<T_PlayerStageLevel>.GetInfoWithCondition(Constant.tbl_stage_level, 
-			                                          new object[]{"player_id", playerId, "stage_level_id", dbmlsl});
+			                                          new object[]{"player_id", playerId, "stage_level_id", maxWonStageLevelId});
 			PlayerModuleStatus pms = UserRoleManager.Instance.GetPlayerModuleStatus(Constant.levelMoudle);
 			int goldBase = csl.gold_base;
 			RewardLevel pmsTb = DAO<RewardLevel>.GetInfoWithCondition("RewardLevel", 
@@ -433,7 +433,7 @@ public class RewardEndService
 			jdUp["sync"] = syncJDMerged;
 
 			
-			SDK.SniperSDKMgr.GetInstance().gaManager.RewardWin(dbmlsl,1);
+			SDK.SniperSDKMgr.GetInstance().gaManager.RewardWin(maxWonStageLevelId,1);
 
 
 			// The response is held back until the ATM module update answers, and the ad is started
@@ -534,15 +534,15 @@ public class RewardEndService
 		if (consumeDic.Count > 0) {
 			foreach(KeyValuePair<string, T_PlayerConsumable> item in consumeDic) {
 				T_PlayerConsumable ps = item.Value;
-				JsonData skrjd = new JsonData();
-				skrjd["tbl"] = Constant.tbl_player_consumable;
-				skrjd["data"] = ps.ToString();
+				JsonData consumableSync = new JsonData();
+				consumableSync["tbl"] = Constant.tbl_player_consumable;
+				consumableSync["data"] = ps.ToString();
 				// Consumables, materials and fragments left at 0 or below go into the delete list.
 				// Weapons and skills are always sent as updates.
 				if (ps.Count > 0) {
-					threeUpdate.Add(skrjd);
+					threeUpdate.Add(consumableSync);
 				} else {
-					deleteDatas.Add(skrjd);
+					deleteDatas.Add(consumableSync);
 				}
 			}
 		}
