@@ -25,13 +25,13 @@ public class AchieveAwardService
         int id, pid;
         if (!int.TryParse(strId, out id) || !int.TryParse(strPid, out pid))
         {
-            Reply(response, 10000, succ);
+            Reply(response, ErrorType.prama_is_null, succ);
             return;
         }
         T_Player player = DAO<T_Player>.GetInfoWithCondition("player", "id", pid);
         if (player == null)
         {
-            Reply(response, 2, succ);
+            Reply(response, ErrorType.object_is_null, succ);
             return;
         }
         T_PlayerAchivement row = DAO<T_PlayerAchivement>.GetInfoWithCondition("player_achivement", "player_id", pid, "achive_id", id);
@@ -41,12 +41,12 @@ public class AchieveAwardService
             Reply(response, 0x3E9, succ);
             return;
         }
-        if (row.Status == 3)
+        if (row.Status == Constant.achieve_award)
         {
             Reply(response, 0x3EB, succ);
             return;
         }
-        if (row.Status != 2)
+        if (row.Status != Constant.achieve_finish)
         {
             Reply(response, 0x3EC, succ);
             return;
@@ -73,9 +73,9 @@ public class AchieveAwardService
         }
         JsonData sync = ServiceUtil.Instance.getItemInfoSyncMap(player, money, consumables, materials, fragments, weapons,
             skills, decos, lansqs, lansqForces, weaponSkins);
-        row.Status = 3;
+        row.Status = Constant.achieve_award;
         ServiceUtil.Instance.addPlayerAchiveToSync(row, sync);
-        response["ec"] = 0;
+        response["ec"] = ErrorType.success;
         response["sync"] = sync;
         DataManager.Instance.handleData(response, true, false, succ, null);
     }
