@@ -417,7 +417,7 @@ public class StageManager : MonoBehaviour
     /// select the newest open stage; any other mode returns to the last saved selection, or the newest open stage.</summary>
     StageSelect LastStageSelected(int enterMode)
     {
-        if (enterMode == 5 || enterMode == 7 || !_hasSelected) return Newest();
+        if (enterMode == (int)SurvivalModePage.EnterMode.BattleBackWinNewUnlock || enterMode == (int)SurvivalModePage.EnterMode.NewChapterUnLocked || !_hasSelected) return Newest();
         StageLevel s = GetStageLevelWithStageSelect(_selected);
         return s != null && !IsStageLevelLocked(s.id) ? _selected : Newest();
     }

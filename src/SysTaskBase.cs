@@ -76,7 +76,7 @@ public class SysDailyTask : SysTaskBase
     /// go to the player), then refreshes the mission page.</summary>
     public override void OnGetAward(object options)
     {
-        if (serverData.status != 2)
+        if (serverData.status != (int)GameDefine.TaskStatus.COMPLETE)
         {
             return;
         }
