@@ -64,7 +64,7 @@ public static class PoolUtils
         }
         if (go == null)
         {
-            go = Object.Instantiate(prefab) as GameObject;
+            go = Object.Instantiate(prefab);
             pool._prefabOf[go] = prefab;
         }
         go.transform.position = pos;

@@ -195,7 +195,7 @@ namespace Ixvovik
             Vector3 from = transform.position;
             foreach (var p in Pawn.AlivedPawns)
             {
-                if (p == null || !p.IsAlived || p == (Pawn)_acOwner || !match(p)) continue;
+                if (p == null || !p.IsAlived || p == _acOwner || !match(p)) continue;
                 float d = (p.transform.position - from).sqrMagnitude;
                 if (d < bestDist) { bestDist = d; best = p; }
             }

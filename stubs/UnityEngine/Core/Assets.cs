@@ -103,7 +103,7 @@ namespace UnityEngine
                 if (value is string path && typeof(Object).IsAssignableFrom(ft))
                 {
                     var go = (GameObject)Load(path, typeof(GameObject));
-                    v = ft == typeof(GameObject) ? go : (object)go.GetComponent(ft);
+                    v = ft == typeof(GameObject) ? go : go.GetComponent(ft);
                 }
                 else if (!ft.IsInstanceOfType(v)) v = Convert.ChangeType(v, ft);
                 f.SetValue(c, v);
@@ -121,7 +121,7 @@ namespace UnityEngine
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var go = Make(name);
-                o = type == typeof(GameObject) ? go : (Object)go.GetComponent(type);
+                o = type == typeof(GameObject) ? go : go.GetComponent(type);
             }
             else o = Blank(type, name);
             if (o) loaded[key] = o;
@@ -183,7 +183,7 @@ namespace UnityEngine
                 if (v is Object uo ? uo : v != null) continue;
                 if (f.IsDefined(typeof(HideInInspector), false) && typeof(Object).IsAssignableFrom(ft)) continue;
                 var at = parts.FirstOrDefault(p => p.kind == AssetPart.Kind.At && p.name == f.Name);
-                if (at != null) { f.SetValue(o, ft == typeof(GameObject) ? c.transform.FindPath(at.path, true).gameObject : (object)Child(c, at.path, ft, depth)); continue; }
+                if (at != null) { f.SetValue(o, ft == typeof(GameObject) ? c.transform.FindPath(at.path, true).gameObject : Child(c, at.path, ft, depth)); continue; }
                 if (ft == typeof(string)) f.SetValue(o, "");
                 else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));

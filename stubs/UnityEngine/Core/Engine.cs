@@ -189,7 +189,7 @@ namespace UnityStandIn
             if (pos.HasValue) t.position = pos.Value;
             if (rot.HasValue) t.rotation = rot.Value;
             if (go.Live) Lifecycle.Propagate(go, true);
-            return original is Component oc ? (Object)map[oc] : go;
+            return original is Component oc ? map[oc] : go;
         }
 
         public static void Reset()
