@@ -21,7 +21,7 @@ public class DamageFromIndicator : MonoBehaviour
     Dictionary<Pawn, GameObject> _DamageFromIndicator = new Dictionary<Pawn, GameObject>();
     public void Add(Pawn enemy)
     {
-        GameObject g = UnityEngine.Object.Instantiate(indicateDirection) as GameObject;
+        GameObject g = UnityEngine.Object.Instantiate(indicateDirection);
         g.transform.SetParent(_canvasTransform, false);
         _DamageFromIndicator.Add(enemy, g);
         g.gameObject.SetActive(false);

@@ -80,7 +80,7 @@ public class Medkit : HSkillRoutine {
             // Heals a fraction of max hp. Example: hp 1000 and _damageratio 0.1 heal 100 per tick.
             ac.HPChange(ac.ConfigData.hp * _damageratio);
         }
-        GameObject effect = GameObject.Instantiate(CureEffect) as GameObject;
+        GameObject effect = GameObject.Instantiate(CureEffect);
         effect.transform.position = ac.gameObject.transform.position;
         effect.transform.SetParent(ac.gameObject.transform);
 

@@ -50,7 +50,7 @@ public class PageBase : MonoBehaviour
     {
         if (TopMenu != null)
         {
-            GameObject g = Instantiate(TopMenu) as GameObject;
+            GameObject g = Instantiate(TopMenu);
             g.transform.SetParent(this.transform,false);
             g.transform.SetAsLastSibling();
             _topmenu = g.transform;

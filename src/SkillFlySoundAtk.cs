@@ -88,7 +88,7 @@ public class SkillFlySoundAtk : HSkillRoutine
 
     void RealSkillCast()
     {
-        GameObject skillItem = GameObject.Instantiate(skillPrefab, GetSkillStartPoint().position, Quaternion.identity) as GameObject;
+        GameObject skillItem = GameObject.Instantiate(skillPrefab, GetSkillStartPoint().position, Quaternion.identity);
 
         SkillItemLineToTarget skillItemLineToTarget = skillItem.GetComponent<SkillItemLineToTarget>();
         if (skillItemLineToTarget == null)

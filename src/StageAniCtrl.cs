@@ -78,7 +78,7 @@ public class StageAniCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 	
 		  for (int i = 0; i < 8; i++)
 		  {
-			  GameObject obj = Instantiate(GridObj) as GameObject;
+			  GameObject obj = Instantiate(GridObj);
 			  obj.transform.SetParent(GridPrent);
 			  obj.SetActive(true);
 			  obj.transform.localScale = Vector3.one;
@@ -94,7 +94,7 @@ public class StageAniCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 			EventDispatcher.SendEvent("SurvivalModePage_ClierList");
 				for (int i = 0; i < 8; i++)
                 {
-                    GameObject obj = Instantiate(ChapterObj) as GameObject;
+                    GameObject obj = Instantiate(ChapterObj);
                     obj.transform.SetParent(ChapterParent);
 					obj.transform.localPosition =  Vector3.zero;
                     obj.transform.localScale = Vector3.one;

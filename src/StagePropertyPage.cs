@@ -406,7 +406,7 @@ public class StagePropertyPage : MonoBehaviour
             PurchaseItem item = _purchaseItem[i];
             if (item.limit == 0)
             {
-                GameObject go = (GameObject)Instantiate(Propshow);
+                GameObject go = Instantiate(Propshow);
                 go.transform.SetParent(Content);
                 go.transform.localScale = Vector3.one;
                 go.GetComponent<RectTransform>().localPosition = new Vector3(go.GetComponent<RectTransform>().localPosition.x, go.GetComponent<RectTransform>().localPosition.y, 0);

@@ -82,7 +82,7 @@ public class Stoic_Skill : HSkillRoutine {
         {
             BtManager.Instance.Adrenaline();
         }
-        GameObject effect = GameObject.Instantiate(CureEffect) as GameObject;
+        GameObject effect = GameObject.Instantiate(CureEffect);
         effect.transform.position = ac.gameObject.transform.position;
         effect.transform.SetParent(ac.gameObject.transform);
         _effects.Add(effect);

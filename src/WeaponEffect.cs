@@ -253,7 +253,7 @@ public class WeaponEffect
 
         if (muzzleFlashEffect == null)
             return;
-        var boltObject = UnityEngine.Object.Instantiate(muzzleFlashEffect, Vector3.zero, Quaternion.identity) as GameObject;
+        var boltObject = UnityEngine.Object.Instantiate(muzzleFlashEffect, Vector3.zero, Quaternion.identity);
         muzzleFlash = boltObject.GetComponent<MuzzleFlashAnimate>();
         boltObject.transform.SetParent(wp._port, false);
 
@@ -266,7 +266,7 @@ public class WeaponEffect
     {
         if (GrabEffect == null)
             return null;
-        var boltObject = UnityEngine.Object.Instantiate(GrabEffect, Vector3.zero, Quaternion.identity) as GameObject;
+        var boltObject = UnityEngine.Object.Instantiate(GrabEffect, Vector3.zero, Quaternion.identity);
         boltObject.transform.SetParent(wp._port, false);
         return boltObject;
     }

@@ -30,7 +30,7 @@ public class WeaponModleControler
                 // instance is kept.
                 if (TempUiGameObj && !WeaponPartModleDic.ContainsKey(weaponpartinfolist[i].id))
                 {
-                    GameObject TempUiWeaponObj = GameObject.Instantiate(TempUiGameObj, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                    GameObject TempUiWeaponObj = GameObject.Instantiate(TempUiGameObj, new Vector3(0, 0, 0), Quaternion.identity);
                     TempUiWeaponObj.name = weaponpartinfolist[i].id.ToString();
                     TempUiWeaponObj.transform.parent = pool.transform;
                     TempUiWeaponObj.SetActive(false);
@@ -40,7 +40,7 @@ public class WeaponModleControler
                 GameObject TempBattleUiGameObj = ResManager.GetInstance().Load(Constant.BattleGunPreViewPath + weaponpartinfolist[i].weapon_id.ToString() + "/" + weaponpartinfolist[i].type.ToString() + "/" + weaponpartinfolist[i].id) as GameObject;
                 if (TempBattleUiGameObj && !WeaponPartInGameModleDic.ContainsKey(weaponpartinfolist[i].id))
                 {
-                    GameObject TempBattleUiWeaponObj = GameObject.Instantiate(TempBattleUiGameObj, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                    GameObject TempBattleUiWeaponObj = GameObject.Instantiate(TempBattleUiGameObj, new Vector3(0, 0, 0), Quaternion.identity);
                     TempBattleUiWeaponObj.name = weaponpartinfolist[i].id.ToString() + "  inBattle";
                     TempBattleUiWeaponObj.transform.parent = pool.transform;
                     TempBattleUiWeaponObj.SetActive(false);
@@ -305,7 +305,7 @@ public class WeaponModleControler
                 GameObject TempUiGameObj = ResManager.GetInstance().Load(Constant.UIGunPreViewPath + TempPart[i].weapon_id.ToString() + "/" + TempPart[i].type.ToString() + "/" + TempPart[i].id) as GameObject;
                 if (TempUiGameObj && !WeaponPartModleDic.ContainsKey(TempPart[i].id))
                 {
-                    GameObject TempUiWeaponObj = GameObject.Instantiate(TempUiGameObj, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                    GameObject TempUiWeaponObj = GameObject.Instantiate(TempUiGameObj, new Vector3(0, 0, 0), Quaternion.identity);
                     TempUiWeaponObj.name = TempPart[i].id.ToString();
                     TempUiWeaponObj.transform.parent = pool.transform;
                     TempUiWeaponObj.SetActive(false);
@@ -316,7 +316,7 @@ public class WeaponModleControler
                 GameObject TempBattleUiGameObj = ResManager.GetInstance().Load(Constant.BattleGunPreViewPath + TempPart[i].weapon_id.ToString() + "/" + TempPart[i].type.ToString() + "/" + TempPart[i].id) as GameObject;
                 if (TempBattleUiGameObj && !WeaponPartInGameModleDic.ContainsKey(TempPart[i].id))
                 {
-                    GameObject TempBattleUiWeaponObj = GameObject.Instantiate(TempBattleUiGameObj, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                    GameObject TempBattleUiWeaponObj = GameObject.Instantiate(TempBattleUiGameObj, new Vector3(0, 0, 0), Quaternion.identity);
                     TempBattleUiWeaponObj.name = TempPart[i].id.ToString() + "   inBattle";
                     TempBattleUiWeaponObj.transform.parent = pool.transform;
                     TempBattleUiWeaponObj.SetActive(false);

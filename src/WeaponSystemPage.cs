@@ -447,7 +447,7 @@ public class WeaponSystemPage : PageBase
             PurchaseItem goodsitemp = newGoodsList[i];
             if (goodsitemp.limit != 0)
             {
-                GameObject itg = GameObject.Instantiate(weaponItemPrefabs) as GameObject;
+                GameObject itg = GameObject.Instantiate(weaponItemPrefabs);
                 itg.transform.SetParent(weaponConten.transform, false);
                 // i is the position after sorting and equals the child index. OnWeaponBtnClick
                 // receives it as options[1], and GetWeaponCellByIndex reads by it.
