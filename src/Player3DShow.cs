@@ -53,7 +53,7 @@ public class Player3DShow : MonoBehaviour,IDragHandler, IPointerUpHandler,IDropH
 		 // First child of RotateRoot, or null when it has none; later code checks for null before
 		 // using it.
 		 _weaponModel=_weaponParent.transform.childCount>0?_weaponParent.transform.GetChild(0).gameObject:null;
-		c=((MeshRenderer)_weaponParent.transform.parent.transform.GetChild(0).GetComponent<MeshRenderer>()).materials[0].GetColor("_texcolor");
+		c=_weaponParent.transform.parent.transform.GetChild(0).GetComponent<MeshRenderer>().materials[0].GetColor("_texcolor");
 		_animator= UnityEngine.GameObject.Find("Player3D").transform.Find("PlayerModel/PlayerRoot/Falcon_H").gameObject.GetComponent<Animator>();
 		huoxing = _weaponParent.transform.parent.transform.Find("huoxing").gameObject;
 		autoRotate=_weaponParent.GetComponent<ItemAutoRotate>();
@@ -365,7 +365,7 @@ public class Player3DShow : MonoBehaviour,IDragHandler, IPointerUpHandler,IDropH
 	{
 		if(GameObject.Find("Player3D")==null)
 		{
-			_Player3d=Object.Instantiate(ResManager.GetInstance().Load(Constant.UIWidgetsPath+ "Player3D") as GameObject)as GameObject;
+			_Player3d=Object.Instantiate(ResManager.GetInstance().Load(Constant.UIWidgetsPath+ "Player3D") as GameObject);
 			_Player3d.name="Player3D";
 		}
 		else
