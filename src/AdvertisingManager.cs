@@ -107,7 +107,7 @@ public class AdvertisingManager : MonoBehaviour
             if (IsRandomVideoAdvertisement(AdvertisementType.TaskPageRandom))
             {
                 Ixvovik.Advertising AdTask = new Ixvovik.Advertising();
-                adDict.TryGetValue((int)9, out AdTask);
+                adDict.TryGetValue(9, out AdTask);
                 RandomReward = Random.Range(0f, 1f);
                 int gold = 0;
                 int gem = 0;

@@ -431,7 +431,7 @@ public class TaskLevel : MonoBehaviour
             botAgent.InitBot();
         }
 
-        if ((object)ne is ActionController)
+        if (ne is ActionController)
         {
             Ixvovik.ActorManager.Instance.RegisterActor((ActionController)(object)ne, (GROUP_ID.Enemy));
             // 设置材质

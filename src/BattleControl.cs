@@ -242,7 +242,7 @@ public class BattleControl : MonoBehaviour
     public float CurentFov() 
     {
         float a = SniperSlider.value;
-        float b = (float)(MaxBeilv - 1) * a;
+        float b = (MaxBeilv - 1) * a;
         float c = 50 / Mathf.Pow(b + 1, K);
         return c;
     }
@@ -302,7 +302,7 @@ public class BattleControl : MonoBehaviour
         K = DAO<StageLevel>.GetById(SectionManager.Instance.CurLevelId).real_fov;
         InitFireBtn();
         float a = SniperSlider.value;
-        float b = (float)(MaxBeilv - 1) * a;
+        float b = (MaxBeilv - 1) * a;
         _CurrentBl = b + 1;
         Camerascale = 1;
         for(int i=0;i<skillIcons.Length;i++)
@@ -925,7 +925,7 @@ public class BattleControl : MonoBehaviour
             return;
         }
         float a = SniperSlider.value;
-        float b = (float)(MaxBeilv - 1) * a;
+        float b = (MaxBeilv - 1) * a;
         _CurrentBl = b + 1;
         float c = 50 / Mathf.Pow(b  + 1, K);
         // Camerascale is the zoom raised to K, the factor the FOV is divided by relative to 50.

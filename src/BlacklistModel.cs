@@ -128,7 +128,7 @@ public class BlacklistModel : MonoBehaviour
         if (StageManager.Instance.IsBlackStageWin(this._Level.id))
         {
             // A won stage pays a tenth, truncated: gold_base 250 shows 25 and 15 shows 1.
-            this.AwardText.text = ((int)((float)this._Level.gold_base * 0.1f)).ToString();
+            this.AwardText.text = ((int)(this._Level.gold_base * 0.1f)).ToString();
         }
         else
         {

@@ -64,13 +64,13 @@ public class DisCountWeaponPopPage : PopPageBase
 
             System.Action<List<AwardData>> callBack = (awards) =>
             {
-                EventDispatcher.SendEvent(UIEventKeyDef.UI_MONEY_REFRESH, (int)70002);
+                EventDispatcher.SendEvent(UIEventKeyDef.UI_MONEY_REFRESH, 70002);
                 if (IsLimitBuyCount())
                 {
                     _boughtCount++;
                     if (_boughtCount >= _purchaseItem.limit)
                     {
-                        EventDispatcher.SendEvent(UIEventKeyDef.UI_SP_StoreItemSoldOut, (int)70002);
+                        EventDispatcher.SendEvent(UIEventKeyDef.UI_SP_StoreItemSoldOut, 70002);
                     }
                     else
                     {

@@ -1118,7 +1118,7 @@ public class HWeapon : MonoBehaviour {
         if (GlobalMiscData.Instance._gameMode == GlobalMiscData.GameMode.RewardMode)
         {
             int ET_ID = UserRoleManager.Instance.GetPlayerModuleStatus(2).int1;
-            RewardLevel data01 = DAO<RewardLevel>.GetById((int)ET_ID);
+            RewardLevel data01 = DAO<RewardLevel>.GetById(ET_ID);
             // Each difficulty point adds one WeaponPowerGrow to ET, which raises the later
             // exponent by exactly 1. Difficulty 3 therefore multiplies bot damage by K^3.
             ET = levelData.fire + StaticValueManager.Instance.GetStaticValue(StaticType.WeaponPowerGrow) * data01.difficulty;

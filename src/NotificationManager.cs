@@ -95,7 +95,7 @@ public class NotificationManager : MonoBehaviour
         {
             int utc = LocalDataManager.Instance.GetUserTimeZone();
             nowDate = new DateTime(nowDate.Year, nowDate.Month, nowDate.Day, hour, minute, 0, DateTimeKind.Utc);
-            nowDate = nowDate.AddSeconds((double)-utc);
+            nowDate = nowDate.AddSeconds(-utc);
             nowDate = nowDate.ToLocalTime();
         }
         else

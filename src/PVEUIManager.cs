@@ -771,7 +771,7 @@ public class PVEUIManager : MonoBehaviour
             return;
         }
         int time = (int)remainTime;
-        indicator.timmer.text = string.Format("{0:d2}:{1:d2}", (int)(time / 60), (int)(time % 60));
+        indicator.timmer.text = string.Format("{0:d2}:{1:d2}", time / 60, time % 60);
         Instance.indicator.timmer.transform.parent.gameObject.SetActive(true);
         if (indicator.timmer.text == "00:00")
         {

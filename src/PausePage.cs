@@ -252,11 +252,11 @@ public class PausePage : MonoBehaviour
                     dicUpdateModule.Add("type", "301");
 
                     dicUpdateModule.Add("Int_1", offsetTime.ToString()); //上次领取体力时间time
-                    dicUpdateModule.Add("Int_2", ((int)0).ToString());
-                    dicUpdateModule.Add("Int_3", ((int)0).ToString());
-                    dicUpdateModule.Add("Int_4", ((int)0).ToString());
-                    dicUpdateModule.Add("Int_5", ((int)0).ToString());
-                    dicUpdateModule.Add("Int_6", ((int)0).ToString());
+                    dicUpdateModule.Add("Int_2", 0.ToString());
+                    dicUpdateModule.Add("Int_3", 0.ToString());
+                    dicUpdateModule.Add("Int_4", 0.ToString());
+                    dicUpdateModule.Add("Int_5", 0.ToString());
+                    dicUpdateModule.Add("Int_6", 0.ToString());
                     module_state.Instance.UpdateModule_State(dicUpdateModule, (data) =>
                     {
                     }, null, null);

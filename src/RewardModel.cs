@@ -517,7 +517,7 @@ public class RewardModel : WidgetBase
         }
         #endregion
 
-        EventDispatcher.SendEvent("StageCloseBtn", (int)1);
+        EventDispatcher.SendEvent("StageCloseBtn", 1);
 		EventDispatcher.SendEvent("CloseStageWeaponBtn");
 
 

@@ -187,7 +187,7 @@ public class SignPage : PopPageBase
 		// Six days per row and 135 units per row; for example, 13 check-ins gives row 2 and y =
 		// 270.
 		int num3 = num2 / 6;
-		this._dailyRoot.anchoredPosition = new Vector3(0f, (float)num3 * 135f);
+		this._dailyRoot.anchoredPosition = new Vector3(0f, num3 * 135f);
 		if (this._canSignTimes <= 0 || (this._signTimes == TimeUtil.GetDayOfMonth() && this._signTimes > 0))
 		{
 			this._buttonDiamondSign.interactable = false;

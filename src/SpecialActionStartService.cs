@@ -92,7 +92,7 @@ public class SpecialActionStartService
 		sync.Add(player);
 
 		result["sync"] = new JsonData();
-		(result["sync"] as JsonData)["update"] = sync;
+		result["sync"]["update"] = sync;
 		DataManager.Instance.handleData(result, true, false, succ);
 	}
 

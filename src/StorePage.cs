@@ -46,7 +46,7 @@ using UnityEngine.UI;
 				this.subPages[i].gameObject.SetActive(false);
 			}
 
-			((Graphic) this.btnText[_curBtnTag]).color = Color.yellow;
+			this.btnText[_curBtnTag].color = Color.yellow;
 
 			RefreshUI();
 		}
@@ -109,7 +109,7 @@ using UnityEngine.UI;
 			if (_preBtnTag != -1)
 			{
 				btnImgs[_preBtnTag].overrideSprite = btnSpriteNormal;
-				((Graphic) this.btnText[_preBtnTag]).color = Color.white;
+				this.btnText[_preBtnTag].color = Color.white;
 				this.subPages[this._preBtnTag].gameObject.SetActive(false);
 				this.frame[this._preBtnTag].gameObject.SetActive(false);
 			}
@@ -117,7 +117,7 @@ using UnityEngine.UI;
 			if (_curBtnTag != -1)
 			{
 				btnImgs[_curBtnTag].overrideSprite = btnSpriteLight;
-				((Graphic) this.btnText[_curBtnTag]).color = Color.yellow;
+				this.btnText[_curBtnTag].color = Color.yellow;
 				WidgetBase page = this.subPages[this._curBtnTag];
 				page.gameObject.SetActive(true);
 				this.frame[this._curBtnTag].gameObject.SetActive(true);

@@ -189,8 +189,8 @@ public class TargetRangeEndService
             {
                 pme.addGold(totalKillAddGold);
                 JsonData awardItem = new JsonData();
-                awardItem["id"] = (int)900001;
-                awardItem["count"] = (int)totalKillAddGold;
+                awardItem["id"] = 900001;
+                awardItem["count"] = totalKillAddGold;
                 awards.Add(awardItem);
             }
             string stars = psl.Stars;
@@ -241,8 +241,8 @@ public class TargetRangeEndService
             if (sl.exp > 0)
             {
                 JsonData awardItem = new JsonData();
-                awardItem["id"] = (int)1003;
-                awardItem["count"] = (int)sl.exp;
+                awardItem["id"] = 1003;
+                awardItem["count"] = sl.exp;
                 awards.Add(awardItem);
                 int old_lv = p.Level;
                 int newLevel = p.addExp(sl.exp, achivementList);
@@ -429,8 +429,8 @@ public class TargetRangeEndService
             pme.addGold(KillAddGold);
 
             JsonData awardItem = new JsonData();
-            awardItem["id"] = (int)1000;
-            awardItem["count"] = (int)KillAddGold;
+            awardItem["id"] = 1000;
+            awardItem["count"] = KillAddGold;
             JsonData awards = new JsonData();
             awards.Add(awardItem);
             JsonData sendData = new JsonData();
@@ -978,8 +978,8 @@ public class TargetRangeEndService
                         // so 2 * 0.5 * 100 = 100 gold.
                         yuanzi = UnityEngine.Mathf.RoundToInt((float)(Math.Log(value * cl.K1 + 1, cl.K2) * cl.K3 * goldBase));
                         KillAddGold = KillAddGold + yuanzi;
-                        award["id"] = (int)ID;
-                        award["count"] = (int)yuanzi;
+                        award["id"] = ID;
+                        award["count"] = yuanzi;
                         result.Add(award);
                     }
                 }
@@ -987,8 +987,8 @@ public class TargetRangeEndService
                 {
                     yuanzi = UnityEngine.Mathf.RoundToInt((float)(Math.Log(value * cl.K1 + 1, cl.K2) * cl.K3 * goldBase));
                     KillAddGold = KillAddGold + yuanzi;
-                    award["id"] = (int)ID;
-                    award["count"] = (int)yuanzi;
+                    award["id"] = ID;
+                    award["count"] = yuanzi;
                     result.Add(award);
                 }
             }

@@ -90,7 +90,7 @@ public class TargetRangeStartService
             }
         }
 
-        data["ec"] = (int)0;
+        data["ec"] = 0;
         data["em"] = string.Empty;
         JsonData sync = new JsonData();
         JsonData update = new JsonData();

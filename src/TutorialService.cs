@@ -59,7 +59,7 @@ public class TutorialService
         // branches reply ec 0 and put the record itself, not a tbl/data map, into sync.update.
         if (ptutorial == null)
         {
-            data["ec"] = (int)0;
+            data["ec"] = 0;
             JsonData sync = new JsonData();
             JsonData update = new JsonData();
             ptutorial = new T_PlayerTutorial();
@@ -72,7 +72,7 @@ public class TutorialService
             return;
         }
 
-        data["ec"] = (int)0;
+        data["ec"] = 0;
         JsonData sync1 = new JsonData();
         JsonData update1 = new JsonData();
         ptutorial.tutorial_id = tutorialid;

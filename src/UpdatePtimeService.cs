@@ -43,7 +43,7 @@ public class UpdatePtimeService
         //更换礼物礼包时间
         player.Create_time = ToolUtil.getNowUtcSeconds();
 
-        data["ec"] = (int)0;
+        data["ec"] = 0;
         JsonData sync = new JsonData();
         // The empty object created on the line above is replaced by the built map.
         sync =  getPlayerInfoSyncMap(player);

@@ -144,7 +144,7 @@ public class UseItemService
             }
         }
 
-        data["ec"] = (int)0;
+        data["ec"] = 0;
         JsonData sync = new JsonData();
         JsonData update = new JsonData();
         Dictionary<string, T_PlayerConsumable> consumeMap = new Dictionary<string, T_PlayerConsumable>();

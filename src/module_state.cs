@@ -162,7 +162,7 @@ public class module_state {
   /// recharge id, e.g. id 3 gives 10003; Int_1 of 1 marks the SKU as bought.
   /// </summary>
   public void RecordSku(string SkuID){
-    List<Recharge> rechargeList = DAO<Recharge>.GetAllInfos ("Recharge") as List<Recharge>;
+    List<Recharge> rechargeList = DAO<Recharge>.GetAllInfos ("Recharge");
     Recharge recharge = rechargeList.Find (p => p.google_play == SkuID);
     int type = 10000 + recharge.id;
     Dictionary<string, string> requestParam = new Dictionary<string, string>();
@@ -183,7 +183,7 @@ public class module_state {
   /// </summary>
   /// <param name="SkuID">Sku</param>
   public bool GetFirstSku(string SkuID){
-    List<Recharge> rechargeList = DAO<Recharge>.GetAllInfos ("Recharge") as List<Recharge>;
+    List<Recharge> rechargeList = DAO<Recharge>.GetAllInfos ("Recharge");
     Recharge recharge = rechargeList.Find (p => p.google_play == SkuID);
     int type = 10000 + recharge.id;
     // True, meaning first purchase, when there is no row or int1 is 0.

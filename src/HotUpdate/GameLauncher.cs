@@ -240,7 +240,7 @@ namespace HotUpdate
                     WWW www = new WWW(infile);
                     while (www.isDone == false)
                     {
-                        var value = (www.progress + hasExtractResourceCount) / (float)extractResourceTotalCount;
+                        var value = (www.progress + hasExtractResourceCount) / extractResourceTotalCount;
                         if (progressBar.value < value)
                         {
                             progressBar.value = value;
@@ -539,7 +539,7 @@ namespace HotUpdate
 
                 if (_progress <= 1)
                 {
-                    float p = (downloadFiles.Count + _progress) / (float)downloadList.Count * 100;
+                    float p = (downloadFiles.Count + _progress) / downloadList.Count * 100;
                     if (p >= 100) p = 100;
                     if (progressBar.value < p / 100)
                     {

@@ -27,11 +27,11 @@ namespace Ixvovik
         /// <summary>
         /// The interval is in seconds, compared against summed Time.deltaTime.
         /// </summary>
-        private readonly float _reconnectTime = (float)CommonConstants.ENV_SETTING_TCP_RECONNECT_INTERVAL;
+        private readonly float _reconnectTime = CommonConstants.ENV_SETTING_TCP_RECONNECT_INTERVAL;
 
         //Ping
         private float _currPingPackTime;
-        private readonly float _pingPackTime = (float)CommonConstants.ENV_SETTING_PING_INTERVAL;
+        private readonly float _pingPackTime = CommonConstants.ENV_SETTING_PING_INTERVAL;
 
         // net work
         private NetworkTcp _tcp;
