@@ -329,13 +329,13 @@ public class WeaponDisplayPage : PageBase
         TweenSettingsExtensions.OnComplete<TweenerCore<Vector3, Vector3, VectorOptions>>(DOTween.To(() => _rotate[a].eulerAngles, delegate (Vector3 temp)
         {
             _rotate[a].eulerAngles = temp;
-        }, new Vector3(0f, angles, 0f), time).SetId(this), delegate
+        }, new Vector3(0f, angles, 0f), time).SetTarget(this), delegate
         {
             _rotate[a].eulerAngles = new Vector3(0f, 0f, 0f);
             TweenSettingsExtensions.OnComplete<TweenerCore<Vector3, Vector3, VectorOptions>>(DOTween.To(() => _rotate[a].eulerAngles, delegate (Vector3 temp)
             {
                 _rotate[a].eulerAngles = temp;
-            }, new Vector3(0f, 0f, 0f), WaiteTime).SetId(this), delegate
+            }, new Vector3(0f, 0f, 0f), WaiteTime).SetTarget(this), delegate
             {
                 a++;
                 if (a == this._rotate.Length)

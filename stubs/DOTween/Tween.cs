@@ -13,7 +13,7 @@ namespace DG.Tweening
 
     public abstract class Tween
     {
-        internal object target, id;
+        internal object target;
         internal float duration, elapsed;
         internal int loops = 1, loopsDone;
         internal bool unscaled, autoKill = true, playing = true, started, active = true, complete;
@@ -96,7 +96,7 @@ namespace DG.Tweening
         public static TweenerCore<Vector3, Vector3, VectorOptions> To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
             => Add(new TweenerCore<Vector3, Vector3, VectorOptions>(getter, setter, endValue, duration, (a, b, k) => a + (b - a) * k), null);
 
-        public static int Kill(object targetOrId, bool complete = false) => KillWhere(t => targetOrId != null && (ReferenceEquals(t.target, targetOrId) || Equals(t.id, targetOrId)), complete);
+        public static int Kill(object targetOrId, bool complete = false) => KillWhere(t => targetOrId != null && ReferenceEquals(t.target, targetOrId), complete);
 
         public static int KillAll(bool complete = false) => KillWhere(t => true, complete);
 
