@@ -124,21 +124,13 @@ public class EnterPage : PageBase
         yield return www;
         if (Regex.IsMatch(www.text, "\"softwareVersion\"\\W*([\\d\\.]+)"))
         {
-            version = Regex.Match(www.text, "\"softwareVersion\"\\W*([\\d\\.]+)").ToString();
-            for (int i = 0; i < version.Length; i++)
+            version = Regex.Match(www.text, "\"softwareVersion\"\\W*([\\d\\.]+)").Groups[1].Value;
+            if (new Version(version) > new Version(Application.version))
             {
-                if (char.IsNumber(version, i))
-                {
-                    int j = Convert.ToInt32(version.Substring(i,1));
-
-                    if (Booter.GetVesion() < j)
-                    {
-                        HudManager.Instance.PopUpdateVersionWarnTip(()=> {
-                            Application.OpenURL(
-                            "https://play.google.com/store/apps/details?id=com.bravelio.omg");
-                        }, Localization.Instance.GetText("warn075"));
-                    }                                        
-                }
+                HudManager.Instance.PopUpdateVersionWarnTip(()=> {
+                    Application.OpenURL(
+                    "https://play.google.com/store/apps/details?id=com.bravelio.omg");
+                }, Localization.Instance.GetText("warn075"));
             }
         }
     }

@@ -41,7 +41,7 @@ public class StartTests
     {
         string server = Path.Combine(TestGame.Fresh(), "server");
         Directory.CreateDirectory(Path.Combine(server, "store/apps"));
-        File.WriteAllText(Path.Combine(server, "store/apps/details"), "<div itemprop=\"softwareVersion\"> 2.0.0 </div>");
+        File.WriteAllText(Path.Combine(server, "store/apps/details"), "<div itemprop=\"softwareVersion\"> 2.2.0 </div>");
         Environment.SetEnvironmentVariable("UNITY_REDIRECT", "https://play.google.com/=" + CommonConstants.GameServerUrl);
         try
         {
@@ -49,6 +49,8 @@ public class StartTests
             SimplePopPage pop = null;
             Assert.True(TestGame.RunUntil(() => (pop = UnityEngine.Object.FindObjectOfType<SimplePopPage>()) != null, 10));
             Assert.Equal("A new version is available. Please update the game.", pop.contentLabel.Text);
+            TestGame.Run(1);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<SimplePopPage>());   // one offer for the version, not one per digit
             pop.BtnClicked(2);   // the right button, OK
             Assert.Contains("https://play.google.com/store/apps/details?id=com.bravelio.omg", Engine.OpenedUrls);
         }

@@ -20,6 +20,7 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
+        public static string version { get { return AndroidDevice.VersionName; } }
         public static bool isMobilePlatform { get { return true; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "base.apk"); } }
