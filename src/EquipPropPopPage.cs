@@ -261,10 +261,11 @@ public class EquipPropPopPage : PopPageBase
         if (pos == 0)//替换的是第一栏
         {
             //两个都有装备
-            if (UserRoleManager.Instance.userRoleInfo.srvData.secondarySkill != 0 && UserRoleManager.Instance.userRoleInfo.srvData.primarySkill != 0)
+            if (UserRoleManager.Instance.userRoleInfo.srvData.secondarySkill == item.id && UserRoleManager.Instance.userRoleInfo.srvData.primarySkill != 0)
             {
-                // Both slots are filled. Both are cleared with count 0, then the old primary goes
-                // into slot 2 and the old secondary into slot 1, each with its own count.
+                // Both slots are filled and the selected item is the secondary. Both are cleared
+                // with count 0, then the old primary goes into slot 2 and the old secondary into
+                // slot 1, each with its own count.
                 StorageManager.Instance.ReqItemSkillChange(ifS, UserRoleManager.Instance.userRoleInfo.srvData.id, 2, 0, () => { }, (ec, em) =>
                 {
                 });
@@ -292,11 +293,14 @@ public class EquipPropPopPage : PopPageBase
             }
             else
             {//那个没有装备把两个都除了之后替换主要的，然后把次要的补进去
-                // Only one slot was filled. The selected item is cleared from slot 2, then placed
-                // in slot 1.
-                StorageManager.Instance.ReqItemSkillChange(item.id, UserRoleManager.Instance.userRoleInfo.srvData.id, 2, 0, () => { }, (ec, em) =>
+                // The selected item is cleared from slot 2 if it sits there, then placed in slot 1,
+                // which releases the skill that held it.
+                if (ifS == item.id)
                 {
-                });
+                    StorageManager.Instance.ReqItemSkillChange(item.id, UserRoleManager.Instance.userRoleInfo.srvData.id, 2, 0, () => { }, (ec, em) =>
+                    {
+                    });
+                }
                 StorageManager.Instance.ReqItemSkillChange(item.id, UserRoleManager.Instance.userRoleInfo.srvData.id, 1, thecount, () => { RefashUI(); ChangeBtn.gameObject.SetActive(false); EquipBtn.gameObject.SetActive(false); HightLight.gameObject.SetActive(false); Equiped.gameObject.SetActive(false); JiaoHuanbtn.gameObject.SetActive(false); EventDispatcher.SendEvent("BuyItemChangeInfo"); }, (ec, em) =>
                 {
                 });
@@ -304,10 +308,10 @@ public class EquipPropPopPage : PopPageBase
         }
         else//（替换的第二栏）
         {
-            if (UserRoleManager.Instance.userRoleInfo.srvData.primarySkill != 0 && UserRoleManager.Instance.userRoleInfo.srvData.secondarySkill != 0)
+            if (UserRoleManager.Instance.userRoleInfo.srvData.primarySkill == item.id && UserRoleManager.Instance.userRoleInfo.srvData.secondarySkill != 0)
             {
-                // Mirror of the first-slot swap: both slots are cleared, then the old secondary
-                // goes into slot 1 and the old primary into slot 2.
+                // Mirror of the first-slot swap, for the primary selected: both slots are
+                // cleared, then the old secondary goes into slot 1 and the old primary into slot 2.
                 StorageManager.Instance.ReqItemSkillChange(ifID, UserRoleManager.Instance.userRoleInfo.srvData.id, 1, 0, () => { }, (ec, em) =>
                 {
                 });
@@ -334,11 +338,14 @@ public class EquipPropPopPage : PopPageBase
             }
             else
             {
-                // One slot filled: the selected item is cleared from slot 1, then placed in slot
-                // 2.
-                StorageManager.Instance.ReqItemSkillChange(item.id, UserRoleManager.Instance.userRoleInfo.srvData.id, 1, 0, () => { }, (ec, em) =>
+                // The selected item is cleared from slot 1 if it sits there, then placed in slot 2,
+                // which releases the skill that held it.
+                if (ifID == item.id)
                 {
-                });
+                    StorageManager.Instance.ReqItemSkillChange(item.id, UserRoleManager.Instance.userRoleInfo.srvData.id, 1, 0, () => { }, (ec, em) =>
+                    {
+                    });
+                }
 
                 StorageManager.Instance.ReqItemSkillChange(item.id, UserRoleManager.Instance.userRoleInfo.srvData.id, 2, thecount, () => { RefashUI(); ChangeBtn2.gameObject.SetActive(false); EquipBtn2.gameObject.SetActive(false); HightLight2.gameObject.SetActive(false); Equiped2.gameObject.SetActive(false); JiaoHuanbtn2.gameObject.SetActive(false); EventDispatcher.SendEvent("BuyItemChangeInfo"); }, (ec, em) =>
                 {

@@ -360,6 +360,15 @@ public class MenuJobTests
         var equipped = DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", "player_id", 39, "prop_id", 200001);
         Assert.Equal(equipped.Count, equipped.EquipedCount);
         Assert.Equal(Localization.Instance.GetText(DAO<PurchaseItem>.GetById(200001).name), pop.item2Name.text);
+
+        // With both slots filled, the item popup's Change on slot one puts the unequipped item 3002 there; slot two keeps
+        // its own.
+        var propPop = Pop<EquipPropPopPage>("EquipPropPopPage", DAO<PurchaseItem>.GetById(3002));
+        propPop.ClickItem(0);
+        propPop.ChangeBtnClicked();
+        TestGame.Run(0.3f);
+        Assert.Equal(3002, Force.Primaryskill);
+        Assert.Equal(200001, Force.Secondaryskill);
     }
 
     // Tapping the consumables strip's second cell (item 3001, by the items' order) selects it: the page shows its name and price.
