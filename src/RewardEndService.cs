@@ -447,7 +447,8 @@ public class RewardEndService
 			
 		} else if (win1 == 0) { //失败
 			// A loss uses the unscaled gold_base as the kill bonus base. Only the kill bonus is
-			// paid, reported under id 1000, and only the money row is synced.
+			// paid, reported under id 1000; the money row and the used props, which are spent,
+			// are synced.
 			int gold = csl.gold_base;
 			int KillAddGold = 0;
 			JsonData killAwardsData = CalculateKillAward (killAwardDic, out KillAddGold, gold);
@@ -468,6 +469,12 @@ public class RewardEndService
 			moneyDataUf["tbl"] = Constant.tbl_player_money;
 			moneyDataUf["data"] = pm.ToString();
 			moneyDic.Add(moneyDataUf); 
+			foreach (KeyValuePair<string, string> used in currStageUsePropsDic) {
+				JsonData pcData = new JsonData();
+				pcData["tbl"] = Constant.tbl_player_consumable;
+				pcData["data"] = ServiceUtil.Instance.minusConsume(playerId, System.Convert.ToInt32(used.Value), System.Convert.ToInt32(used.Key)).ToString();
+				moneyDic.Add(pcData);
+			}
 
 			JsonData updateData = new JsonData();
 			updateData["update"] = moneyDic;

@@ -311,7 +311,7 @@ public class SpecialActionEndService
 			});
 		} else if (winFlag == 0) {//fail
 			// On a loss the base is never scaled and only kill gold is paid, reported under id
-			// 1000. Items are not consumed, and the sync holds only player_money.
+			// 1000. The sync holds player_money and the used items, which are spent.
 			int goldBase = sl.gold_base;
 			int addGold = 0;
 			JsonData sendMessage = CalculateKillAward (killAwardDic, out addGold, goldBase);
@@ -330,6 +330,12 @@ public class SpecialActionEndService
 			pmData ["tbl"] = Constant.tbl_player_money;
 			pmData ["data"] = pm.ToString ();
 			pmInstance.Add (pmData);
+			foreach (KeyValuePair<string, string> used in consumeItemDic) {
+				JsonData pcData = new JsonData ();
+				pcData ["tbl"] = Constant.tbl_player_consumable;
+				pcData ["data"] = ServiceUtil.Instance.minusConsume (player_id, Convert.ToInt32 (used.Value), Convert.ToInt32 (used.Key)).ToString ();
+				pmInstance.Add (pcData);
+			}
 			JsonData syncData = new JsonData ();
 			syncData ["update"] = pmInstance;
 			returnData ["ec"] = 0;

@@ -117,7 +117,7 @@ public class StageEndService
 								}					
 						}
 						// During TutorialSkillSecond only this stock check is skipped. The
-						// deduction further down still runs on a win.
+						// deduction further down still runs.
 						if (GlobalMiscData.TutorialPhase != TutorialPhase.TutorialSkillSecond && removeProps.Count > 0) {
 								Dictionary<string, T_PlayerConsumable> playerProps = new Dictionary<string, T_PlayerConsumable> ();
 								List<T_PlayerConsumable> lst = DAO<T_PlayerConsumable>.GetInfosWithSql ("select * from player_consumable where player_id=" + pid_ + " and prop_id in (" + string.Join (",", removePropsIdLst.ToArray ()) + ")");
@@ -396,10 +396,19 @@ public class StageEndService
 						JsonData tbldada = new JsonData ();
 						JsonData gold_update = new JsonData ();
 						gold_update ["tbl"] = Constant.tbl_player_money;
-						// On a loss only the money row is synced to the client.
+						// On a loss the money row and the used props, which are spent, are synced.
 						gold_update ["data"] = pm.ToString ();
 
 						tbldada.Add (gold_update);
+						foreach (KeyValuePair<string, string> used in removeProps) {
+								T_PlayerConsumable pc = ServiceUtil.Instance.minusConsume (pid_, Convert.ToInt32 (used.Value), Convert.ToInt32 (used.Key));
+								if (pc != null) {
+										JsonData pcData = new JsonData ();
+										pcData ["tbl"] = Constant.tbl_player_consumable;
+										pcData ["data"] = pc.ToString ();
+										tbldada.Add (pcData);
+								}
+						}
 						JsonData allData = new JsonData ();
 						allData ["update"] = tbldada;
 						data ["ec"] = 0;

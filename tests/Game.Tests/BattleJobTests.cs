@@ -45,13 +45,17 @@ public class BattleJobTests
         Assert.True(TestGame.RunUntil(() => Engine.ActiveScene == "UIScene" && PageManager.Instance.GetCurPageName() == "WeaponDisplayPage", 15));
     }
 
-    // The same stage lost: the player dies before the time task ends it (LevelResult row 6, PlayerDead, loses the level), StageEndService
-    // records the loss (EP spent, the stage unwon, no exp, kill gold only), LosePage tells the failed task, and Home returns to the hub page.
+    // The same stage lost: the player uses a medkit and dies before the time task ends it (LevelResult row 6, PlayerDead, loses the
+    // level), StageEndService records the loss (EP spent, the medkit taken from the stock, the stage unwon, no exp, kill gold only),
+    // LosePage tells the failed task, and Home returns to the hub page.
     [Fact]
     public void StoryStageLossShowsLosePageAndReturnsToTheHub()
     {
         MissionSelect().EnterBattlePushGift();
         Assert.True(TestGame.RunUntil(() => PVELevelManager.Instance != null && PVELevelManager.Instance.IsBattleProcessing, 15));
+        TestGame.Run(1.5f);   // the medkit's first cooldown
+        PVEUIManager.Instance.control.P1.GetComponentInChildren<SkillUIItem>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        TestGame.Run(0.5f);
 
         ActorManager.Instance.LocalPlayer.killSelf();
         Assert.True(TestGame.RunUntil(() => !PVELevelManager.Instance.IsBattleProcessing, 3));
@@ -60,6 +64,7 @@ public class BattleJobTests
         Assert.Equal("task003", PVEUIManager.Instance.losePage.WhyLose.text);
         Assert.Equal(0, Stage(100102).Status);
         Assert.Equal(29, Player.ep);
+        Assert.Equal(4, DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", new object[] { "player_id", 39, "prop_id", 3001 }).Count);
         Assert.Equal(50, Player.Exp);
         Assert.Equal(5000, Money.Gold);
 
