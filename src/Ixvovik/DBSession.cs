@@ -151,9 +151,10 @@ namespace Ixvovik
             int rc = SqliteDLL.sqlite3_open(dbPath, out _connection);
             if (rc != SqliteDLL.SQLITE_OK)
             {
-                // On a failed open the handle stays in _connection, so IsOpen may report true
-                // afterwards.
+                // SQLite hands back a handle even when the open fails; it is closed and cleared, so
+                // IsOpen reports false and Open can be called again.
                 Log.E("Could not open database file: {0}", dbPath);
+                Close();
                 return false;
             }
 
@@ -284,14 +285,13 @@ namespace Ixvovik
         }
 
         /// <summary>
-        /// PtrToStringAnsi decodes with the platform ANSI code page, so non-ASCII UTF-8 text may
-        /// come back altered.
+        /// SQLite returns text as UTF-8, and it is decoded as such.
         /// </summary>
         public string ColumnString(SqliteStmt stmHandle, int col)
         {
             IntPtr txtHandle = ColumnText(stmHandle, col);
 
-            return Marshal.PtrToStringAnsi(txtHandle);
+            return Marshal.PtrToStringUTF8(txtHandle);
         }
 
         public byte[] ColumnBytes(SqliteStmt stmHandle, int col)

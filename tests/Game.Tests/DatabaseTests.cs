@@ -30,6 +30,9 @@ public class DatabaseTests
         Assert.Equal(System.IntPtr.Zero, session.Prepare("SELECT id FROM Props"));
         Assert.Contains("not a database", session.Errmsg());
         session.Close();
-        Assert.False(new DBSession().Open(Path.Combine(Path.GetTempPath(), "no-such-folder", "x.db"), CommonConstants.PASSWORD));
+        Assert.False(session.Open(Path.Combine(Path.GetTempPath(), "no-such-folder", "x.db"), CommonConstants.PASSWORD));
+        Assert.False(session.IsOpen());   // the failed handle is let go, so the session opens again
+        Assert.True(session.Open(DataDb, CommonConstants.PASSWORD));
+        session.Close();
     }
 }
