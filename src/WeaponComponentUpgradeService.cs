@@ -146,6 +146,12 @@ public class WeaponComponentUpgradeService {
         else if (costType == 1)   // 钻石
         {
             pm_entity.Diamond -= wpi_entity.cost_gem;
+            if (pm_entity.Diamond < 0)
+            {
+                data["ec"] = 105;
+                DataManager.Instance.handleData(data, true, false, succ);
+                return;
+            }
             if (pwd_entity != null)
             {
                 if (wpi_entity.time <= 0)

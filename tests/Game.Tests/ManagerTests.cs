@@ -34,9 +34,10 @@ public class ManagerTests
         Assert.False(stages.IsStageLevelLocked(100103));
     }
 
-    // Too little gold: the shop service answers 104, handleData shows its error pop-up and nothing changes.
+    // Too little gold: the shop service answers 104, handleData shows its error pop-up and nothing changes; too few diamonds for
+    // an upgrade likewise.
     [Fact]
-    public void PurchaseWithTooLittleGoldFailsWithTheCodeAndChangesNothing()
+    public void PurchaseOrUpgradeWithTooLittleMoneyFailsWithTheCodeAndChangesNothing()
     {
         TestGame.Boot();
         int failed = 0;
@@ -45,5 +46,13 @@ public class ManagerTests
         Assert.Equal(5000, Gold());
         Assert.Equal(5, Count(3001));
         Assert.Contains(Object.FindObjectsOfType<SimplePopPage>(), p => p.contentLabel.Text == Localization.Instance.GetText("104"));
+
+        // A weapon part upgrade for 5 diamonds with 3 left: the upgrade service answers 105 and the diamonds stay.
+        var three = JsonMapper.ToObject("{\"ec\":0,\"sync\":{\"update\":[{\"tbl\":\"player_money\",\"data\":\"39|5000|3|0|0\"}]}}");
+        DataManager.Instance.handleData(three, true, false, null);
+        var upgrade = new System.Collections.Generic.Dictionary<string, string> { { "pid", "39" }, { "id", "1" }, { "part", "3" }, { "CostType", "1" } };
+        WeaponComponentUpgradeService.Instance.WeaponComponentUpgrade(upgrade, a => Assert.Fail("upgraded"));
+        Assert.Equal(3, DAO<T_PlayerMoney>.GetInfoWithCondition("player_money", "player_id", 39).Diamond);
+        Assert.Contains(Object.FindObjectsOfType<SimplePopPage>(), p => p.contentLabel.Text == Localization.Instance.GetText("105"));
     }
 }
