@@ -74,9 +74,9 @@ public class FocusAttack : HCanInterruptAction
 		{
 			_aiAgent._weaponManager.MasterWeapon.StopFire(false);
 			isFiring = false;
+			_aiAgent._weaponManager.MasterWeapon.SetBotHitPercent(percent);
 		}
 
-        _aiAgent._weaponManager.MasterWeapon.SetBotHitPercent(percent);
         target = null;
         // The agent's target is cleared, so the next node must pick a new one.
         _aiAgent.SetTarget(null);

@@ -24,6 +24,16 @@ public class RandomRotateToPlayer : HAction
 
     public override void OnStart()
     {
+        _playerTransformList.Clear();
+        List<ActionController> players = ActorManager.Instance.GetEnemyBysID(GROUP_ID.AllPlayers);
+        if (players != null)
+        {
+            foreach (ActionController player in players)
+            {
+                _playerTransformList.Add(player.transform);
+            }
+        }
+
         if (_playerTransformList.Count != 0)
         {
             int index = Random.Range(0, _playerTransformList.Count);

@@ -55,6 +55,19 @@ public class BattleTests
     public void ABotsAttackShootsThePlayerAndFailsOnceThePlayerIsDead()
     {
         var player = EnterBattle();
+        // A bot's focus fire, started while it has no target, fails at once and leaves its aim as it was: its gun still hits.
+        var idle = (AIBehaviorAgent)SpawnBot(1, new Vector3(5, 0, 20)).AIAgent;
+        idle.CurBt.AddTask(new FocusAttack());
+        Engine.Frame();
+        Assert.Equal(TaskStatus.Failure, idle.CurBt.ExecutionStatus);
+        HWeapon idleGun = idle._weaponManager.MasterWeapon;
+        idleGun.SetTarget(player.gameObject);
+        idleGun.StartFire();
+        float full = player._hitPoint.Value;
+        for (int i = 0; i < 90 && player._hitPoint.Value == full; i++) Engine.Frame();
+        idleGun.StopFire(false);
+        Assert.Equal(full - idleGun.WeaponManagerDamage, player._hitPoint.Value);
+
         var agent = (AIBehaviorAgent)SpawnBot(1, new Vector3(0, 0, 20)).AIAgent;
         HWeapon gun = agent._weaponManager.MasterWeapon;                               // BotBase iMainWeaponResId 101001
         Assert.NotNull(gun);
@@ -72,5 +85,14 @@ public class BattleTests
         Assert.Equal(TaskStatus.Failure, agent.CurBt.ExecutionStatus);
         Assert.False(gun.IsFiring);
         Assert.False(player.IsAlived);
+
+        // A bot's turn to a player drawn from the players takes the player's facing.
+        player.transform.rotation = Quaternion.Euler(0, 90, 0);
+        var turner = SpawnBot(1, new Vector3(-5, 0, 20));
+        BehaviorDesigner.Runtime.Behavior tree = ((AIBehaviorAgent)turner.AIAgent).CurBt;
+        tree.AddTask(new RandomRotateToPlayer());
+        for (int i = 0; i < 30 && tree.ExecutionStatus == TaskStatus.Running; i++) Engine.Frame();
+        Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
+        Assert.True(Quaternion.Angle(turner.transform.rotation, player.transform.rotation) < 0.5f);
     }
 }
