@@ -223,6 +223,7 @@ public class ComboManager : MonoBehaviour
             TaskManager.Instance.OnTribleHeadShoot(taskdata);
         }
         OnTime = true;
+        Times = 0;
     }
 
     #endregion
