@@ -358,16 +358,16 @@ public abstract class HSkillRoutine : MonoBehaviour
                     _inCD = false;
                 }
 
-                // While a local player with an AIPlayerBase agent exists, cooldown ends at once
-                // after the initial one, whatever _cdTime is. Otherwise it waits _cdTime since the
-                // last cast.
+                // For the local player's own skills (an AIPlayerBase agent), cooldown ends at once
+                // after the initial one, whatever _cdTime is, as PrepareCast lets the client
+                // player cast in cooldown. Other owners wait _cdTime since the last cast.
                 if (!_inFirstCD && _inCD)
                 {
                     ActionController localAC = ActorManager.Instance.LocalPlayer;
                     if (localAC != null)
                     {
                         AIPlayerBase playerAgent = localAC._aiAgent as AIPlayerBase;
-                        if (playerAgent != null)
+                        if (playerAgent == _owner)
                         {
 
                             _inCD = false;
