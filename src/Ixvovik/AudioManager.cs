@@ -114,13 +114,11 @@ namespace Ixvovik {
 				return handler;
 			}
 
-			// The count is raised before a free source is looked for.
-			IncreaseAudioPlayCount(handler.EffectId);
-
-			// Takes the first source with no handler. The slot stays claimed until StopEffect,
-			// StopAllEffect or Update frees it.
+			// Takes the first source with no handler, and only then raises the count. The slot
+			// stays claimed until StopEffect, StopAllEffect or Update frees it.
 			for (int i = 0; i < _effectAudiosources.Count; i++) {
 				if (!CheckOnPlay(i)) {
+					IncreaseAudioPlayCount(handler.EffectId);
 					handler.InstanceId = i;
 					_usedHandlers.Add(i, handler);
 					// Loads the clip by path on every play; the config's audioClip is not used
