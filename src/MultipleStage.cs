@@ -22,8 +22,8 @@ public class MultipleStage
         TPlayerMultipleStageList = Tps;
         this.stage_level_id = stageLevelId;
         this.count = Tps.Count;
-        this.win = Tps.Count;
-        this.lose = Tps.Count;
+        this.win = Tps.Win;
+        this.lose = Tps.Lose;
         MultipleStageLevel = DAO<StageLevel>.GetById(stageLevelId);
         _MultipleStage = DAO<Stage>.GetById(stageLevelId);       
     }
