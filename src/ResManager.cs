@@ -218,7 +218,7 @@ public class ResManager
 
         //场景路径以Assets开头
         scenePath = System.IO.Path.Combine("Assets",scenePath);
-        scenePath.ToLower();
+        scenePath = scenePath.ToLower();
         if (assetsMap.ContainsKey(scenePath))
         {
             string bundleName = assetsMap[scenePath];
