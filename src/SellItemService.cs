@@ -167,6 +167,29 @@ public class SellItemService
 
             }
                 break;
+            case 4:
+            {//碎片
+                T_PlayerFragment fragment = DAO<T_PlayerFragment>.GetInfoWithCondition(Constant.tbl_player_fragment,
+                    new object[] { "player_id", playerid, "prop_id", propId });
+                fragment.Count -= num;
+
+                JsonData data_cms = new JsonData();
+                data_cms["tbl"] = Constant.tbl_player_fragment;
+                data_cms["data"] = fragment.ToString();
+                tableData.Add(data_cms);
+            }
+                break;
+            case 8:
+            {//套装
+                T_PlayerDecoration decoration = DAO<T_PlayerDecoration>.GetInfoWithCondition(Constant.tbl_player_decoration,
+                    new object[] { "player_id", playerid, "prop_id", propId });
+
+                JsonData data_cms = new JsonData();
+                data_cms["tbl"] = Constant.tbl_player_decoration;
+                data_cms["data"] = decoration.ToString();
+                deleteTableData.Add(data_cms);
+            }
+                break;
             default:
                 break;
         }
