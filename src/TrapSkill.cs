@@ -724,10 +724,8 @@ public class GrenadeController : Explosive
         if (!_isActive)
             return;
 
-        // The first solid contact deactivates the grenade whichever branch follows, so later
-        // contacts are ignored.
-        _isActive = false;
-
+        // A contact that sets it off deactivates the grenade in ReadyBoom, so later contacts are
+        // ignored; any other contact leaves it live.
         bool bBoom = false;
         if (others.gameObject.layer == 10 || others.gameObject.layer == 9)
         {
@@ -766,6 +764,7 @@ public class GrenadeController : Explosive
     /// </summary>
     private void ReadyBoom()
     {
+        _isActive = false;
         Rigidbody rb = gameObject.GetComponent<Rigidbody>();
         rb.useGravity = false;
         rb.isKinematic = true;
