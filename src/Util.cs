@@ -21,12 +21,12 @@ public class Util
     /// </summary>
     /// <param name="data"></param>
     /// <returns></returns>
-    static public Dictionary<int, int> ParseJsonData(LitJson.JsonData data)
+    static public Dictionary<long, int> ParseJsonData(LitJson.JsonData data)
     {
-        Dictionary<int, int> result = new Dictionary<int, int>();
+        Dictionary<long, int> result = new Dictionary<long, int>();
 
         LitJson.JsonReader json = new LitJson.JsonReader(data.ToJson());
-        int key = -1;
+        long key = -1;
         int value = -1;
         while (json.Read())
         {
@@ -36,7 +36,7 @@ public class Util
             }
             if (key == -1)
             {
-                key = Convert.ToInt32(json.Value);
+                key = Convert.ToInt64(json.Value);
             }
             else if (value == -1)
             {
