@@ -172,6 +172,7 @@ public class MoveByWayPoints : HCanInterruptAction
     public override void OnEnd()
     {
         waypointIndex = 0;
+        flag = false;
         isMoving = false;
     }
 
