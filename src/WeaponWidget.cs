@@ -116,8 +116,8 @@ public class WeaponWidget : WidgetBase {
 	
 	private void RefreshData()
 	{
-		// Data is loaded only when _who is 0; for any other value _id and _weaponData keep what
-		// they held before.
+		// Data is loaded only when _who is 0; for any other value the slot is cleared, so it
+		// shows empty and a click opens replacement for that who.
 		if (_who == 0)
 		{
 			if (_weaponPosType == WeaponPosType.Primary)
@@ -132,6 +132,11 @@ public class WeaponWidget : WidgetBase {
 				_id = UserRoleManager.Instance.userRoleInfo.srvData.secondary;
 				StorageManager.Instance.weaponDict.TryGetValue(_id,out _weaponData);
 			}
+		}
+		else
+		{
+			_id = 0;
+			_weaponData = null;
 		}
 	}
 	
