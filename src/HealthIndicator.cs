@@ -117,7 +117,7 @@ public class HealthIndicator : MonoBehaviour
         {
             HpRed.GetComponent<CanvasGroup>().alpha = (1 - ((float)curHp / (float)totalHp)) * 0.5f;
             float percent1 = ((float)curHp / (float)totalHp);
-            if (percent1 <= 0.7f)
+            if (percent1 <= 0.7f && ActorManager.Instance.LocalPlayer._aiAgent._sndEffect != null)
             {
                 ActorManager.Instance.LocalPlayer._aiAgent._sndEffect.PlayInjured();
             }
