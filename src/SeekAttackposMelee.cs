@@ -21,6 +21,7 @@ public class SeekAttackposMelee : HAction
 
     private bool _isFindTarget;
     private float _startTime;
+    private float _chance;
 
     public override void OnAwake()
     {
@@ -32,8 +33,8 @@ public class SeekAttackposMelee : HAction
     {
         base.OnStart();
         hitChance = _aiAgent.AcOwner.ConfigData.atkLansChance;
-        float chance = Random.Range(0f, 1f);
-        if (chance > hitChance)
+        _chance = Random.Range(0f, 1f);
+        if (_chance > hitChance)
         {
             _aiAgent.SetTarget(ActorManager.Instance.LocalPlayer);
             _isFindTarget = true;
@@ -79,8 +80,8 @@ public class SeekAttackposMelee : HAction
         {
             var meleeAck = ActorManager.Instance.LocalPlayer._aiAgent.CurrentBunker.GetUnoccupiedMeleeAttackPoint(_meleeAI.gameObject, null, 9999);
 
-            var chance = Random.Range(0f, 1f);
-            if (chance <= hitChance)
+            // The draw made in OnStart, so the attack point belongs to the target chosen there.
+            if (_chance <= hitChance)
             {
                 // 无人机攻击需要重置攻击点
                 var mercenary = Pawn.AlivedPawns;
