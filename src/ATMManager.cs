@@ -219,6 +219,7 @@ public class ATMManager : MonoBehaviour
         }
         JsonData sendDataJd = new JsonData();
         sendDataJd = getDiamondInfoSyncMap(T_Player_curMaxChpater.ToString());
+        sendDataJd["update"][0]["tbl"] = Constant.tbl_player;
         sendData["sync"] = sendDataJd;
         sendData["ec"] = 0;
         DataManager.Instance.handleData(sendData, true, false, (JsonData succ) => {
