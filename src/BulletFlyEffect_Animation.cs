@@ -83,7 +83,7 @@ public class BulletFlyEffect_Animation : BulletFlyEffect {
                 BulletFlyAnimationStart.gameObject.SetActive(false);
                 BulletFlyAnimationEnd.gameObject.SetActive(true);
             
-            Vector3 forward = _end - _cacheTransform.position;
+            Vector3 forward = _end - _start;
             if (_TargetyPawn != null)
             {
                 _TargetyPawn.AIAgent.AcOwner._ragdollAgent.ShowDead(null, forward, 25f,transform.position);
