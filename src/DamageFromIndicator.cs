@@ -203,6 +203,7 @@ public class DamageFromIndicator : MonoBehaviour
     {
         if (_DamageFromIndicator.ContainsKey(enemy))
         {
+            Destroy(_DamageFromIndicator[enemy]);
             _DamageFromIndicator.Remove(enemy);
         }
     }
