@@ -469,15 +469,12 @@ public class RewardEndService
 			moneyDataUf["tbl"] = Constant.tbl_player_money;
 			moneyDataUf["data"] = pm.ToString();
 			moneyDic.Add(moneyDataUf); 
-			foreach (KeyValuePair<string, string> used in currStageUsePropsDic) {
-				JsonData pcData = new JsonData();
-				pcData["tbl"] = Constant.tbl_player_consumable;
-				pcData["data"] = ServiceUtil.Instance.minusConsume(playerId, System.Convert.ToInt32(used.Value), System.Convert.ToInt32(used.Key)).ToString();
-				moneyDic.Add(pcData);
-			}
 
 			JsonData updateData = new JsonData();
 			updateData["update"] = moneyDic;
+			foreach (KeyValuePair<string, string> used in currStageUsePropsDic) {
+				ServiceUtil.Instance.addMinusConsumeToSync(ServiceUtil.Instance.minusConsume(playerId, System.Convert.ToInt32(used.Value), System.Convert.ToInt32(used.Key)), updateData);
+			}
 				
 			jdUp["ec"] = 0;
 			jdUp["em"] = string.Empty;

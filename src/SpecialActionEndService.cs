@@ -330,14 +330,11 @@ public class SpecialActionEndService
 			pmData ["tbl"] = Constant.tbl_player_money;
 			pmData ["data"] = pm.ToString ();
 			pmInstance.Add (pmData);
-			foreach (KeyValuePair<string, string> used in consumeItemDic) {
-				JsonData pcData = new JsonData ();
-				pcData ["tbl"] = Constant.tbl_player_consumable;
-				pcData ["data"] = ServiceUtil.Instance.minusConsume (player_id, Convert.ToInt32 (used.Value), Convert.ToInt32 (used.Key)).ToString ();
-				pmInstance.Add (pcData);
-			}
 			JsonData syncData = new JsonData ();
 			syncData ["update"] = pmInstance;
+			foreach (KeyValuePair<string, string> used in consumeItemDic) {
+				ServiceUtil.Instance.addMinusConsumeToSync (ServiceUtil.Instance.minusConsume (player_id, Convert.ToInt32 (used.Value), Convert.ToInt32 (used.Key)), syncData);
+			}
 			returnData ["ec"] = 0;
 			returnData ["em"] = string.Empty;
 			returnData ["data"] = returnObj;

@@ -400,17 +400,14 @@ public class StageEndService
 						gold_update ["data"] = pm.ToString ();
 
 						tbldada.Add (gold_update);
+						JsonData allData = new JsonData ();
+						allData ["update"] = tbldada;
 						foreach (KeyValuePair<string, string> used in removeProps) {
 								T_PlayerConsumable pc = ServiceUtil.Instance.minusConsume (pid_, Convert.ToInt32 (used.Value), Convert.ToInt32 (used.Key));
 								if (pc != null) {
-										JsonData pcData = new JsonData ();
-										pcData ["tbl"] = Constant.tbl_player_consumable;
-										pcData ["data"] = pc.ToString ();
-										tbldada.Add (pcData);
+										ServiceUtil.Instance.addMinusConsumeToSync (pc, allData);
 								}
 						}
-						JsonData allData = new JsonData ();
-						allData ["update"] = tbldada;
 						data ["ec"] = 0;
 						data ["em"] = "";
 						data ["data"] = goldData;

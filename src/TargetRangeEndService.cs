@@ -441,16 +441,13 @@ public class TargetRangeEndService
             playerMData["tbl"] = Constant.tbl_player_money;
             playerMData["data"] = pme.ToString();
             sync.Add(playerMData);
+            JsonData sync1 = new JsonData();
+            sync1["update"] = sync;
             // The props used in the stage are spent on a loss too.
             foreach (KeyValuePair<string, string> used in subPropsDic)
             {
-                JsonData pcData = new JsonData();
-                pcData["tbl"] = Constant.tbl_player_consumable;
-                pcData["data"] = ServiceUtil.Instance.minusConsume(playerId, Convert.ToInt32(used.Value), Convert.ToInt32(used.Key)).ToString();
-                sync.Add(pcData);
+                ServiceUtil.Instance.addMinusConsumeToSync(ServiceUtil.Instance.minusConsume(playerId, Convert.ToInt32(used.Value), Convert.ToInt32(used.Key)), sync1);
             }
-            JsonData sync1 = new JsonData();
-            sync1["update"] = sync;
             data["ec"] = 0;
             data["em"] = string.Empty;
             data["data"] = sendData;
