@@ -27,7 +27,8 @@ static class TestGame
     }
 
     // As a new play session of Unity does (a domain reload): the game's static state back to what it was at the
-    // first start, copied anew each time so that collections and plain objects start clean.
+    // first start, copied anew each time so that collections and plain objects start clean; DAO<T>'s table caches too,
+    // which each row type's closed DAO holds.
     static List<KeyValuePair<FieldInfo, object>> initialStatics;
 
     static object Copy(object v)
@@ -55,7 +56,10 @@ static class TestGame
         if (initialStatics == null)
         {
             initialStatics = new List<KeyValuePair<FieldInfo, object>>();
-            foreach (Type t in typeof(GameRoot).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            Type[] types = typeof(GameRoot).Assembly.GetTypes();
+            var daos = types.Where(t => typeof(Ixvovik.SqlDataBase).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+                .Select(t => typeof(Ixvovik.DAO<>).MakeGenericType(t));
+            foreach (Type t in types.Where(t => !t.ContainsGenericParameters).Concat(daos))
             {
                 try { RuntimeHelpers.RunClassConstructor(t.TypeHandle); } catch (TypeInitializationException) { continue; }
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
