@@ -74,6 +74,8 @@ public class ATM
         ATMType = atmtye;
         var newPal = StageManager.Instance.GetNewestChapterUnLocked();
         var ch = DAO<Chapter>.GetById(newPal);
+        if (ch == null)
+            ch = DAO<Chapter>.GetById(100 + newPal);
         
         switch (ATMType)
         {

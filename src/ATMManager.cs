@@ -107,6 +107,8 @@ public class ATMManager : MonoBehaviour
         pms = AtmStatus();
         int curMaxChpater = StageManager.Instance.GetNewestChapterUnLocked();
         Chapter thisCh = DAO<Chapter>.GetById(curMaxChpater);
+        if (thisCh == null)
+            thisCh = DAO<Chapter>.GetById(100 + curMaxChpater);
         T_Player T_Player_curMaxChpater = DAO<T_Player>.GetInfoWithCondition("player", new object[] { "id", UserRoleManager.Instance.userRoleInfo.srvData.id });
         if (pms.int2 > thisCh.atm_gem_max * 0.5 && pms.int3 != T_Player_curMaxChpater.Last_login)
         {

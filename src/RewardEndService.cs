@@ -1036,6 +1036,8 @@ public class RewardEndService
 		
 		int curCha = StageManager.Instance.GetNewestChapterUnLocked();
 		Chapter Cha = DAO<Chapter>.GetById(curCha);
+		if (Cha == null)
+			Cha = DAO<Chapter>.GetById(100 + curCha);
 
 		Dictionary<string, string> data = new Dictionary<string, string>();
 		PlayerModuleStatus pAtm = UserRoleManager.Instance.GetPlayerModuleStatus (Constant.Atm);

@@ -770,6 +770,8 @@ public class SpecialActionEndService
 		atmGem = atmGem * 2;
 		int curChapter = StageManager.Instance.GetNewestChapterUnLocked ();
 		Chapter chapter = DAO<Chapter>.GetById (curChapter);
+		if (chapter == null)
+			chapter = DAO<Chapter>.GetById (100 + curChapter);
 		Dictionary<string, string> param = new Dictionary<string, string> ();
 		PlayerModuleStatus pms = UserRoleManager.Instance.GetPlayerModuleStatus (Constant.Atm);
 		//创建模块状态记录 

@@ -848,6 +848,8 @@ public class StageEndService
 				// chapter.
 				int ChapterID = StageManager.Instance.GetNewestChapterUnLocked ();
 				Chapter chapter = DAO<Chapter>.GetById (ChapterID);
+				if (chapter == null)
+						chapter = DAO<Chapter>.GetById (100 + ChapterID);
 				
 				Dictionary<string, string> module_state_Params = new Dictionary<string, string> ();
 				PlayerModuleStatus status = UserRoleManager.Instance.GetPlayerModuleStatus (Constant.Atm);

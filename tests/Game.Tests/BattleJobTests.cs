@@ -17,13 +17,18 @@ public class BattleJobTests
     static T_PlayerGveStage Gve(int id) => DAO<T_PlayerGveStage>.GetInfoWithCondition("player_gve_stage", new object[] { "player_id", 39, "stage_id", id });
     static T_PlayerStageLevel Stage(int id) => DAO<T_PlayerStageLevel>.GetInfoWithCondition("player_stage_level", new object[] { "player_id", 39, "stage_level_id", id });
 
+    // The newest chapter (1) left in the static data only under 100 + its id (row 101), where ATMManager.IsEffect also looks.
+    internal static void ChapterRowUnderHundredsId() => DBListManager.GameDataObjct["Chapter"].RemoveAll(r => System.Convert.ToInt32(r["id"]) == 1);
+
     // Story stage 100102 (the stage after the won 100101; won by its time task): the attack button spends an EP, Loading leads to its scene, the
-    // first skill slot's medkit (3001, 5 brought) is used, the win is written by StageEndService (the used medkit taken from the stock) and
-    // shown on the win page, whose OK returns to the hub page.
+    // first skill slot's medkit (3001, 5 brought) is used, the win is written by StageEndService (the used medkit taken from the stock, the
+    // piggy bank filled to its chapter's caps, that chapter's row under 101) and shown on the win page, whose OK returns to the hub page.
     [Fact]
     public void StoryStageWinIsRecordedAndReturnsToTheHub()
     {
-        MissionSelect().EnterBattlePushGift();
+        SurvivalModePage select = MissionSelect();
+        ChapterRowUnderHundredsId();
+        select.EnterBattlePushGift();
         TestGame.Run(0.3f);
         Assert.Equal(29, Player.ep);
         Assert.True(TestGame.RunUntil(() => PVELevelManager.Instance != null && PVELevelManager.Instance.IsBattleProcessing, 15));
@@ -40,6 +45,7 @@ public class BattleJobTests
         Assert.Equal(4, DAO<T_PlayerConsumable>.GetInfoWithCondition("player_consumable", new object[] { "player_id", 39, "prop_id", 3001 }).Count);
         Assert.Equal(5200, Money.Gold);
         Assert.Equal(100, Player.Exp);
+        Assert.Equal(22, ATMManager.Instance.GetAtmValue());
 
         PVEUIManager.Instance.winPage.OnClickOK();
         Assert.True(TestGame.RunUntil(() => Engine.ActiveScene == "UIScene" && PageManager.Instance.GetCurPageName() == "WeaponDisplayPage", 15));
@@ -143,11 +149,12 @@ public class BattleJobTests
     // Bounty (open once stage 100101, StaticValue 23, is won), the day's fourth of StaticValue 8's five (three played, module status
     // 2): the reward tab draws an open story stage (100101, won by its 30 s task); its start button spends an EP and counts the play by
     // RewardStartService; RewardEndService pays the newest open stage's gold_base (100102: 100) times the play's RewardLevel 4
-    // clearing (3.0), plus the stage award (100).
+    // clearing (3.0), plus the stage award (100); the piggy bank's caps are read from chapter row 101.
     [Fact]
     public void BountyWinIsPaidByThePlaysRewardLevel()
     {
         SurvivalModePage page = MissionSelect();
+        ChapterRowUnderHundredsId();
         TestGame.Sync("player_module_status", "39|2|3|0|0|0|0|0");
         page.ClickRewardModel();
         page.Rm.EnterGameIng();
@@ -161,11 +168,13 @@ public class BattleJobTests
 
     // Blacklist (open once stage 100101, StaticValue 24, is won): the tab's enter button opens the EnterBlackList page on the chapter's
     // first blacklist stage, whose start spends two EP and opens its player_gve_stage row (SpecialActionStartService); the win counts it
-    // there, pays the stage's gold_base (200) plus its award (100), and unlocks nothing else (SpecialActionEndService).
+    // there, pays the stage's gold_base (200) plus its award (100), and unlocks nothing else (SpecialActionEndService), the piggy bank's caps
+    // read from chapter row 101.
     [Fact]
     public void BlacklistWinIsCountedInTheGveStage()
     {
         SurvivalModePage page = MissionSelect();
+        ChapterRowUnderHundredsId();
         page.ClickBlackListModel();
         page.blacklistmodel.EnterBlacklist();
         TestGame.Run(0.5f);

@@ -385,11 +385,12 @@ public class MenuJobTests
     }
 
     // The piggy bank's 20 saved diamonds are paid out only when billing pays, and the bank is emptied; a cancelled
-    // purchase takes its wait view down.
+    // purchase takes its wait view down. The bank's cap comes from its chapter's row, here under 101.
     [Fact]
     public void PiggyBankPaysOutOnlyWhenPaid()
     {
         TestGame.Boot();
+        BattleJobTests.ChapterRowUnderHundredsId();
         Object.FindObjectOfType<GameMainPage>().PopAtm();
         var page = Object.FindObjectOfType<AtmPageNew>();
         page.Buy();
